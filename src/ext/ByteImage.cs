@@ -1,0 +1,83 @@
+using System;
+using UnityEngine;
+using bririlin.unity.util;
+using bririlin.unity.resource;
+using bririlin.unity.graph;
+using bririlin.unity.ui;
+using Debug = UnityEngine.Debug;
+using java;
+using java.io;
+using java.lang;
+using java.util;
+using ext.lib;
+namespace ext
+{
+    namespace lib
+    {
+        public class ByteImage
+        {
+            public string imgName_;
+
+            public byte[] imgDat_;
+
+            public byte[] imgOptDat_;
+
+            public ByteImage()
+            {
+            }
+
+            public static ByteImage Load(JarInflater jar, string path)
+            {
+                ByteImage byteImage = new ByteImage();
+                string[] array = StringUtil.Split(path, "\t");
+                if (1 < array.Length)
+                {
+                    path = array[1];
+                }
+                byteImage.imgName_ = path.Trim();
+                if (byteImage.imgName_.EndsWith("gif"))
+                {
+                    byteImage.imgName_ = byteImage.imgName_.Substring(0, byteImage.imgName_.Length - 3) + "png";
+                }
+                byteImage.imgDat_ = jar.GetData(byteImage.imgName_);
+                string path2 = byteImage.imgName_.Substring(0, byteImage.imgName_.Length - 3) + "opt";
+                if (jar.GetSize(path2) != -1L)
+                {
+                    byteImage.imgOptDat_ = jar.GetData(path2);
+                }
+                return byteImage;
+            }
+
+            public static ByteImage Load(byte[] dat, string path)
+            {
+                if (dat == null)
+                {
+                    throw new System.Exception();
+                }
+                return new ByteImage
+                {
+                    imgDat_ = dat,
+                    imgName_ = path
+                };
+            }
+
+            public Image ToImage()
+            {
+                Image image = Image.Load(imgDat_, unchecked((Image.Format)(-1)), unchecked((Image.Filter)(-1)));
+                image.SetName(imgName_);
+                if (imgOptDat_ != null)
+                {
+                    image.LoadOptimize(imgOptDat_, null);
+                }
+                return image;
+            }
+
+            public void Dispose()
+            {
+                imgName_ = null;
+                imgDat_ = null;
+                imgOptDat_ = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+using java.lang;
+using bririlin.common.cfg;
+using bririlin.unity.form;
+using bririlin.unity.ui;
+using bririlin.unity.util;
+using main;
+
+namespace form
+{
+	public class FormManager : FormManagerBase
+	{
+		private static FormManager instance_ = null;
+		private long oldTime_;
+		private long fpsTime_;
+		private bool fpsUnlimited_;
+		private int tagFps_;
+		private int fps_;
+		private int frameCount_;
+		private int vibeTime_;
+		private int vibeFlag_;
+		private int lastTopFormId_;
+		private int lastTopFormType_;
+		private int lastTopFormChara_;
+		public int loopCounter_;
+
+		internal FormManager()
+		{
+			this.oldTime_ = JSystem.CurrentTimeMillis();
+			this.SetTargetFps(20);
+			this.fps_ = 1;
+			this.lastTopFormId_ = -1;
+			this.lastTopFormType_ = -1;
+		}
+
+		public static FormManager GetInstance()
+		{
+			if (FormManager.instance_ == null)
+			{
+				FormManager.instance_ = new FormManager();
+			}
+			return FormManager.instance_;
+		}
+
+		public override void Resume()
+		{
+			base.Resume();
+		}
+
+		protected override void PreUpdate()
+		{
+			base.PreUpdate();
+			FormBase topForm = base.GetTopForm();
+			if (topForm.GetId() == 5)
+			{
+				SubForm subForm = (SubForm)topForm;
+				if (topForm.GetId() == this.lastTopFormId_ && subForm.type_ == 0 && subForm.type_ == this.lastTopFormType_ && subForm.humanCharaIndex_ != this.lastTopFormChara_)
+				{
+					subForm.wait_ = 5;
+				}
+				this.lastTopFormType_ = subForm.type_;
+				this.lastTopFormChara_ = subForm.humanCharaIndex_;
+			}
+			this.lastTopFormId_ = topForm.GetId();
+		}
+
+		protected override void Updated()
+		{
+			AppData instance = AppData.GetInstance();
+			int num = this.tagFps_;
+			if (Config.DEBUG_SLOW && Canvas.GetInstance().CheckKeyState(1024))
+			{
+				num = 1;
+			}
+			int num2 = 1000 / num;
+			if (!this.fpsUnlimited_)
+			{
+				try
+				{
+					Canvas instance2 = Canvas.GetInstance();
+					bririlin.unity.surface.SurfaceManagerBase surfaceManager = instance2.GetSurfaceManager();
+					while (0L <= JSystem.CurrentTimeMillis() - this.oldTime_ && JSystem.CurrentTimeMillis() - this.oldTime_ < (long)num2)
+					{
+						JThread.Sleep(0L);
+						surfaceManager.CheckScreenRotation();
+					}
+				}
+				catch (System.Exception)
+				{
+				}
+			}
+			long num3 = JSystem.CurrentTimeMillis() - this.oldTime_;
+			this.oldTime_ = JSystem.CurrentTimeMillis();
+			if (num3 < 0L)
+			{
+				num3 = (long)num2;
+			}
+			if (JSystem.CurrentTimeMillis() - this.fpsTime_ >= 1000L)
+			{
+				this.fps_ = this.frameCount_;
+				if (this.fps_ <= 0)
+				{
+					this.fps_ = 1;
+				}
+				this.frameCount_ = 0;
+				this.fpsTime_ = JSystem.CurrentTimeMillis();
+			}
+			else
+			{
+				this.frameCount_++;
+			}
+			int num4 = this.vibeFlag_;
+			if (num4 != 1)
+			{
+				if (num4 == 2)
+				{
+					this.vibeTime_ -= (int)num3;
+					if (this.vibeTime_ <= 0)
+					{
+						this.vibeFlag_ = 0;
+						this.vibeTime_ = 0;
+					}
+				}
+			}
+			else
+			{
+				Canvas.Vibrator(50L);
+				this.vibeFlag_ = 2;
+			}
+			this.loopCounter_ = (this.loopCounter_ + 1) % 2147483647;
+			base.Updated();
+		}
+
+		protected override void PreDraw()
+		{
+			base.PreDraw();
+		}
+
+		protected override void Drawn()
+		{
+			base.Drawn();
+		}
+
+		public int GetFps()
+		{
+			return this.fps_;
+		}
+
+		public void StartVibrator(int ms)
+		{
+			this.vibeFlag_ = 1;
+			this.vibeTime_ = ms;
+		}
+
+		public void StopVibrator()
+		{
+			this.vibeFlag_ = 0;
+		}
+
+		public void SetTargetFps(int fps)
+		{
+			this.tagFps_ = fps + 1;
+		}
+
+		public int GetTargetFps()
+		{
+			return this.tagFps_ - 1;
+		}
+
+		protected override bool DoTerminationDialog()
+		{
+			Debug.LogWarning("DoTerminationDialog");
+			if (GameDefines.B_NeedCallSDKQuit)
+			{
+				TalkingDataGA.DoSDKCallQuit();
+				return false;
+			}
+			return base.DoTerminationDialog();
+		}
+	}
+}

@@ -1,0 +1,438 @@
+using kairo.unity.ui;
+using kairo.unity.surface;
+using data;
+namespace form
+{
+    public partial class SubForm: MyFormBase
+    {
+        public void DrawTuneGauge(Graphics g, int left, int right, int y, int count, int max, bool actibe)
+        {
+            if (max <= 0)
+            {
+                return;
+            }
+            kairo.unity.ui.Seb seb = this.apdat_.resRoom_.seb[23];
+            for (int i = 0; i < max; i++)
+            {
+                int[] array = this.apdat_.GetEvenlyDivisionArea(left, right, 1, i, max);
+                if (i == max - 1)
+                {
+                    array[1] = right;
+                }
+                int num = array[1] - array[0] + 1;
+                int num2 = 0;
+                if (i < count)
+                {
+                    num2 = 1;
+                }
+                if (actibe && num2 == 0 && i == count)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(255, 0x80, 0));
+                    g.FillRect((float)(array[0] - 1), (float)(y - 1), (float)num, 12f);
+                }
+                int[] sprite = seb.GetSprite(num2, 0);
+                kairo.unity.ui.Image img = this.apdat_.resRoom_.img[sprite[1]];
+                int num3 = sprite[4] / 2;
+                int num4 = sprite[4] / 2;
+                int num5 = num - (num3 + num4);
+                while (num5 < 0)
+                {
+                    num3--;
+                    num5++;
+                    if (num5 < 0)
+                    {
+                        num4--;
+                        num5++;
+                    }
+                }
+                g.DrawImage(img, (float)array[0], (float)y, sprite[2], sprite[3], num3, sprite[5]);
+                g.DrawImage(img, (float)(array[1] - num4), (float)y, sprite[2] + sprite[4] - num4, sprite[3], num4, sprite[5]);
+                for (int j = 0; j < num5; j++)
+                {
+                    g.DrawImage(img, (float)(array[0] + num3 + j), (float)y, sprite[2] + num3, sprite[3], 1, sprite[5]);
+                }
+                if (actibe && num2 == 0 && i == count)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(255, 0x80, 0));
+                    g.DrawRect((float)(array[0] - 1), (float)(y - 1), (float)(num - 1), 11f);
+                }
+            }
+        }
+        public void Employ(int group, Character chara)
+        {
+            this.apdat_.save_.ints[8] = chara.id_;
+            if (chara.cost_ < 0)
+            {
+                this.apdat_.AddMoney(-chara.cost_);
+                if (chara.Check(4))
+                {
+                    this.apdat_.AddReport(0, 2, -chara.cost_);
+                }
+                else
+                {
+                    this.apdat_.AddReport(0, 3, -chara.cost_);
+                }
+            }
+            else
+            {
+                this.apdat_.SubMoney(chara.cost_);
+                if (chara.Check(4))
+                {
+                    this.apdat_.AddReport(1, 2, chara.cost_);
+                }
+                else
+                {
+                    this.apdat_.AddReport(1, 3, chara.cost_);
+                }
+            }
+            if (chara.employScript_.Length > 0)
+            {
+                this.apdat_.ExecuteScript(chara.employScript_, true, null, null, 0);
+            }
+            else if (chara.Check(8))
+            {
+                if (chara.cost_ <= 300)
+                {
+                    this.apdat_.ExecEvent(0xb7, null, null);
+                }
+                else
+                {
+                    if (chara.cost_ <= 600)
+                    {
+                        this.apdat_.ExecEvent(0xb8, null, null);
+                    }
+                    else
+                    {
+                        this.apdat_.ExecEvent(0xb9, null, null);
+                    }
+                }
+            }
+            else
+            {
+                if (chara.cost_ < 0)
+                {
+                    this.apdat_.ExecEvent(0xb3, null, null);
+                }
+                else
+                {
+                    if (chara.cost_ <= 1200)
+                    {
+                        this.apdat_.ExecEvent(180, null, null);
+                    }
+                    else
+                    {
+                        if (chara.cost_ <= 2500)
+                        {
+                            this.apdat_.ExecEvent(0xb5, null, null);
+                        }
+                        else
+                        {
+                            this.apdat_.ExecEvent(0xb6, null, null);
+                        }
+                    }
+                }
+            }
+            this.apdat_.groups_[group].Emproy(chara);
+            this.apdat_.ResetRoomObjects(group);
+        }
+        public void Layoff(Character chara)
+        {
+            int group = chara.GetGroup();
+            if (group == -1)
+            {
+                return;
+            }
+            this.apdat_.groups_[group].Layoff(chara);
+            this.apdat_.save_.ints[8] = chara.id_;
+            if (chara.layoffScript_.Length > 0)
+            {
+                this.apdat_.ExecuteScript(chara.layoffScript_, true, null, null, 0);
+            }
+            else
+            {
+                this.apdat_.ExecEvent(0x7c, null, null);
+            }
+            this.apdat_.ResetRoomObjects(group);
+        }
+        public override void SetTouchValue(int type, int value)
+        {
+            type = (int)((int)type & unchecked((int)0xffff0000u));
+            switch (type)
+            {
+                case 131072:
+                {
+                    this.select_ = value;
+                    if ((int)this.type_ == 57 || (int)this.type_ == 60)
+                    {
+                        if (1 < this.list1_.Length && this.list1_[0] <= -10 && this.select_ == 0)
+                        {
+                            this.select_ = 1;
+                            this.ScrollUpdate(this.list1_.Length, 7);
+                            if (this.scrollValue_ == 1 && this.select_ == 1)
+                            {
+                                this.scrollValue_ = 0;
+                            }
+                        }
+                    }
+                    break;
+                }
+                case 262144:
+                    this.scrollValue_ = value;
+                    break;
+                case 786432:
+                    if (this.type_ == 20)
+                    {
+                        this.list1_[0] = (int)((int)((int)(value & 0xff00) >> 8));
+                        this.list1_[1] = (int)(value & 0xff);
+                    }
+                    else
+                    {
+                        this.list1_[0] = value;
+                    }
+                    break;
+                case 851968:
+                    this.list1_[1] = value;
+                    break;
+                case 917504:
+                    this.value3_ = value;
+                    break;
+                case 983040:
+                {
+                    int temp1 = ((value & 0xff00) >> 8)&0xff;
+                    int temp2 = value & 0xff ;
+                    this.list1_[temp1] = temp2;
+                    break;
+                }
+                case 1114112:
+                    this.list3_[this.page_] = value;
+                    if ((int)this.type_ == 32)
+                    {
+                        this.list3_[this.page_] = this.ScrollControl(this.qlist1_[this.page_].Length, 5, this.list3_[this.page_]);
+                    }
+                    else if ((int)this.type_ == 79)
+                    {
+                        this.list3_[this.page_] = this.ScrollControl(this.qlist1_[this.page_].Length, 5, this.list3_[this.page_]);
+                    }
+                    else if ((int)this.type_ == 35)
+                    {
+                        this.list3_[this.page_] = this.ScrollControl(this.qlist1_[this.page_].Length, 6, this.list3_[this.page_]);
+                    }
+                    break;
+                default:
+                    base.SetTouchValue(type, value);
+                    break;
+            }
+        }
+        public override int GetTouchValue(int type, int index)
+        {
+            type = (int)((int)type & unchecked((int)0xffff0000u));
+            switch (type)
+            {
+                case 131072:
+                {
+                    return this.select_;
+                }
+                case 262144:
+                {
+                    return this.scrollValue_;
+                }
+                case 786432:
+                {
+                    return this.list1_[0];
+                }
+                case 851968:
+                {
+                    return this.list1_[1];
+                }
+                case 917504:
+                {
+                    return this.value3_;
+                }
+                case 1114112:
+                {
+                    return this.list3_[this.page_];
+                }
+            }
+            return base.GetTouchValue(type, index);
+        }
+        private void DrawConfig(Graphics g)
+        {
+            int num = ((kairo.unity.util.Language.GetLanguageCode() != "ja-JP" && kairo.unity.util.Language.GetLanguageCode() != "en-US") ? 24 : 0);
+            int num2 = ((!kairo.unity.util.Language.English()) ? (-35) : 10);
+            int[] array = this.DrawWindow(g, 210, 210 + num2 + 11 - num, MyFormBase.LT("設定"), 4, 4, 39, 80, MyFormBase.WNDFLAG_BOX);
+            int num3 = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
+            int num4 = array[MyFormBase.WNDRET_BOX_TOP] + 10;
+            int num5 = num3 + 65;
+            int num6 = array[MyFormBase.WNDRET_BOX_RIGHT] - 15;
+            for (int i = 0; i < form.SubForm.CONFIG_NAMES.Length; i++)
+            {
+                if (kairo.unity.util.Language.GetLanguageCode() != "ja-JP" && kairo.unity.util.Language.GetLanguageCode() != "en-US" && i == form.SubForm.CONFIG_CURRENCY)
+                {
+                    continue;
+                }
+                int num7 = 36;
+                if (i == form.SubForm.CONFIG_BGM || i == form.SubForm.CONFIG_SE)
+                {
+                    num7 = 54;
+                }
+                else if (i == form.SubForm.CONFIG_CURRENCY || i == form.SubForm.CONFIG_ORIENTATION)
+                {
+                    num7 = 48;
+                }
+                if (this.select_ == i)
+                {
+                    g.SetColor(159, 189, 255);
+                    if (MyFormBase.Jp())
+                    {
+                        g.FillRect((float)(num3 - 1), (float)(num4 - 1), (float)(num7 + 2), 14f);
+                    }
+                    else
+                    {
+                        g.FillRect((float)(num3 - 1), (float)(num4 - 1), 56f, 14f);
+                    }
+                }
+                int num8 = num3 + 30;
+                surface.GameView.AddTouch(g, 6, -120, num4 - 6, 120 + num8, 24, 131072 | i);
+                g.SetColor(30, 30, 30);
+                g.DrawString(form.SubForm.CONFIG_NAMES[i], (float)num3, (float)num4);
+                int num9 = this.GetTouchValue(form.SubForm.CONFIG_VALUES[i], 0);
+                if (form.SubForm.CONFIG_VALUE_REVERSE[i])
+                {
+                    num9 = (num9 + 1) % 2;
+                }
+                if (i == form.SubForm.CONFIG_BGM || i == form.SubForm.CONFIG_SE)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                    g.DrawString((long)num9, (float)(num5 - 12), (float)num4, 4);
+                    surface.GameView.AddTouch(g, 21, num8, num4 - 6, num5 + 20 - num8, 24, 131072 | i, TouchOption.Create().ExtendValues(65552));
+                    surface.GameView.AddTouch(g, 20, num6 - 20, num4 - 6, 240, 24, 131072 | i, TouchOption.Create().ExtendValues(65554));
+                    surface.GameView.AddTouch(g, 19, num5 + 25, num4 - 6, num6 - num5 - 50, 24, form.SubForm.CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + num5 + 25, g.GetOriginY(), num6 - num5 - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
+                }
+                else
+                {
+                    for (int j = 0; j < form.SubForm.CONFIG_VALUE_NAMES[i].Length; j++)
+                    {
+                        int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(num5, num6, 2, j, 2);
+                        bool flag = false;
+                        if (i == form.SubForm.CONFIG_ORIENTATION)
+                        {
+                            if (j == 0 && num9 == -1)
+                            {
+                                flag = true;
+                            }
+                            if (j == 1 && num9 != -1)
+                            {
+                                flag = true;
+                            }
+                        }
+                        else if (num9 == j)
+                        {
+                            flag = true;
+                        }
+                        if (flag)
+                        {
+                            g.SetColor(159, 189, 255);
+                            g.FillRect((float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 26 - 1), (float)(num4 - 1), 54f, 14f);
+                        }
+                        g.SetColor(30, 30, 30);
+                        if (i == form.SubForm.CONFIG_SPEED && j == 0 && this.apdat_.sysSave_.ints[11] == 0)
+                        {
+                            g.SetColor(128, 128, 128);
+                        }
+                        if (i == form.SubForm.CONFIG_ORIENTATION && j == 0 && (GameDefines.ADMOB_ENABLE && kairo.common.cfg.Config.TRIAL_VERSION))
+                        {
+                            g.SetColor(128, 128, 128);
+                        }
+                        g.DrawString(form.SubForm.CONFIG_VALUE_NAMES[i][j], (float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2), (float)num4, 2);
+                        if (i == form.SubForm.CONFIG_SPEED && j == 0 && this.apdat_.sysSave_.ints[11] == 0)
+                        {
+                            continue;
+                        }
+                        int num10;
+                        if (i == form.SubForm.CONFIG_ORIENTATION)
+                        {
+                            if (j == 0)
+                            {
+                                num10 = -1;
+                            }
+                            else
+                            {
+                                num10 = app_.GetOrientation();
+                            }
+                        }
+                        else
+                        {
+                            num10 = j;
+                            if (form.SubForm.CONFIG_VALUE_REVERSE[i])
+                            {
+                                num10 = (num10 + 1) % 2;
+                            }
+                        }
+                        if (j == 0)
+                        {
+                            surface.GameView.AddTouch(g, 6, num8, num4 - 6, evenlyDivisionArea[1] + 2 - num8, 24, base.Tv(form.SubForm.CONFIG_VALUES[i], num10), TouchOption.Create().ExtendValues(131072 | i));
+                        }
+                        else
+                        {
+                            surface.GameView.AddTouch(g, 6, evenlyDivisionArea[0] - 2, num4 - 6, 240, 24, base.Tv(form.SubForm.CONFIG_VALUES[i], num10), TouchOption.Create().ExtendValues(131072 | i));
+                        }
+                    }
+                    this.apdat_.resCom_.DrawSeb(g, (float)(num5 - 7 - this.loopCounter_ % 20 / 5), (float)(num4 + 4), 5, 3);
+                    this.apdat_.resCom_.DrawSeb(g, (float)(num6 + this.loopCounter_ % 20 / 5), (float)(num4 + 4), 5, 1);
+                }
+                num4 += 24;
+            }
+            num4 = this.GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+            if (this.select_ == form.SubForm.CONFIG_QUALITY)
+            {
+                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                g.DrawString("速度優先にすると一部の演出や", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                g.DrawString("表示が削除されます", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+            }
+            else if (this.select_ == form.SubForm.CONFIG_SPEED)
+            {
+                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                g.DrawString("ゲームの動作速度を変更します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+                g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12));
+            }
+            else if (this.select_ == form.SubForm.CONFIG_BGM || this.select_ == form.SubForm.CONFIG_SE)
+            {
+                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                g.DrawString("ゲーム中のボリュームを", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                g.DrawString("設定します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+            }
+            else if (this.select_ == form.SubForm.CONFIG_CURRENCY)
+            {
+                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                g.DrawString("お金の表記を変更できます", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                g.DrawString("\\100 = $1というレートです", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+            }
+            else if (this.select_ == form.SubForm.CONFIG_ORIENTATION)
+            {
+                if (GameDefines.ADMOB_ENABLE && kairo.common.cfg.Config.TRIAL_VERSION)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+                    g.DrawString(MyFormBase.En() ? "Landscape mode available" : "横画面モードは", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                    g.DrawString(MyFormBase.En() ? "in the Full Version!" : "正式版でご利用頂けます!!", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                }
+                else
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                    g.DrawString("本体の向きに合わせて", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                    g.DrawString("画面を回転するか設定します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                }
+            }
+            else if (this.select_ == form.SubForm.CONFIG_CHANGE_SPEED)
+            {
+                g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                g.DrawString("レース中の速度表記を", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                g.DrawString("mph、km/hに変更します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+            }
+        }
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -3,12 +3,8 @@ using java.io;
 using java.lang;
 using Assets.Scripts.data;
 using main;
-using bririlin.unity.util;
-using bririlin.unity.resource;
-using bririlin.unity.graph;
-using bririlin.unity.scene;
-using bririlin.unity.sound;
-using bririlin.unity.android;
+using kairo.unity.util;
+using kairo.unity.graph;
 using data;
 namespace data
 {

@@ -1,9 +1,8 @@
 using System;
 using UnityEngine;
-using bririlin.unity.util;
-using bririlin.unity.resource;
-using bririlin.unity.graph;
-using bririlin.unity.ui;
+using kairo.unity.util;
+using kairo.unity.graph;
+using kairo.unity.ui;
 using Debug = UnityEngine.Debug;
 using java;
 using java.io;

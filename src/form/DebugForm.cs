@@ -1,9 +1,9 @@
 using System;
 using java.util;
-using bririlin.common.cfg;
-using bririlin.unity.form;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.form;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
 using cfg;
 

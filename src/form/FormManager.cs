@@ -1,9 +1,9 @@
 using System;
 using java.lang;
-using bririlin.common.cfg;
-using bririlin.unity.form;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.form;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
 
 namespace form
@@ -78,7 +78,7 @@ namespace form
 				try
 				{
 					Canvas instance2 = Canvas.GetInstance();
-					bririlin.unity.surface.SurfaceManagerBase surfaceManager = instance2.GetSurfaceManager();
+					kairo.unity.surface.SurfaceManagerBase surfaceManager = instance2.GetSurfaceManager();
 					while (0L <= JSystem.CurrentTimeMillis() - this.oldTime_ && JSystem.CurrentTimeMillis() - this.oldTime_ < (long)num2)
 					{
 						JThread.Sleep(0L);

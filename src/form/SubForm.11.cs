@@ -426,7 +426,7 @@ namespace form
 						Vector vx = new Vector ();
 						for (int i = 0; i < apdat_.sponsorData_.Length; i++) {
 							data.SponsorData sp = apdat_.sponsorData_ [i];
-							if (sp.CheckEnable () && sp.state_ == data.SponsorData.STATE_ENABLE) {
+							if (sp.CheckEnable () && sp.state_ == data.SponsorData.STATE_FINDED) {
 								vx.AddElement (new JInteger (i));
 							}
 						}
@@ -545,7 +545,7 @@ namespace form
 							Vector lst = new Vector ();
 							for (int i = 0; i < apdat_.partsData_.Length; i++) {
 								data.PartsData pa = apdat_.partsData_ [i];
-								if (pa.state_ == data.PartsData.STATE_CKASE || pa.state_ == data.PartsData.STATE_CONFIRM) {
+								if (pa.state_ == data.PartsData.STATE_UNFINDED || pa.state_ == data.PartsData.STATE_FINDED) {
 									continue;
 								}
 								//重複確認
@@ -557,7 +557,7 @@ namespace form
 									} else {
 										//系統による重複確認
 										data.PartsTypeData pt = apdat_.partsData_ [qlist1_ [j] [0]].GetPartsType ();
-										if (pt.id_ == pa.type_ && pt.Check (data.PartsTypeData.FLAG_QUALITY_EXIST)) {
+										if (pt.id_ == pa.type_ && pt.Check (data.PartsTypeData.FLAG_UNIQUE)) {
 											f = false;//重複
 										}
 									}
@@ -676,7 +676,7 @@ namespace form
 						int gindx = dialog_.result_;
 						game.Group group = apdat_.groups_ [gindx];
 						data.ItemData item = apdat_.itemData_ [list1_ [select_]];
-						item.ChangeState (data.ItemData.STATE_CMPLT);
+						item.ChangeState (data.ItemData.STATE_RESEARCH);
 
 						apdat_.save_.ints [SceneData.INT_USER_TALK_CHARACTER] = group.GetMainTalkChara ();
 						apdat_.ExecEvent (145, LT (item.name_));

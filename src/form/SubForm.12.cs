@@ -4,7 +4,6 @@ using kairo.unity.form;
 using kairo.unity.io;
 using kairo.unity.ui;
 using kairo.unity.surface;
-using kairo.unity.surface.ui;
 using kairo.unity.util;
 using data;
 using game;
@@ -986,12 +985,12 @@ namespace form
             return configData_[type_][3] == 1;
         }
 
-        public static int GetBoxHeaderY(int boxTop)
+        public int GetBoxHeaderY(int boxTop)
         {
             return boxTop - 16;
         }
 
-        public static int GetBoxFooterY(int boxBottom)
+        public int GetBoxFooterY(int boxBottom)
         {
             return boxBottom + 4;
         }

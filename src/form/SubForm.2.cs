@@ -1274,8 +1274,8 @@ namespace form {
 					ary1_.AddElement(new int[]{apdat_.groups_[i].driver_, x, y});
 					driverOrder ++;
 				}
-				int left = ((int[])ary1_.FirstElement())[1] - 8;
-				int right = ((int[])ary1_.LastElement())[1] + 8;
+				int left = ary1_.Size() == 0 ? 0 : ((int[])ary1_.FirstElement())[1] - 8;
+				int right = ary1_.Size() == 0 ? 0 : ((int[])ary1_.LastElement())[1] + 8;
 				list1_ = new int[]{left, right};
 			}
 			else

@@ -1,18 +1,17 @@
 using System;
-using bririlin.unity.ui;
+using kairo.unity.ui;
 using java.lang;
 using data;
-using bririlin.unity.surface;
-using bririlin.unity.graph;
-using bririlin.unity.util;
-using bririlin.unity.media;
+using kairo.unity.surface;
+using kairo.unity.graph;
+using kairo.unity.util;
 using main;
 using game;
 using surface;
 
 namespace form
 {
-	public class SubForm : MyFormBase
+	public partial class SubForm : MyFormBase
 	{
 		private void _draw4(Graphics g)
 		{

@@ -51,6 +51,7 @@ namespace game
                 apdat_ = AppData.GetInstance();
             }
             name_ = "car";
+            team_ = team;
             base_ = -1;
             drive_ = 0;
             parts_ = new int[0][];
@@ -78,6 +79,7 @@ namespace game
             }
             CarData c = apdat_.carData_[carBody];
             id_ = id;
+            team_ = team;
             name_ = c.name_;
             base_ = c.id_;
             drive_ = drive;

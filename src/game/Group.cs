@@ -4,8 +4,8 @@ using data;
 using main;
 using form;
 using java.lang;
-using bririlin.unity.util;
-using bririlin.unity.graph;
+using kairo.unity.util;
+using kairo.unity.graph;
 
 namespace game
 {

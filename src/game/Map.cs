@@ -2,12 +2,12 @@ namespace game {
 	using main;
 	using java.util;
 	using data;
-	using bririlin.common.cfg;
+	using kairo.common.cfg;
 
 	using bririlin.unity.m3d4.util3d;
 	using bririlin.unity.math;
-	using bririlin.unity.util;
-	using bririlin.unity.ui;
+	using kairo.unity.util;
+	using kairo.unity.ui;
 	using java.lang;
 	using java.io;
 
@@ -134,7 +134,7 @@ namespace game {
 						0,
 						str.inside_[1].GetZ() - str.inside_[0].GetZ());
 				str.rotate_ = (int)((360 + (BririlinMath.VecToAngle(sVec.GetX(), -sVec.GetZ()) - 45)) % 360);
-				str.rotate_ = (str.rotate_ + (BSP_HEIGHT / 2)) / BSP_HEIGHT;
+				str.rotate_ = ((str.rotate_ + (BSP_HEIGHT / 2)) / BSP_HEIGHT) % 8;
 				str.normal_.Set(nextInner[1] - inner[1], 0, -(nextInner[0] - inner[0]));
 				str.normal_.Normalize();
 

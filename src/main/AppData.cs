@@ -1,8 +1,8 @@
 using System;
-using bririlin.common.cfg;
-using bririlin.unity.ui;
-using bririlin.unity.io;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.ui;
+using kairo.unity.io;
+using kairo.unity.util;
 using java.io;
 using java.lang;
 using java.util;

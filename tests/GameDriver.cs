@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using kairo.unity.form;
+using kairo.unity.ui;
+using main;
+using surface;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Program.Tests
+{
+	// Drives the game as the host does: keys, taps and frames; reads the text of the last frame.
+	public class GameDriver
+	{
+		public GameMain game_;
+
+		// A new run: an empty save folder, the forms cleared, the game started at its title.
+		public static GameDriver Start()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Environment.SetEnvironmentVariable("PROGRAM_SAVE_DIR", dir);
+			return Restart();
+		}
+
+		// The game started again over the same save folder, as after closing it.
+		public static GameDriver Restart()
+		{
+			FormManagerBase man = FormManagerBase.GetCurrent();
+			if (man != null)
+			{
+				man.RemoveAllForms();
+			}
+			GameDriver d = new GameDriver();
+			d.game_ = new GameMain();
+			d.Wait(1);
+			return d;
+		}
+
+		public AppData Data
+		{
+			get { return AppData.GetInstance(); }
+		}
+
+		public FormBase Top
+		{
+			get { return FormManagerBase.GetCurrent().GetTopForm(); }
+		}
+
+		public void Wait(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				Assert.True(game_.Frame(), "the game ended");
+			}
+		}
+
+		public void Key(string name, int frames = 1)
+		{
+			Canvas.GetInstance().PressKey(UnityEngine.Host.KeyBits(name));
+			Wait(frames);
+		}
+
+		public void Tap(int x, int y)
+		{
+			Assert.NotNull(GameView.GetInstance().Tap(x, y));
+			Wait(1);
+		}
+
+		public string Screen()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (Graphics.TextRecord t in Canvas.GetInstance().GetGraphics().GetTexts())
+			{
+				sb.Append(t.text_).Append('\n');
+			}
+			return sb.ToString();
+		}
+
+		// Presses keys until the screen shows the text, or fails.
+		public void KeyUntil(string name, string text, int tries = 60)
+		{
+			for (int i = 0; i < tries && !Screen().Contains(text); i++)
+			{
+				Key(name);
+			}
+			Assert.Contains(text, Screen());
+		}
+	}
+}

@@ -93,7 +93,7 @@ namespace Program.Tests
 				d.Key("DOWN");
 				d.Key("SELECT");
 				d.Wait(1);
-				Assert.Contains("キャラ  << 00 >>", d.Screen());
+				Assert.Contains("キャラ  <<  0 >>", d.Screen());
 				d.Key("SOFT2");
 
 				// 車確認: 10色目まで

@@ -80,6 +80,34 @@ namespace Program.Tests
 			return sb.ToString();
 		}
 
+		// From the title: a new game in the first slot, its opening talk read through, the room on top.
+		public void NewGame()
+		{
+			Key("SELECT");
+			Key("DOWN");
+			Key("SELECT");
+			Key("LEFT");
+			Key("SELECT");
+			ToRoom();
+		}
+
+		// Reads talks and closes what is open until the room is on top.
+		public void ToRoom()
+		{
+			for (int i = 0; i < 100 && !(Top is form.RoomForm); i++)
+			{
+				int type = Top is form.SubForm ? ((form.SubForm)Top).type_ : -1;
+				Key(type == 0 || type == 1 || type == 8 || type == 11 || type == 53 || type == -1 ? "SELECT" : "SOFT2");
+			}
+			Assert.IsType<form.RoomForm>(Top);
+		}
+
+		// The text of the last frame as one line, so that wrapped lines read whole.
+		public string Flat()
+		{
+			return Screen().Replace("\n", "");
+		}
+
 		// Presses keys until the screen shows the text, or fails.
 		public void KeyUntil(string name, string text, int tries = 60)
 		{

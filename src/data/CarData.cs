@@ -44,6 +44,7 @@ namespace data
 		public int[][] tuneUp_;// ﾁｭｰﾆﾝｸﾞ項目毎の上昇値（初回,最終）
 		public int levelMax_;// ﾚﾍﾞﾙ上限
 		public int[][] levelUp_;// ﾁｭｰﾆﾝｸﾞ項目毎のﾚﾍﾞﾙｱｯﾌﾟ上昇値（初回,最終）
+		public int[] lvupExp_;// ﾚﾍﾞﾙｱｯﾌﾟに必要な経験値（初回,最終）
 		public int analyze_;// 分解で得られる研究ﾃﾞｰﾀの最大値
 		public int bodyResource_;// 車体ﾘｿｰｽ（100以上はﾁｰﾑｶﾗｰ）
 		public int tireResource_;// ﾀｲﾔﾘｿｰｽ
@@ -87,6 +88,7 @@ namespace data
 			this.driverOffset_ = main.AppData.GetInt2Array (s [p++]);
 			this.explain_ = s [p++];
 			this.flag_ = JInteger.ParseInt (s [p++]);
+			this.lvupExp_ = main.AppData.GetIntArray (s [p++]);
 			if (this.tuneMax_ == -1) {
 				this.tuneMax_ = 5;
 			}
@@ -243,6 +245,15 @@ namespace data
 		{
 			int[] up = this.tuneUp_ [tune];
 			return Graph.Easing (up [0], up [1], this.tuneMax_ - 1, count, 0);
+		}
+
+		// ﾚﾍﾞﾙｱｯﾌﾟに必要な経験値（-1は上限）
+		public int GetLevelExp ()
+		{
+			if (this.level_ >= this.levelMax_) {
+				return -1;
+			}
+			return Graph.Easing (this.lvupExp_ [0], this.lvupExp_ [1], this.levelMax_ - 1, this.level_, 0);
 		}
 
 		// ﾚﾍﾞﾙｱｯﾌﾟ時のﾁｭｰﾆﾝｸﾞ項目毎の上昇値

@@ -1,5 +1,6 @@
 using System;
 using kairo.unity.form;
+using kairo.unity.surface;
 using kairo.unity.ui;
 using kairo.unity.util;
 using java.util;
@@ -23,18 +24,32 @@ namespace form
 		private const int STATE_START = 1;// スタート前
 		private const int STATE_RUN = 2;// 走行中
 		private const int STATE_RESULT = 3;// 結果
+		private const int STATE_RANK = 4;// グランプリの順位
 		// スタート前のフレーム
-		private const int START_FRAMES = 30;
+		private const int START_FRAMES = 40;
 		// 1フレームで進むレースの時間 (1/100秒)
 		private const int TIME_STEP = 100;
+		// 後ろのグリッドの間隔
+		private const int GRID_STEP = 20;
 		private const int KEYBIT_SELECT = 1 << 20;
 		// ソフトキー
+		private const int SOFT_NEXT = 4;
 		private const int SOFT_MENU = 8;
 		private const int SOFT_SKIP = 19;
-		private const int SOFT_NEXT = 4;
+		// コース図の場所
+		private const int MAP_X = 8;
+		private const int MAP_Y = 40;
+		private const int MAP_W = 224;
+		private const int MAP_H = 96;
+		// 順位表の行
+		private const int LIST_Y = 142;
+		private const int LIST_H = 15;
+		private static readonly string[] TROPHY_NAME = new string[] {"金", "銀", "銅"};
 
 		// 走るエントリー
 		private EntryData ed_;
+		// 走るレース (ed_.nextCircuit_)
+		private int race_;
 		// チームの車 {ガレージ, グループ}
 		public int[][] entrants_;
 		// 出走する車
@@ -56,10 +71,20 @@ namespace form
 		// 走行テストのトップタイム
 		private int topTime_;
 		// 結果
-		private int[][] order_;
+		private RaceRecord record_;
 		private bool retire_;
-		// 背景を描き直す
+		private int rank_;
+		private int prize_;
+		private int point_;
+		private SubForm rankForm_;
+		// 背景 (コース図の線) と縮尺
+		private int[][] offscreen_;
 		private bool invalidOffscreen_;
+		private float mapScale_;
+		private float mapLeft_;
+		private float mapTop_;
+		private int mapMinX_;
+		private int mapMinY_;
 
 		public RaceForm() : base(FORM_ID)
 		{
@@ -78,16 +103,68 @@ namespace form
 			invalidOffscreen_ = true;
 		}
 
+		/**
+		 * レースの週: 出走の準備を出す (出走できる車が無ければ棄権)
+		 */
+		public bool Ready(int entry)
+		{
+			apdat_.save_.ints[25] = entry;
+			EntryData ed = apdat_.entryData_[entry];
+			bool driver = false;
+			for (int i = 0; i < apdat_.groups_.Length; i++)
+			{
+				if (apdat_.groups_[i].driver_ != -1)
+				{
+					driver = true;
+				}
+			}
+			bool car = false;
+			for (int i = 0; i < apdat_.garage_.Length; i++)
+			{
+				if (apdat_.garage_[i] != null && apdat_.garage_[i].state_ == Car.STATE_NORMAL)
+				{
+					car = true;
+				}
+			}
+			if (!driver || !car)
+			{
+				ed_ = ed;
+				ed_.Retire();
+				NextCircuit();
+				if (!driver)
+				{
+					apdat_.Push(SubForm.MakeDialog(LT("ﾄﾞﾗｲﾊﾞｰがいないので\n<0>を棄権しました", ed.name_)));
+				}
+				else
+				{
+					apdat_.Push(SubForm.MakeDialog(LT("出走できるﾏｼﾝがないので\n<0>を棄権しました", ed.name_)));
+				}
+				return true;
+			}
+			apdat_.Push(new SubForm(SubForm.TYPE_RACE_READY));
+			return true;
+		}
+
+		/**
+		 * 出走: 選んだ車 {ガレージ, グループ} でレースを始める
+		 */
+		public bool Start(int[][] entrants)
+		{
+			entrants_ = entrants;
+			return FormManager.GetInstance().ChangeCurrentForm(this, false);
+		}
+
 		public override bool Init()
 		{
 			base.Init();
 			canvas_.DecideKeyState();
 			apdat_.ClearPopupMessages();
 			ed_ = apdat_.entryData_[apdat_.save_.ints[25]];
+			race_ = ed_.nextCircuit_;
 			CircuitData circuit = ed_.GetCircuit();
 			laps_ = ed_.GetCircuitParam()[EntryData.CIRCUIT_LAPS];
 
-			// マップ
+			// マップ (Setupの前にmap_を置く)
 			Map map = new Map();
 			apdat_.map_ = map;
 			JarInflater jar = new JarInflater(System.IO.Path.Combine(AppContext.BaseDirectory, "res"));
@@ -109,20 +186,24 @@ namespace form
 				human.car_ = car;
 				human.driver_ = apdat_.groups_[group].driver_;
 				human.team_ = 0;
-				human.color_ = apdat_.teamData_[0].color_;
+				human.color_ = car.color_;
 				vec.AddElement(human);
 			}
 			int players = vec.Size();
-			// ライバル
+			// ライバル (エントリーの出場チーム)
 			for (int i = 0; i < ed_.racers_.Length; i++)
 			{
 				int[] racer = ed_.racers_[i];
 				Car car = new Car(racer[EntryData.RACER_TEAM], -1, racer[EntryData.RACER_CAR]);
+				car.status_[0] = racer[EntryData.RACER_SPEED];
+				car.status_[1] = racer[EntryData.RACER_ACCEL];
+				car.status_[2] = racer[EntryData.RACER_CURVE];
 				Human human = new Human(Human.TYPE_CAR, 1000 + racer[EntryData.RACER_CAR]);
 				human.car_ = car;
 				human.driver_ = racer[EntryData.RACER_CHARA];
 				human.team_ = racer[EntryData.RACER_TEAM];
 				human.color_ = apdat_.teamData_[human.team_].color_;
+				car.color_ = human.color_;
 				vec.AddElement(human);
 			}
 			racers_ = new Human[vec.Size()];
@@ -133,11 +214,11 @@ namespace form
 			{
 				racers_[i] = (Human)vec.ElementAt(i);
 				goalTimes_[i] = -1;
-				// グリッドに並べる (後ろのグリッドはスタートラインから離れる)
+				// グリッドに並べる (グリッドより多い車はその後ろ)
 				int[] grid = map.grids_[i % map.grids_.Length];
 				racers_[i].x_ = grid[0];
 				racers_[i].y_ = grid[1];
-				dists_[i] = -(i / map.grids_.Length) * 20;
+				dists_[i] = -(i / map.grids_.Length + 1) * GRID_STEP;
 				if (i < players)
 				{
 					lapTimes_[i] = circuit.GetPreliminary(ed_, 0, racers_[i].car_, true);
@@ -150,14 +231,18 @@ namespace form
 			}
 			time_ = 0;
 			frame_ = 0;
-			order_ = null;
+			record_ = null;
 			retire_ = false;
+			rank_ = -1;
+			prize_ = 0;
+			point_ = 0;
+			rankForm_ = null;
 			topTime_ = -1;
 			setupIndex_ = 0;
 			setupForm_ = null;
 			state_ = STATE_SETUP;
 			apdat_.PlayBgm(AppData.BGM[2]);
-			SetSoftLabel(AppData.softLabels_[SOFT_SKIP], AppData.softLabels_[SOFT_MENU], null, null);
+			SetSoftLabel(null, null, null, null);
 			return true;
 		}
 
@@ -196,7 +281,7 @@ namespace form
 				{
 					steps = 2;
 				}
-				// スキップは最後まで走らせる
+				// スキップはゴールまで走らせる
 				if (apdat_.IsPushSoftLabel(SOFT_SKIP))
 				{
 					steps = int.MaxValue;
@@ -209,7 +294,22 @@ namespace form
 			}
 			else if (state_ == STATE_RESULT)
 			{
+				frame_++;
 				if (apdat_.IsPushSoftLabel(SOFT_NEXT, KEYBIT_SELECT))
+				{
+					// グランプリは順位を見せてから
+					if (ed_.type_ == EntryData.TYPE_GRANDPRIX)
+					{
+						state_ = STATE_RANK;
+						rankForm_ = new SubForm(SubForm.TYPE_RANK);
+						return Push(rankForm_);
+					}
+					return BackToRoom();
+				}
+			}
+			else if (state_ == STATE_RANK)
+			{
+				if (formMan_.GetFormIndex(rankForm_) == -1)
 				{
 					return BackToRoom();
 				}
@@ -251,12 +351,13 @@ namespace form
 		}
 
 		/**
-		 * 1フレーム走らせる
+		 * 1フレーム走らせる: 1周のタイムの速さで距離を進める
 		 */
 		private void Run()
 		{
 			Map map = apdat_.map_;
 			time_ += TIME_STEP;
+			float total = map.totalDistance_ * laps_;
 			bool all = true;
 			for (int i = 0; i < racers_.Length; i++)
 			{
@@ -265,10 +366,9 @@ namespace form
 					continue;
 				}
 				dists_[i] += map.totalDistance_ * TIME_STEP / lapTimes_[i];
-				float total = map.totalDistance_ * laps_;
 				if (dists_[i] >= total)
 				{
-					// ゴールの時間はフレームの中で割り戻す
+					// ゴールのタイムはフレームの中で割り戻す
 					float over = (dists_[i] - total) * lapTimes_[i] / map.totalDistance_;
 					goalTimes_[i] = time_ - (int)over;
 					dists_[i] = total;
@@ -286,7 +386,7 @@ namespace form
 		}
 
 		/**
-		 * コース上の位置: 今の区間と赤点の間
+		 * コース上の位置: 今の区間 (untilDist_ が距離以下の最後の赤点) の中
 		 */
 		private void SetPosition(Human human, float dist)
 		{
@@ -309,7 +409,11 @@ namespace form
 			float rate = 0;
 			if (cp.dist_ > 0)
 			{
-				rate = AppData.Clamp((int)((d - cp.untilDist_) * 1000 / cp.dist_), 0, 1000) / 1000f;
+				rate = (d - cp.untilDist_) / cp.dist_;
+				if (rate > 1)
+				{
+					rate = 1;
+				}
 			}
 			human.x_ = prev.targetPos_.GetX() + (cp.targetPos_.GetX() - prev.targetPos_.GetX()) * rate;
 			human.y_ = prev.targetPos_.GetZ() + (cp.targetPos_.GetZ() - prev.targetPos_.GetZ()) * rate;
@@ -319,105 +423,160 @@ namespace form
 			}
 		}
 
+		/** 走った周回 (1から) */
+		private int GetLap(int index)
+		{
+			if (goalTimes_[index] != -1 || apdat_.map_ == null)
+			{
+				return laps_;
+			}
+			return AppData.Clamp((int)(dists_[index] / apdat_.map_.totalDistance_) + 1, 1, laps_);
+		}
+
+		/** 今の順位の並び (ゴールした順、次に走った距離の順) */
+		private int[] GetOrder()
+		{
+			int[] order = new int[racers_.Length];
+			for (int i = 0; i < order.Length; i++)
+			{
+				order[i] = i;
+			}
+			for (int i = 0; i < order.Length - 1; i++)
+			{
+				for (int j = order.Length - 1; j > i; j--)
+				{
+					if (IsAhead(order[j], order[j - 1]))
+					{
+						int wk = order[j];
+						order[j] = order[j - 1];
+						order[j - 1] = wk;
+					}
+				}
+			}
+			return order;
+		}
+
+		private bool IsAhead(int a, int b)
+		{
+			if (goalTimes_[a] != -1 && goalTimes_[b] != -1)
+			{
+				return goalTimes_[a] < goalTimes_[b];
+			}
+			if (goalTimes_[a] != -1 || goalTimes_[b] != -1)
+			{
+				return goalTimes_[a] != -1;
+			}
+			return dists_[a] > dists_[b];
+		}
+
 		/**
 		 * ゴール (retire: 棄権)
+		 * 成績を記録し、賞金と回数を数える。次のレースへ進めるのは結果を見た後
 		 */
 		public void Goal(bool retire)
 		{
-			if (state_ == STATE_RESULT)
+			if (state_ == STATE_RESULT || state_ == STATE_RANK)
 			{
 				return;
 			}
 			retire_ = retire;
-			int race = ed_.nextCircuit_;
+			bool last = ed_.nextCircuit_ + 1 >= ed_.circuits_.Length;
 			CircuitData circuit = ed_.GetCircuit();
 			if (retire)
 			{
 				ed_.Retire();
+				record_ = ed_.record_.records_[race_];
+				rank_ = -1;
 			}
 			else
 			{
-				ed_.record_.AddRaceRecord(MakeRaceRecord());
-				RaceRecord rr = ed_.record_.records_[race];
-				// チームの順位と賞金
-				int rank = -1;
-				for (int i = 0; i < rr.racers_.Length; i++)
+				record_ = MakeRaceRecord();
+				ed_.record_.AddRaceRecord(record_);
+				rank_ = 0;
+				for (int i = 0; i < record_.racers_.Length; i++)
 				{
-					if (rr.racers_[i][0] == 0)
+					if (record_.racers_[i][0] == 0)
 					{
-						rank = i;
+						rank_ = i;
 						break;
 					}
 				}
+				// 前回の順位 (グランプリの最終戦はチーム順位)
+				int rank = rank_;
+				if (ed_.type_ == EntryData.TYPE_GRANDPRIX && last)
+				{
+					rank = GetTeamRank();
+				}
 				apdat_.save_.ints[17] = rank;
-				int prize = ed_.GetPrize(race, rank);
-				apdat_.AddMoney(prize);
-				apdat_.save_.lngs[2] += prize;
-				apdat_.save_.ints[51]++;
-				if (rank == 0)
+				point_ = record_.GetTeamRecord(0)[1];
+				// 賞金
+				prize_ = ed_.GetPrize(race_, rank_);
+				apdat_.AddMoney(prize_);
+				apdat_.AddReport(0, 0, prize_);
+				apdat_.save_.lngs[2] += prize_;
+				if (rank_ == 0)
 				{
 					apdat_.save_.ints[52]++;
 				}
+				// 最速ラップ
 				for (int i = 0; i < racers_.Length; i++)
 				{
-					if (racers_[i].team_ != 0)
-					{
-						continue;
-					}
-					Character chara = apdat_.characters_[racers_[i].driver_];
-					chara.entryCount_++;
-					if (rank == 0 && rr.racers_[0][1] == racers_[i].driver_)
-					{
-						chara.entryWin_++;
-						chara.prizeTotal_ += prize;
-					}
-					// 最速ラップ
-					if (lapTimes_[i] < circuit.bestTime_)
+					if (racers_[i].team_ == 0 && lapTimes_[i] < circuit.bestTime_)
 					{
 						circuit.bestTime_ = lapTimes_[i];
 					}
 				}
+				if (ed_.type_ == EntryData.TYPE_GRANDPRIX && last)
+				{
+					if (rank == 0)
+					{
+						apdat_.ExecEvent(166, LT(ed_.name_), null);
+					}
+					else
+					{
+						apdat_.ExecEvent(165, LT(ed_.name_) + "\t" + (rank + 1), null);
+					}
+				}
 			}
+			apdat_.save_.ints[51]++;
+			// ドライバーの成績、セッティングは元に戻す
 			for (int i = 0; i < racers_.Length; i++)
 			{
-				if (racers_[i].team_ == 0)
+				if (racers_[i].team_ != 0)
 				{
-					for (int j = 0; j < racers_[i].car_.driveBonus_.Length; j++)
+					continue;
+				}
+				Character chara = apdat_.characters_[racers_[i].driver_];
+				chara.entryCount_++;
+				if (!retire && record_.racers_[rank_][1] == racers_[i].driver_)
+				{
+					chara.prizeTotal_ += prize_;
+					if (rank_ == 0)
 					{
-						racers_[i].car_.driveBonus_[j] = 0;
+						chara.entryWin_++;
 					}
 				}
-			}
-			order_ = ed_.record_.records_[race].racers_;
-			ed_.nextCircuit_++;
-			if (ed_.nextCircuit_ >= ed_.circuits_.Length)
-			{
-				int rank = 0;
-				for (int i = 0; i < ed_.record_.temas_.Length; i++)
+				for (int j = 0; j < racers_[i].car_.driveBonus_.Length; j++)
 				{
-					if (ed_.record_.temas_[i][0] == 0)
-					{
-						rank = i;
-						break;
-					}
+					racers_[i].car_.driveBonus_[j] = 0;
 				}
-				if (ed_.type_ == EntryData.TYPE_FREE)
-				{
-					rank = AppData.ClampMin(apdat_.save_.ints[17], 0);
-				}
-				if (ed_.highRank_ == -1 || rank < ed_.highRank_)
-				{
-					ed_.highRank_ = rank;
-				}
-				if (rank == 0)
-				{
-					ed_.championCount_++;
-				}
-				ed_.EntryFinish();
 			}
 			state_ = STATE_RESULT;
 			frame_ = 0;
 			SetSoftLabel(null, AppData.softLabels_[SOFT_NEXT], null, null);
+		}
+
+		/** グランプリのチーム順位 (0から) */
+		private int GetTeamRank()
+		{
+			for (int i = 0; i < ed_.record_.temas_.Length; i++)
+			{
+				if (ed_.record_.temas_[i][0] == 0)
+				{
+					return i;
+				}
+			}
+			return ed_.record_.temas_.Length;
 		}
 
 		/**
@@ -481,24 +640,269 @@ namespace form
 		}
 
 		/**
-		 * 部屋へ戻る (グランプリは順位を見せる)
+		 * 次のレースへ。最後のレースならエントリーを終えて最高順位と優勝回数を残す
+		 */
+		private void NextCircuit()
+		{
+			ed_.nextCircuit_++;
+			if (ed_.nextCircuit_ < ed_.circuits_.Length)
+			{
+				return;
+			}
+			int rank = apdat_.save_.ints[17];
+			if (ed_.type_ == EntryData.TYPE_GRANDPRIX)
+			{
+				rank = GetTeamRank();
+			}
+			if (rank >= 0 && (ed_.highRank_ == -1 || rank < ed_.highRank_))
+			{
+				ed_.highRank_ = rank;
+			}
+			if (rank == 0)
+			{
+				ed_.championCount_++;
+			}
+			ed_.EntryFinish();
+		}
+
+		/**
+		 * 部屋へ戻る
 		 */
 		private bool BackToRoom()
 		{
+			NextCircuit();
 			apdat_.map_.Dispose();
 			apdat_.map_ = null;
-			formMan_.ChangeCurrentForm(apdat_.frmRoom_, false);
-			if (ed_.type_ == EntryData.TYPE_GRANDPRIX)
+			offscreen_ = null;
+			return formMan_.ChangeCurrentForm(apdat_.frmRoom_, false);
+		}
+
+		/** 車の名前 (ドライバー、いなければチーム) */
+		private string GetRacerName(int team, int chara)
+		{
+			if (chara != -1)
 			{
-				SubForm sf = new SubForm(SubForm.TYPE_RANK);
-				sf.arg1_ = ed_.id_;
-				apdat_.Push(sf);
+				return apdat_.characters_[chara].name_;
 			}
-			return true;
+			return apdat_.teamData_[team].name_;
+		}
+
+		/**
+		 * 背景: コースの内線と外線を縮尺して線にする
+		 */
+		private void MakeOffscreen()
+		{
+			Map map = apdat_.map_;
+			int minX = int.MaxValue;
+			int minY = int.MaxValue;
+			int maxX = int.MinValue;
+			int maxY = int.MinValue;
+			for (int i = 0; i < map.courseLines_.Length; i++)
+			{
+				for (int j = 0; j < map.courseLines_[i].Length; j++)
+				{
+					int[] p = map.courseLines_[i][j];
+					minX = System.Math.Min(minX, p[0]);
+					minY = System.Math.Min(minY, p[1]);
+					maxX = System.Math.Max(maxX, p[0]);
+					maxY = System.Math.Max(maxY, p[1]);
+				}
+			}
+			mapScale_ = System.Math.Min(MAP_W * 1000 / System.Math.Max(maxX - minX, 1), MAP_H * 1000 / System.Math.Max(maxY - minY, 1)) / 1000f;
+			mapMinX_ = minX;
+			mapMinY_ = minY;
+			mapLeft_ = MAP_X + (MAP_W - (maxX - minX) * mapScale_) / 2;
+			mapTop_ = MAP_Y + (MAP_H - (maxY - minY) * mapScale_) / 2;
+			Vector lines = new Vector();
+			for (int i = 0; i < map.courseLines_.Length; i++)
+			{
+				int[][] line = map.courseLines_[i];
+				for (int j = 0; j < line.Length; j++)
+				{
+					int[] p0 = line[j];
+					int[] p1 = line[(j + 1) % line.Length];
+					lines.AddElement(new int[] {MapToScreenX(p0[0]), MapToScreenY(p0[1]), MapToScreenX(p1[0]), MapToScreenY(p1[1])});
+				}
+			}
+			offscreen_ = new int[lines.Size()][];
+			for (int i = 0; i < offscreen_.Length; i++)
+			{
+				offscreen_[i] = (int[])lines.ElementAt(i);
+			}
+			invalidOffscreen_ = false;
+		}
+
+		private int MapToScreenX(float x)
+		{
+			return (int)(mapLeft_ + (x - mapMinX_) * mapScale_);
+		}
+
+		private int MapToScreenY(float y)
+		{
+			return (int)(mapTop_ + (y - mapMinY_) * mapScale_);
 		}
 
 		public override void Draw(Graphics g)
 		{
+			int dx = (view_.GetGameWidth() - 240) / 2;
+			int dy = (view_.GetGameHeight() - 240) / 2;
+			g.SetOrigin(dx, dy);
+			try
+			{
+				_draw(g);
+			}
+			finally
+			{
+				g.SetOrigin(0, 0);
+			}
+			apdat_.DrawPopupMessage(g, view_.GetGameHeight());
+		}
+
+		private void _draw(Graphics g)
+		{
+			g.SetColor(Graphics.GetColorOfRGB(86, 140, 70));
+			g.FillRect(0, 0, 240, 240);
+			if (ed_ == null || apdat_.map_ == null)
+			{
+				return;
+			}
+			CircuitData circuit = apdat_.circuitData_[ed_.circuits_[race_][EntryData.CIRCUIT_ID]];
+
+			// 見出し: レースとコース、周回とタイム
+			apdat_.DrawFillArcRect(g, 2, 2, 236, 34, 4, Graphics.GetColorOfRGB(34, 48, 82), Graphics.GetColorOfRGB(28, 28, 28));
+			g.SetColor(Graphics.GetColorOfRGB(245, 255, 241));
+			string title = ed_.name_;
+			if (ed_.type_ == EntryData.TYPE_GRANDPRIX)
+			{
+				title = title + " R" + (race_ + 1);
+			}
+			g.DrawString(title, 8, 4);
+			g.DrawString(circuit.name_, 232, 4, Graphics.RIGHT);
+			g.SetColor(Graphics.GetColorOfRGB(255, 220, 60));
+			int lead = 0;
+			if (racers_.Length > 0)
+			{
+				lead = GetLap(GetOrder()[0]);
+			}
+			g.DrawString(LT("LAP <0>/<1>", lead + "\t" + laps_), 8, 19);
+			g.DrawString(apdat_.GetTimeString(time_), 232, 19, Graphics.RIGHT);
+
+			// コース図と車
+			if (offscreen_ == null || invalidOffscreen_)
+			{
+				MakeOffscreen();
+			}
+			g.SetColor(Graphics.GetColorOfRGB(120, 120, 120));
+			for (int i = 0; i < offscreen_.Length; i++)
+			{
+				int[] l = offscreen_[i];
+				g.DrawLine(l[0], l[1], l[2], l[3], 2);
+			}
+			for (int i = racers_.Length - 1; i >= 0; i--)
+			{
+				Human human = racers_[i];
+				apdat_.DrawCar(g, MapToScreenX(human.x_), MapToScreenY(human.y_), human.GetCarData(), 1, human.color_, human.driver_, time_ / TIME_STEP);
+			}
+
+			if (state_ == STATE_RESULT || state_ == STATE_RANK)
+			{
+				DrawResult(g);
+				return;
+			}
+
+			// 順位
+			int[] order = GetOrder();
+			int y = LIST_Y;
+			for (int i = 0; i < order.Length && y + LIST_H <= 240; i++)
+			{
+				int n = order[i];
+				Human human = racers_[n];
+				g.SetColor(Graphics.GetColorOfRGB(245, 245, 245));
+				if (human.team_ == 0)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(255, 220, 60));
+				}
+				g.DrawString(LT("<0>位", i + 1), 8, y);
+				g.DrawString(GetRacerName(human.team_, human.driver_), 40, y);
+				if (goalTimes_[n] != -1)
+				{
+					g.DrawString(apdat_.GetTimeString(goalTimes_[n]), 232, y, Graphics.RIGHT);
+				}
+				else
+				{
+					g.DrawString(LT("<0>周目", GetLap(n)), 232, y, Graphics.RIGHT);
+				}
+				y += LIST_H;
+			}
+
+			if (state_ == STATE_SETUP)
+			{
+				g.SetColor(Graphics.GetColorOfRGB(245, 245, 245));
+				g.DrawString("走行テスト", 120, MAP_Y + MAP_H / 2, Graphics.HCENTER);
+			}
+			else if (state_ == STATE_START)
+			{
+				int count = 3 - frame_ * 4 / START_FRAMES;
+				g.SetColor(Graphics.GetColorOfRGB(255, 220, 60));
+				if (count > 0)
+				{
+					g.DrawString(count, 120, MAP_Y + MAP_H / 2, Graphics.HCENTER);
+				}
+				else
+				{
+					g.DrawString("スタート!", 120, MAP_Y + MAP_H / 2, Graphics.HCENTER);
+				}
+			}
+		}
+
+		/**
+		 * 結果: 順位とタイム、賞金、トロフィー、ポイント
+		 */
+		private void DrawResult(Graphics g)
+		{
+			int[] wnd = DrawWindow(g, 218, 200, LT("レース結果"), 8, 4, 38, 0, WNDFLAG_BOX);
+			int left = wnd[WNDRET_BOX_LEFT] + 6;
+			int right = wnd[WNDRET_BOX_RIGHT] - 6;
+			int y = wnd[WNDRET_BOX_TOP] + 4;
+			int rank = 0;
+			if (retire_)
+			{
+				g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+				g.DrawString(LT("<0>は棄権しました", apdat_.teamData_[0].name_), 120, y, Graphics.HCENTER);
+				y += LIST_H;
+			}
+			for (int i = 0; i < record_.racers_.Length && y + LIST_H <= wnd[WNDRET_BOX_BOTTOM]; i++)
+			{
+				int[] racer = record_.racers_[i];
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+				if (racer[0] == 0)
+				{
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 255));
+				}
+				g.DrawString(LT("<0>位", i + 1), left, y);
+				g.DrawString(GetRacerName(racer[0], racer[1]), left + 30, y);
+				g.DrawString(apdat_.GetTimeString(racer[2]), right, y, Graphics.RIGHT);
+				y += LIST_H;
+			}
+
+			y = wnd[WNDRET_BOX_BOTTOM] + 4;
+			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+			if (!retire_)
+			{
+				g.DrawString(LT("賞金 <0>", YEN("万円", prize_)), left, y);
+				if (ed_.type_ == EntryData.TYPE_GRANDPRIX)
+				{
+					g.DrawString(UNI("pt", point_), right, y, Graphics.RIGHT);
+				}
+				else if (rank_ >= 0 && rank_ < TROPHY_NAME.Length)
+				{
+					g.DrawString(LT("<0>ﾄﾛﾌｨｰ獲得", TROPHY_NAME[rank_]), right, y, Graphics.RIGHT);
+				}
+			}
+			y += 16;
+			g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+			g.DrawString("次へ", 120, y, Graphics.HCENTER);
+			GameView.AddTouch(SurfaceManagerBase.TYPE_SCREEN);
 		}
 	}
 }

@@ -31,6 +31,10 @@ namespace form
 		// ソフトキー
 		private const int SOFT_INFO = 12;
 		private const int SOFT_MENU = 8;
+		// ガレージの行をタッチでマシーンメニュー
+		private const int TOUCH_GARAGE = 0xC0000;
+		// メンバーの名前をタッチでメンバーメニュー
+		private const int TOUCH_MEMBER = 0xD0000;
 		private const int GROUP_Y = 62;
 		private const int GROUP_H = 58;
 		private const int GROUP_STEP = 62;
@@ -49,6 +53,9 @@ namespace form
 		private int group_;
 		// タップでグループ情報を開く
 		private bool openGroup_;
+		private bool openGarage_;
+		// タップしたメンバー (-1はなし)
+		private int openMember_ = -1;
 
 		public RoomForm() : base(FORM_ID)
 		{
@@ -114,10 +121,22 @@ namespace form
 					break;
 				}
 			}
+			// 吹き出し
+			for (int i = 0; i < apdat_.humans_[Human.TYPE_STAFF].Size(); i++)
+			{
+				((Human)apdat_.humans_[Human.TYPE_STAFF].ElementAt(i)).UpdateFukidashi();
+			}
 			if (formMan_.GetTopForm() != this)
 			{
 				openGroup_ = false;
 				return true;
+			}
+
+			// レースの週: 出走の準備
+			int race = apdat_.GetRaceEntry();
+			if (race != -1)
+			{
+				return apdat_.frmRace_.Ready(race);
 			}
 
 			// グループの選択
@@ -136,6 +155,18 @@ namespace form
 				openGroup_ = false;
 				SubForm sf = new SubForm(SubForm.TYPE_GROUPINFO);
 				sf.value1_ = group_;
+				return Push(sf);
+			}
+			if (openGarage_)
+			{
+				openGarage_ = false;
+				return Push(SubForm.MakeMachineMenu(8, 160));
+			}
+			if (openMember_ != -1)
+			{
+				SubForm sf = new SubForm(SubForm.TYPE_MEMBER_MENU, 80, 100);
+				sf.value1_ = openMember_;
+				openMember_ = -1;
 				return Push(sf);
 			}
 			if (Config.DEBUG_CMD && canvas_.CheckKeyPulse(KEYBIT_DEBUG))
@@ -257,6 +288,7 @@ namespace form
 			}
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			g.DrawString(LT("ガレージ <0>/<1>", cars + "\t" + apdat_.garage_.Length), 8, 222);
+			GameView.AddTouch(g, 11, 4, 218, 116, 18, TOUCH_GARAGE);
 			g.DrawString(LT("ｽﾎﾟﾝｻｰ <0>社", apdat_.sponsors_.Size()), 232, 222, Graphics.RIGHT);
 		}
 
@@ -278,6 +310,7 @@ namespace form
 			if (group.driver_ != -1)
 			{
 				g.DrawString(apdat_.characters_[group.driver_].name_, 230, y + 4, Graphics.RIGHT);
+				GameView.AddTouch(g, 11, 150, y + 2, 82, 16, TOUCH_MEMBER | group.driver_);
 			}
 			else
 			{
@@ -286,6 +319,12 @@ namespace form
 			}
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			g.DrawString(LT("ﾒｶﾆｯｸ <0>人", group.mechanic_.Size()), 10, y + 22);
+			int[] mechanics = apdat_.IntegerVectorToIntAry(group.mechanic_);
+			for (int i = 0; i < mechanics.Length; i++)
+			{
+				g.DrawString(apdat_.characters_[mechanics[i]].omit_, 80 + 38 * i, y + 22);
+				GameView.AddTouch(g, 11, 78 + 38 * i, y + 20, 36, 16, TOUCH_MEMBER | mechanics[i]);
+			}
 
 			// 作業
 			string work = WORK_NAME[0];
@@ -336,6 +375,16 @@ namespace form
 			{
 				group_ = AppData.Clamp(value, 0, apdat_.groups_.Length - 1);
 				openGroup_ = true;
+				return;
+			}
+			if ((type & unchecked((int)0xffff0000)) == TOUCH_GARAGE)
+			{
+				openGarage_ = true;
+				return;
+			}
+			if ((type & unchecked((int)0xffff0000)) == TOUCH_MEMBER)
+			{
+				openMember_ = value;
 				return;
 			}
 			base.SetTouchValue(type, value);

@@ -95,6 +95,7 @@ namespace form
 				|| type_ == TYPE_RACE_MENU
 				|| type_ == TYPE_OFFICE_MENU
 				|| type_ == TYPE_TUNE_MENU
+				|| type_ == TYPE_MACINE_MENU
 				|| type_ == TYPE_SAVE_MENU
 				|| type_ == TYPE_TALENT_MENU
 				|| type_ == TYPE_MEMBER_MENU
@@ -145,6 +146,18 @@ namespace form
 			else if (type_ == TYPE_RANK)
 			{
 				DrawRank(g);
+			}
+			else if (type_ == TYPE_RACE_READY)
+			{
+				DrawRaceReady(g);
+			}
+			else if (type_ == TYPE_CLEARPOINT)
+			{
+				DrawClearPoint(g);
+			}
+			else if (type_ == TYPE_MAKE_TEAM)
+			{
+				DrawMakeTeam(g);
 			}
 			else
 			{
@@ -589,6 +602,10 @@ namespace form
 			{
 				return UpdateEntry();
 			}
+			else if (type_ == TYPE_RACE_READY)
+			{
+				return UpdateRaceReady();
+			}
 			else if (type_ == TYPE_TRAINING)
 			{
 				return UpdateTraining();
@@ -632,6 +649,14 @@ namespace form
 			{
 				// 待ち終わり (Updateが待ちを数えてからここに来る)
 				return Pop();
+			}
+			else if (type_ == TYPE_CLEARPOINT)
+			{
+				return UpdateClearPoint();
+			}
+			else if (type_ == TYPE_MAKE_TEAM)
+			{
+				return UpdateMakeTeam();
 			}
 			else
 			{

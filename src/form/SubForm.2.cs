@@ -677,12 +677,12 @@ namespace form {
 					}
 				}
 				
-				for(int i=0 ; i<POINT_PAGE[0]-2 ; ++i){
+				for(int i=0 ; i<POINT_PAGE[0]-1 ; ++i){
 					values[4] += edPoints_[i];
 				}
 				edPoints_[4] = values[4];
 
-				for(int i=0 ; i<POINT_PAGE[1]-2 ; ++i){
+				for(int i=4 ; i<POINT_PAGE[1]-1 ; ++i){
 					values[10] += edPoints_[i];
 				}
 				edPoints_[10] = values[10];

@@ -1141,7 +1141,7 @@ namespace form {
 							}
 						}
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString2(LT("", empty), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString2(LT("空き<0>", empty), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					}
 				}
 				else
@@ -1272,7 +1272,7 @@ namespace form {
 						{
 							int carGroup = apdat_.GetCarGroup(car);
 							int progress = apdat_.groups_[carGroup].mecTime_ * 100 / apdat_.groups_[carGroup].mecMaxTime_;
-							g.DrawString(LT("", progress), 120f, (float)y, 2);
+							g.DrawString(LT("開発中 <0>%", progress), 120f, (float)y, 2);
 						}
 						else
 						{

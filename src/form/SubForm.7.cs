@@ -515,7 +515,7 @@ namespace form
 				int mx = main.AppData.ClampMax((frame_ - TYPE_SPONSOR_INTRODUCTION) * 3, 32);
 				if (mx > 0) {
 					g.SetClip(0, liney, 240, mx);
-					TextLayout.Draw(g, LT("", value1_), wnd1[WNDRET_BOX_LEFT] + 5, liney, wnd1[WNDRET_BOX_RIGHT] - wnd1[WNDRET_BOX_LEFT] - 10, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 2);
+					TextLayout.Draw(g, LT("研究ﾃﾞｰﾀを<0>手に入れました", value1_), wnd1[WNDRET_BOX_LEFT] + 5, liney, wnd1[WNDRET_BOX_RIGHT] - wnd1[WNDRET_BOX_LEFT] - 10, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 2);
 					g.ClearClip();
 				}
 				if (frame_ < TYPE_TALENT_MENU) {

@@ -67,7 +67,7 @@ namespace form
 						salary += this.apdat_.groups_[j].GetMechanicCost();
 					}
 					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
-					g.DrawString(MyFormBase.LT("", (long)count), 120f, (float)y, 4);
+					g.DrawString(MyFormBase.LT("<0>人", (long)count), 120f, (float)y, 4);
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					g.DrawString("月給", 125f, (float)y);
 					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
@@ -93,7 +93,7 @@ namespace form
 						}
 					}
 					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
-					g.DrawString(MyFormBase.LT("", (long)count), 120f, (float)y, 4);
+					g.DrawString(MyFormBase.LT("<0>種", (long)count), 120f, (float)y, 4);
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					g.DrawString("ﾊﾟｰﾂ", 125f, (float)y);
 					count = 0;
@@ -105,7 +105,7 @@ namespace form
 						}
 					}
 					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
-					g.DrawString(MyFormBase.LT("", (long)count), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.DrawString(MyFormBase.LT("<0>種", (long)count), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					Lib.SetFontSize(g, font, size);
 				}
 				else
@@ -154,7 +154,7 @@ namespace form
 					totalPay += this.apdat_.sponsorData_[sponsorId].GetBasePay();
 				}
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				g.DrawString(MyFormBase.LT("", (long)sponsorCount), (float)left, (float)(y + ((!MyFormBase.En()) ? 0 : -26)));
+				g.DrawString(MyFormBase.LT("契約 <0>社", (long)sponsorCount), (float)left, (float)(y + ((!MyFormBase.En()) ? 0 : -26)));
 				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
 				AppData.AddTouchCommandMargin(20, 0, 20, 0);
 				this.DrawCommand(g, MyFormBase.YEN("万", (long)totalPay), box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y + ((!MyFormBase.En()) ? 0 : -10), 4, this.select_ == 0, this.select_ == 0, AppData.GetTouchCommandDLGSelect(0));
@@ -163,7 +163,7 @@ namespace form
 				g.DrawString("残りｽﾎﾟﾝｻｰ枠", (float)left, (float)(y + ((!MyFormBase.En()) ? 0 : -14)));
 				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
 				AppData.AddTouchCommandMargin(0, 20, 20, 0);
-				this.DrawCommand(g, MyFormBase.LT("", (long)freeSlots), box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4, this.select_ == 1, this.select_ == 1, AppData.GetTouchCommandDLGSelect(1));
+				this.DrawCommand(g, MyFormBase.LT("<0>社", (long)freeSlots), box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4, this.select_ == 1, this.select_ == 1, AppData.GetTouchCommandDLGSelect(1));
 				bool hasNew = false;
 				for (int j = 0; j < this.apdat_.sponsorData_.Length; j++)
 				{

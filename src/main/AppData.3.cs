@@ -1450,10 +1450,23 @@ namespace main
 					chara.offerWeek_++;
 				}
 			}
+			// 月給と契約
+			if(newMonth)
+			{
+				UpdateStaffMonth();
+			}
 			// 半年毎のスポンサー報酬
 			if(newMonth && save_.ints[1] % 6 == 0 && sponsors_.Size() > 0)
 			{
-				Push(new SubForm(SubForm.TYPE_SPONSOR_PAY));
+				// 7月は上半期(0)、1月は下半期(1)の分
+				SubForm pay = new SubForm(SubForm.TYPE_SPONSOR_PAY);
+				pay.arg1_ = save_.ints[1] == 6 ? 0 : 1;
+				Push(pay);
+			}
+			// 最後の年が終わったらｸﾘｱﾎﾟｲﾝﾄの集計（報酬の画面より先に出る）
+			if(newYear && save_.ints[0] == GAME_YEARS)
+			{
+				Push(new SubForm(SubForm.TYPE_CLEARPOINT));
 			}
 			CheckScript(1);
 			if(newMonth)
@@ -1693,7 +1706,7 @@ namespace main
 				bool used = false;
 				for(int j = 0; j < groups_.Length; j++)
 				{
-					if(groups_[j].repair_ == car)
+					if(groups_[j].mecWork_ == Group.MECWORK_REPAIR && groups_[j].repair_ == car)
 					{
 						used = true;
 					}

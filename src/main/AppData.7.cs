@@ -1,0 +1,104 @@
+using System;
+using kairo.unity.util;
+using java.lang;
+using data;
+using game;
+
+namespace main
+{
+	/**
+	 * スポンサーの宣伝効果、ゲームの終わり（ﾊｲｽｺｱと引継ぎ）
+	 */
+	public partial class AppData
+	{
+		// この年数が過ぎたらｸﾘｱﾎﾟｲﾝﾄを集計する
+		public const int GAME_YEARS = 3;
+		// ﾚｰｽの宣伝効果（大会のﾚﾍﾞﾙ毎、優勝の時）
+		private const int PUBLICITY_LEVEL = 20;
+
+		/**
+		 * ﾚｰｽの宣伝効果を契約中のｽﾎﾟﾝｻｰと累計宣伝(save_.ints[50])に加える
+		 * @param rank 順位（0が優勝）
+		 */
+		public void AddRacePublicity(EntryData entry, int rank)
+		{
+			int value = entry.level_ * PUBLICITY_LEVEL / (ClampMin(rank, 0) + 1);
+			save_.ints[50] += value;
+			for(int i = 0; i < sponsors_.Size(); i++)
+			{
+				sponsorData_[((JInteger)sponsors_.ElementAt(i)).IntValue()].attention_ += value;
+			}
+		}
+
+		/**
+		 * ゲームの終わり：ﾊｲｽｺｱ（ｸﾘｱﾎﾟｲﾝﾄと最終資金）と、次のゲームに引き継げる
+		 * ガレージの車種・持っているﾊﾟｰﾂをシステムセーブに残す
+		 */
+		public void SetClearPoint(long point)
+		{
+			if(point > sysSave_.lngs[0])
+			{
+				sysSave_.lngs[0] = point;
+				sysSave_.strs[0] = save_.strs[0];
+			}
+			if(save_.lngs[0] > sysSave_.lngs[1])
+			{
+				sysSave_.lngs[1] = save_.lngs[0];
+				sysSave_.strs[1] = save_.strs[0];
+			}
+			for(int i = 0; i < garage_.Length; i++)
+			{
+				if(garage_[i] != null && garage_[i].state_ == Car.STATE_NORMAL)
+				{
+					sysSave_.bins[1][garage_[i].base_] = 1;
+					takeCars_[garage_[i].base_][0] = 1;
+				}
+			}
+			for(int i = 0; i < partsData_.Length; i++)
+			{
+				if(partsData_[i].state_ == PartsData.STATE_POSSESS)
+				{
+					sysSave_.bins[2][i] = 1;
+					takeParts_[i][0] = 1;
+				}
+			}
+			try
+			{
+				SaveSystem();
+			}
+			catch(System.Exception e)
+			{
+				Log.Info(e);
+			}
+		}
+
+		/**
+		 * 引継ぎ：新しいゲームのガレージに車種 car の車を置き、ﾊﾟｰﾂ parts を持たせる（-1はなし）
+		 */
+		public void TakeOver(int car, int parts)
+		{
+			if(car != -1)
+			{
+				CarData carData = carData_[car];
+				Car c = new Car(0, save_.ints[4]++, car);
+				c.parts_ = JTool.MakeArray<int[][]>(CAR_PARTS_SLOT, Car.PARTS_END);
+				for(int i = 0; i < c.parts_.Length; i++)
+				{
+					c.parts_[i][Car.PARTS_ID] = -1;
+				}
+				for(int i = 0; i < c.status_.Length; i++)
+				{
+					c.status_[i] = carData.GetStatus(c.drive_, i);
+				}
+				c.durability_ = c.GetStatus(3);
+				c.color_ = teamData_[0].color_;
+				carData.ChangeState(CarData.STATE_FINDED);
+				garage_[0] = c;
+			}
+			if(parts != -1)
+			{
+				partsData_[parts].ChangeState(PartsData.STATE_POSSESS);
+			}
+		}
+	}
+}

@@ -64,6 +64,7 @@ namespace Program.Tests
 			for (int row = 0; row < expected.Length; row++)
 			{
 				OpenMainMenu(d, row);
+				d.ReadTalks();
 				Assert.Equal(expected[row], TypeOf(d));
 				Assert.True(row > 0 || d.Data.CheckAlreadyEvent(221));
 				d.Key("SOFT2", 5);

@@ -34,6 +34,7 @@ namespace Program.Tests
 			{
 				man.RemoveAllForms();
 			}
+			AppData.GetInstance().ResetScriptQueue();
 			GameDriver d = new GameDriver();
 			d.game_ = new GameMain();
 			d.Wait(1);
@@ -89,6 +90,17 @@ namespace Program.Tests
 			Key("LEFT");
 			Key("SELECT");
 			ToRoom();
+			Wait(2);
+			ToRoom();
+		}
+
+		// Reads the talks that are up, to the screen below them.
+		public void ReadTalks()
+		{
+			for (int i = 0; i < 60 && Top is form.SubForm && ((form.SubForm)Top).type_ == 0; i++)
+			{
+				Key("SELECT");
+			}
 		}
 
 		// Reads talks and closes what is open until the room is on top.
@@ -97,7 +109,7 @@ namespace Program.Tests
 			for (int i = 0; i < 100 && !(Top is form.RoomForm); i++)
 			{
 				int type = Top is form.SubForm ? ((form.SubForm)Top).type_ : -1;
-				Key(type == 0 || type == 1 || type == 8 || type == 11 || type == 53 || type == -1 ? "SELECT" : "SOFT2");
+				Key(type == 0 || type == 1 || type == 8 || type == 11 || type == 53 || type == 75 || type == -1 ? "SELECT" : "SOFT2");
 			}
 			Assert.IsType<form.RoomForm>(Top);
 		}

@@ -133,6 +133,7 @@ namespace form
 
 		protected override void PreDraw()
 		{
+			AppData.GetInstance().UpdateScript();
 			base.PreDraw();
 		}
 

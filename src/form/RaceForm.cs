@@ -28,7 +28,7 @@ namespace form
 		// スタート前のフレーム
 		private const int START_FRAMES = 40;
 		// 1フレームで進むレースの時間 (1/100秒)
-		private const int TIME_STEP = 100;
+		private const int TIME_STEP = 200;
 		// 後ろのグリッドの間隔
 		private const int GRID_STEP = 20;
 		private const int KEYBIT_SELECT = 1 << 20;
@@ -864,7 +864,6 @@ namespace form
 			int left = wnd[WNDRET_BOX_LEFT] + 6;
 			int right = wnd[WNDRET_BOX_RIGHT] - 6;
 			int y = wnd[WNDRET_BOX_TOP] + 4;
-			int rank = 0;
 			if (retire_)
 			{
 				g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
@@ -885,6 +884,18 @@ namespace form
 				y += LIST_H;
 			}
 
+			// グランプリの最終戦は総合順位
+			if (ed_.type_ == EntryData.TYPE_GRANDPRIX && race_ + 1 >= ed_.circuits_.Length && y + LIST_H <= wnd[WNDRET_BOX_BOTTOM])
+			{
+				int total = GetTeamRank();
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+				g.DrawString(LT("総合 <0>位", total + 1), left, y);
+				if (total < TROPHY_NAME.Length)
+				{
+					g.DrawString(LT("<0>ﾄﾛﾌｨｰ獲得", TROPHY_NAME[total]), right, y, Graphics.RIGHT);
+				}
+			}
+
 			y = wnd[WNDRET_BOX_BOTTOM] + 4;
 			g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 			if (!retire_)
@@ -894,7 +905,7 @@ namespace form
 				{
 					g.DrawString(UNI("pt", point_), right, y, Graphics.RIGHT);
 				}
-				else if (rank_ >= 0 && rank_ < TROPHY_NAME.Length)
+				else if (rank_ < TROPHY_NAME.Length)
 				{
 					g.DrawString(LT("<0>ﾄﾛﾌｨｰ獲得", TROPHY_NAME[rank_]), right, y, Graphics.RIGHT);
 				}

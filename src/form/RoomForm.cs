@@ -32,7 +32,7 @@ namespace form
 		private const int SOFT_INFO = 12;
 		private const int SOFT_MENU = 8;
 		// ガレージの行をタッチでマシーンメニュー
-		private const int TOUCH_GARAGE = 0xC0000;
+		private const int TOUCH_GARAGE = 0x140000;
 		// メンバーの名前をタッチでメンバーメニュー
 		private const int TOUCH_MEMBER = 0xD0000;
 		private const int GROUP_Y = 62;
@@ -129,6 +129,7 @@ namespace form
 			if (formMan_.GetTopForm() != this)
 			{
 				openGroup_ = false;
+				openGarage_ = false;
 				return true;
 			}
 

@@ -31,6 +31,8 @@ namespace form
 		private int select_;
 		// 結果を読むメニュー
 		private SubForm saveMenu_;
+		// 引継ぎのあるﾁｰﾑ結成
+		private SubForm makeTeam_;
 
 		public TitleForm() : base(FORM_ID)
 		{
@@ -55,6 +57,16 @@ namespace form
 
 		public override bool Update()
 		{
+			if (makeTeam_ != null)
+			{
+				SubForm team = makeTeam_;
+				makeTeam_ = null;
+				if (team.result_ == 0)
+				{
+					return StartNewGame(team.list1_[0], team.list1_[1]);
+				}
+				return true;
+			}
 			if (saveMenu_ != null)
 			{
 				int result = saveMenu_.result_;
@@ -111,6 +123,23 @@ namespace form
 		 */
 		private bool StartNewGame()
 		{
+			// 前のゲームから引き継げる車があればﾁｰﾑ結成
+			for (int i = 0; i < apdat_.takeCars_.Length; i++)
+			{
+				if (apdat_.takeCars_[i][0] == 1)
+				{
+					makeTeam_ = new SubForm(SubForm.TYPE_MAKE_TEAM);
+					return Push(makeTeam_);
+				}
+			}
+			return StartNewGame(-1, -1);
+		}
+
+		/**
+		 * 引き継ぐ車種 car とﾊﾟｰﾂ parts (-1はなし) で始める
+		 */
+		private bool StartNewGame(int car, int parts)
+		{
 			apdat_.currentSaveSlot_ = select_;
 			apdat_.sysSave_.ints[10] = select_;
 			apdat_.NewGame();
@@ -119,6 +148,7 @@ namespace form
 			{
 				apdat_.save_.strs[0] = apdat_.teamData_[0].name_;
 			}
+			apdat_.TakeOver(car, parts);
 			try
 			{
 				apdat_.SaveSystem();

@@ -1450,11 +1450,8 @@ namespace main
 					chara.offerWeek_++;
 				}
 			}
-			// 月給と契約
-			if(newMonth)
-			{
-				UpdateStaffMonth();
-			}
+			// 体力、月給と契約
+			UpdateStaff(newMonth);
 			// 半年毎のスポンサー報酬
 			if(newMonth && save_.ints[1] % 6 == 0 && sponsors_.Size() > 0)
 			{

@@ -32,7 +32,7 @@ namespace main
 
 		/**
 		 * ゲームの終わり：ﾊｲｽｺｱ（ｸﾘｱﾎﾟｲﾝﾄと最終資金）と、次のゲームに引き継げる
-		 * ガレージの車種・持っているﾊﾟｰﾂをシステムセーブに残す
+		 * 手に入れた車種・持っているﾊﾟｰﾂをシステムセーブに残す
 		 */
 		public void SetClearPoint(long point)
 		{
@@ -46,12 +46,12 @@ namespace main
 				sysSave_.lngs[1] = save_.lngs[0];
 				sysSave_.strs[1] = save_.strs[0];
 			}
-			for(int i = 0; i < garage_.Length; i++)
+			for(int i = 0; i < carData_.Length; i++)
 			{
-				if(garage_[i] != null && garage_[i].state_ == Car.STATE_NORMAL)
+				if(carData_[i].state_ == CarData.STATE_FINDED)
 				{
-					sysSave_.bins[1][garage_[i].base_] = 1;
-					takeCars_[garage_[i].base_][0] = 1;
+					sysSave_.bins[1][i] = 1;
+					takeCars_[i][0] = 1;
 				}
 			}
 			for(int i = 0; i < partsData_.Length; i++)

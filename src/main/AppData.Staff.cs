@@ -4,14 +4,17 @@ using form;
 namespace main
 {
 	/**
-	 * 人材の月毎の処理
+	 * 人材の週毎・月毎の処理
 	 */
 	public partial class AppData
 	{
+		// 1週で回復する体力（最大値に対する%）
+		private const int STAMINA_RECOVER_RATE = 25;
+
 		/**
-		 * 月が変わった：ﾒｶﾆｯｸの月給を払い、ﾄﾞﾗｲﾊﾞｰの残り契約を1か月減らす（切れたら契約更新の画面）
+		 * 週が変わった：体力の回復。月が変わったらﾒｶﾆｯｸの月給を払い、ﾄﾞﾗｲﾊﾞｰの残り契約を1か月減らす（切れたら契約更新の画面）
 		 */
-		public void UpdateStaffMonth()
+		public void UpdateStaff(bool newMonth)
 		{
 			long salary = 0;
 			for(int i = 0; i < groups_.Length; i++)
@@ -23,6 +26,12 @@ namespace main
 					continue;
 				}
 				Character chara = characters_[driver];
+				int max = chara.status_[Character.STATUS_STAMINA];
+				chara.stamina_ = Clamp(chara.stamina_ + max * STAMINA_RECOVER_RATE / 100, 0, max);
+				if(!newMonth)
+				{
+					continue;
+				}
 				chara.contract_--;
 				if(chara.contract_ <= 0)
 				{
@@ -31,7 +40,7 @@ namespace main
 					Push(sf);
 				}
 			}
-			if(salary > 0)
+			if(newMonth && salary > 0)
 			{
 				AddReport(1, 3, salary);
 				SubMoney(salary);

@@ -101,7 +101,8 @@ namespace Program.Tests
 			// skip to the goal, reading the talks that come up over the race
 			for (int i = 0; i < 60 && !(d.Top == race && d.Screen().Contains("レース結果")); i++)
 			{
-				d.Key(TypeOf(d) == 0 ? "SELECT" : "SOFT1", 2);
+				// the level-ups of the car and its parts (72) come up over the result
+				d.Key(TypeOf(d) == 0 || TypeOf(d) == 72 ? "SELECT" : "SOFT1", TypeOf(d) == 72 ? 80 : 2);
 			}
 			Assert.Same(race, d.Top);
 			Assert.Contains("レース結果", d.Screen());

@@ -560,6 +560,12 @@ namespace form
 				{
 					racers_[i].car_.driveBonus_[j] = 0;
 				}
+				// 走った周回だけ傷み、走った経験が車種とﾊﾟｰﾂに入る
+				racers_[i].car_.durability_ = AppData.ClampMin(racers_[i].car_.durability_ - GetLap(i), 0);
+				if (!retire)
+				{
+					apdat_.AddCarExp(racers_[i].car_, racers_[i].driver_);
+				}
 			}
 			state_ = STATE_RESULT;
 			frame_ = 0;

@@ -1,6 +1,5 @@
 using data;
 using form;
-using game;
 using kairo.unity.ui;
 using main;
 using Xunit;
@@ -381,8 +380,8 @@ namespace Program.Tests
 				d.Wait(40);
 				Room(d);
 			}
-			// more raises than members: each member's bubble ends and lets the next one come
-			Assert.True(Sum(driver) + Sum(mechanic) + d.Data.save_.ints[22] - before > 3);
+			// a raise every week or two: more than the two (of at most +3) that a bubble never ending would allow
+			Assert.True(Sum(driver) + Sum(mechanic) + d.Data.save_.ints[22] - before > 6);
 		}
 
 		private static int Sum(Character c)

@@ -34,7 +34,7 @@ namespace form
 		// ガレージの行をタッチでマシーンメニュー
 		private const int TOUCH_GARAGE = 0x140000;
 		// メンバーの名前をタッチでメンバーメニュー
-		private const int TOUCH_MEMBER = 0xD0000;
+		private const int TOUCH_MEMBER = 0x150000;
 		private const int GROUP_Y = 62;
 		private const int GROUP_H = 58;
 		private const int GROUP_STEP = 62;

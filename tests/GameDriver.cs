@@ -109,7 +109,7 @@ namespace Program.Tests
 			for (int i = 0; i < 100 && !(Top is form.RoomForm); i++)
 			{
 				int type = Top is form.SubForm ? ((form.SubForm)Top).type_ : -1;
-				Key(type == 0 || type == 1 || type == 8 || type == 11 || type == 53 || type == 75 || type == -1 ? "SELECT" : "SOFT2");
+				Key(type == 0 || type == 1 || type == 8 || type == 11 || type == 14 || type == 53 || type == 66 || type == 75 || type == -1 ? "SELECT" : "SOFT2");
 			}
 			Assert.IsType<form.RoomForm>(Top);
 		}

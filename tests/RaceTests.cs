@@ -132,6 +132,9 @@ namespace Program.Tests
 			long money = ad.save_.lngs[0];
 			int races = ad.save_.ints[51];
 			int wins = ad.save_.ints[52];
+			int publicity = ad.save_.ints[50];
+			SponsorData sponsor = ad.sponsorData_[((java.lang.JInteger)ad.sponsors_.ElementAt(0)).IntValue()];
+			int attention = sponsor.attention_;
 			RunRace(d);
 
 			RaceRecord rr = ed.record_.records_[0];
@@ -142,6 +145,10 @@ namespace Program.Tests
 			Assert.Equal(money + ed.GetPrize(0, 0), ad.save_.lngs[0]);
 			Assert.Equal(races + 1, ad.save_.ints[51]);
 			Assert.Equal(wins + 1, ad.save_.ints[52]);
+			int gain = ad.garage_[0].GetStatus(5);
+			Assert.True(gain > 0);
+			Assert.Equal(publicity + gain, ad.save_.ints[50]);
+			Assert.Equal(System.Math.Min(attention + gain, sponsor.GetMaxSatisfaction()), sponsor.attention_);
 			Assert.Contains("賞金 100万円", d.Screen());
 			Assert.Contains("金ﾄﾛﾌｨｰ獲得", d.Screen());
 

@@ -565,6 +565,14 @@ namespace form
 				if (!retire)
 				{
 					apdat_.AddCarExp(racers_[i].car_, racers_[i].driver_);
+					// 宣伝効果は累計宣伝と契約中のｽﾎﾟﾝｻｰの注目に入る
+					int publicity = racers_[i].car_.GetStatus(5);
+					apdat_.save_.ints[50] += publicity;
+					for (int k = 0; k < apdat_.sponsors_.Size(); k++)
+					{
+						SponsorData sponsor = apdat_.sponsorData_[((java.lang.JInteger)apdat_.sponsors_.ElementAt(k)).IntValue()];
+						sponsor.attention_ = AppData.ClampMax(sponsor.attention_ + publicity, sponsor.GetMaxSatisfaction());
+					}
 				}
 			}
 			state_ = STATE_RESULT;

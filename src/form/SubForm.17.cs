@@ -1,4 +1,5 @@
-using System;
+using java.lang;
+using java.util;
 using kairo.unity.ui;
 using main;
 using surface;
@@ -157,12 +158,12 @@ namespace form
 					return Pop();
 				}
 				int[][] take = select_ == 0 ? apdat_.takeCars_ : apdat_.takeParts_;
-				java.util.Vector ids = new java.util.Vector();
+				Vector ids = new Vector();
 				for (int i = 0; i < take.Length; i++)
 				{
 					if (take[i][0] == 1)
 					{
-						ids.AddElement(new java.lang.JInteger(i));
+						ids.AddElement(new JInteger(i));
 					}
 				}
 				if (ids.Size() == 0)

@@ -1,34 +1,16 @@
-using System;
 using kairo.unity.util;
-using java.lang;
 using data;
 using game;
 
 namespace main
 {
 	/**
-	 * スポンサーの宣伝効果、ゲームの終わり（ﾊｲｽｺｱと引継ぎ）
+	 * ゲームの終わり（ﾊｲｽｺｱと引継ぎ）
 	 */
 	public partial class AppData
 	{
 		// この年数が過ぎたらｸﾘｱﾎﾟｲﾝﾄを集計する
 		public const int GAME_YEARS = 3;
-		// ﾚｰｽの宣伝効果（大会のﾚﾍﾞﾙ毎、優勝の時）
-		private const int PUBLICITY_LEVEL = 20;
-
-		/**
-		 * ﾚｰｽの宣伝効果を契約中のｽﾎﾟﾝｻｰと累計宣伝(save_.ints[50])に加える
-		 * @param rank 順位（0が優勝）
-		 */
-		public void AddRacePublicity(EntryData entry, int rank)
-		{
-			int value = entry.level_ * PUBLICITY_LEVEL / (ClampMin(rank, 0) + 1);
-			save_.ints[50] += value;
-			for(int i = 0; i < sponsors_.Size(); i++)
-			{
-				sponsorData_[((JInteger)sponsors_.ElementAt(i)).IntValue()].attention_ += value;
-			}
-		}
 
 		/**
 		 * ゲームの終わり：ﾊｲｽｺｱ（ｸﾘｱﾎﾟｲﾝﾄと最終資金）と、次のゲームに引き継げる

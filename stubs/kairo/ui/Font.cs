@@ -32,11 +32,6 @@ namespace kairo.unity.ui
 			return c < 0x80 || (c >= '\uff61' && c <= '\uff9f');
 		}
 
-		public static int CharWidth(char c, int size)
-		{
-			return IsHalfWidth(c) ? size / 2 : size;
-		}
-
 		public static int StringWidth(string text, int size)
 		{
 			if (text == null)

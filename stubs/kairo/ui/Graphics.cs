@@ -360,10 +360,5 @@ namespace kairo.unity.ui
 		{
 			flipMode_ = mode;
 		}
-
-		public int GetFlipMode()
-		{
-			return flipMode_;
-		}
 	}
 }

@@ -101,11 +101,6 @@ namespace kairo.unity.ui
 			return LinesHeight(lines_.Count, fontSize_, lineSpace_);
 		}
 
-		public List<string> GetLines()
-		{
-			return lines_;
-		}
-
 		public void Draw(Graphics g, int x, int y)
 		{
 			int left = shown_;

@@ -20,7 +20,11 @@ namespace Program.Tests
 		// A new run: an empty save folder, the forms cleared, the game started at its title.
 		public static GameDriver Start()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
+			string dir = Path.Combine(Path.GetTempPath(), "program-tests-" + Environment.ProcessId);
+			if (Directory.Exists(dir))
+			{
+				Directory.Delete(dir, true);
+			}
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("PROGRAM_SAVE_DIR", dir);
 			return Restart();

@@ -24,6 +24,7 @@ namespace data
 		public const int STATUS_ACCEL = 1;
 		public const int STATUS_CURVE = 2;
 		public const int STATUS_DURABILITY = 3;
+		public const int STATUS_ONROAD = 11;// 路面適性（+路面 0ｵﾝﾛｰﾄﾞ 1ｵﾌﾛｰﾄﾞ 2凍結路）
 		public const int STATUS_END = 15;
 		// ﾁｭｰﾆﾝｸﾞ項目数
 		public const int TUNE_END = 4;
@@ -123,7 +124,6 @@ namespace data
 			this.exp_ = 0;
 			this.devcnt_ = 0;
 			this.new_ = false;
-			this.state_ = STATE_UNFINDED;
 			this.ChangeState (STATE_UNFINDED);
 			if (this.Check (FLAG_INIT_FIND)) {
 				this.ChangeState (STATE_FINDED);
@@ -295,18 +295,6 @@ namespace data
 		public int[] GetDriverOffset (int dir)
 		{
 			return (this.driverOffset_ [dir % this.driverOffset_.Length]);
-		}
-
-		// データの検索
-		public SubForm Find ()
-		{
-			this.ChangeState (STATE_FINDED);
-			SubForm sf;
-			sf = new SubForm (53);
-			sf.list1_ = new int[] {0,this.id_};
-			apdat_.Push (sf);
-
-			return (sf);
 		}
 	}
 }

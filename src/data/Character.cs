@@ -163,7 +163,6 @@ namespace data
 				this.offerWeek_ = 0;
 			}
 			this.layoffWait_ = 0;
-			this.state_ = STATE_UNFINDED;
 			this.ChangeState (STATE_UNFINDED);
 			if (this.Check (FLAG_INIT_FIND)) {
 				this.ChangeState (STATE_FINDED);

@@ -12,12 +12,6 @@ namespace data
 	 */
 	public class CircuitData : BaseData
 	{
-		// 車のｽﾃｰﾀｽ（路面適性は 11+road_）
-		private const int CAR_SPEED = 0;
-		private const int CAR_ACCEL = 1;
-		private const int CAR_CURVE = 2;
-		private const int CAR_ROAD = 11;
-
 		private static main.AppData apdat_;
 		public string name_;// 名称
 		public int course_;// ｺｰｽﾏｯﾌﾟ番号（res/map<course_>.dat）
@@ -94,10 +88,10 @@ namespace data
 		// ﾏｼﾝの1周の予想ﾀｲﾑ（bonus: ｾｯﾃｨﾝｸﾞの効果を含める）
 		public int GetPreliminary (EntryData ed, int team, game.Car car, bool bonus)
 		{
-			int speed = car.GetStatus (CAR_SPEED, true, bonus);
-			int accel = car.GetStatus (CAR_ACCEL, true, bonus);
-			int curve = car.GetStatus (CAR_CURVE, true, bonus);
-			int road = car.GetStatus (CAR_ROAD + this.road_, true, bonus);
+			int speed = car.GetStatus (CarData.STATUS_SPEED, true, bonus);
+			int accel = car.GetStatus (CarData.STATUS_ACCEL, true, bonus);
+			int curve = car.GetStatus (CarData.STATUS_CURVE, true, bonus);
+			int road = car.GetStatus (CarData.STATUS_ONROAD + this.road_, true, bonus);
 			return (this.GetLapTime (speed, accel, curve, road));
 		}
 

@@ -42,6 +42,13 @@ namespace form
 		public const int TOUCH_CONFIG_ORIENTATION = 0xB0000;
 		public const int TOUCH_CONFIG_SPEED_UNIT = 0x130000;
 
+		// キー (SubForm は同じ値を SubForm.12.cs に持つ)
+		public const int KEYBIT_LEFT = 1 << 16;
+		public const int KEYBIT_UP = 1 << 17;
+		public const int KEYBIT_RIGHT = 1 << 18;
+		public const int KEYBIT_DOWN = 1 << 19;
+		public const int KEYBIT_SELECT = 1 << 20;
+
 		// 通貨 (円 / ドル) : 100円 = 1ドル
 		public const int CURRENCY_YEN = 0;
 		public const int CURRENCY_DOLLAR = 1;
@@ -119,6 +126,39 @@ namespace form
 			return DrawWindow(g, w, h, title, side, head, foot, d, flags);
 		}
 
+		/**
+		 * 240x240の画面を中央に寄せて draw で描き、ポップアップを重ねる (部屋とレース)
+		 */
+		public void DrawCenter(Graphics g, Action<Graphics> draw)
+		{
+			g.SetOrigin((view_.GetGameWidth() - 240) / 2, (view_.GetGameHeight() - 240) / 2);
+			try
+			{
+				draw(g);
+			}
+			finally
+			{
+				g.SetOrigin(0, 0);
+			}
+			apdat_.DrawPopupMessage(g, view_.GetGameHeight());
+		}
+
+		/**
+		 * 上か左で一つ前、下か右で一つ後へ (num 個を回る)
+		 */
+		public int RollSelect(int value, int num)
+		{
+			if (canvas_.CheckKeyRepeat(KEYBIT_UP) || canvas_.CheckKeyRepeat(KEYBIT_LEFT))
+			{
+				return (value - 1 + num) % num;
+			}
+			if (canvas_.CheckKeyRepeat(KEYBIT_DOWN) || canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
+			{
+				return (value + 1) % num;
+			}
+			return value;
+		}
+
 		/** 文字サイズを退避して変更 */
 		public void PushFontSize(Graphics g, int size)
 		{
@@ -142,11 +182,7 @@ namespace form
 		/** 文言の翻訳 */
 		public static string LT(string text)
 		{
-			if (text == null)
-			{
-				return null;
-			}
-			return Language.TranslateText(text, true);
+			return LT(text, true);
 		}
 
 		/** ボタン名など: 翻訳のみ */
@@ -194,7 +230,7 @@ namespace form
 			{
 				return "$" + AppData.CommaSeparate(value * 100);
 			}
-			return AppData.CommaSeparate(value) + LT(unit);
+			return UNI(unit, value);
 		}
 
 		/** 数値 + 単位 */

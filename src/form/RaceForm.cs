@@ -31,7 +31,6 @@ namespace form
 		private const int TIME_STEP = 200;
 		// 後ろのグリッドの間隔
 		private const int GRID_STEP = 20;
-		private const int KEYBIT_SELECT = 1 << 20;
 		// ソフトキー
 		private const int SOFT_NEXT = 4;
 		private const int SOFT_MENU = 8;
@@ -51,7 +50,7 @@ namespace form
 		// 走るレース (ed_.nextCircuit_)
 		private int race_;
 		// チームの車 {ガレージ, グループ}
-		public int[][] entrants_;
+		private int[][] entrants_;
 		// 出走する車
 		private Human[] racers_;
 		// 1周のタイム (1/100秒)
@@ -79,7 +78,6 @@ namespace form
 		private SubForm rankForm_;
 		// 背景 (コース図の線) と縮尺
 		private int[][] offscreen_;
-		private bool invalidOffscreen_;
 		private float mapScale_;
 		private float mapLeft_;
 		private float mapTop_;
@@ -100,7 +98,7 @@ namespace form
 		 */
 		public void ResetOffscreen()
 		{
-			invalidOffscreen_ = true;
+			offscreen_ = null;
 		}
 
 		/**
@@ -294,7 +292,6 @@ namespace form
 			}
 			else if (state_ == STATE_RESULT)
 			{
-				frame_++;
 				if (apdat_.IsPushSoftLabel(SOFT_NEXT, KEYBIT_SELECT))
 				{
 					// グランプリは順位を見せてから
@@ -365,7 +362,7 @@ namespace form
 				{
 					continue;
 				}
-				dists_[i] += map.totalDistance_ * TIME_STEP / lapTimes_[i];
+				dists_[i] += map.totalDistance_ * TIME_STEP / lapTimes_[i] * GetPace(racers_[i], GetSection(dists_[i]));
 				if (dists_[i] >= total)
 				{
 					// ゴールのタイムはフレームの中で割り戻す
@@ -385,25 +382,62 @@ namespace form
 			}
 		}
 
-		/**
-		 * コース上の位置: 今の区間 (untilDist_ が距離以下の最後の赤点) の中
-		 */
-		private void SetPosition(Human human, float dist)
+		/** 1周の中の距離 */
+		private float GetLapDist(float dist)
 		{
 			Map map = apdat_.map_;
 			float d = (dist + map.startLineDist_) % map.totalDistance_;
-			if (d < 0)
-			{
-				d += map.totalDistance_;
-			}
+			return d < 0 ? d + map.totalDistance_ : d;
+		}
+
+		/** 今の区間: untilDist_ が距離以下の最後の赤点 */
+		private int GetSection(float dist)
+		{
+			float d = GetLapDist(dist);
 			int section = 0;
-			for (int i = 0; i < map.checkPoints_.Length; i++)
+			for (int i = 0; i < apdat_.map_.checkPoints_.Length; i++)
 			{
-				if (map.checkPoints_[i].untilDist_ <= d)
+				if (apdat_.map_.checkPoints_[i].untilDist_ <= d)
 				{
 					section = i;
 				}
 			}
+			return section;
+		}
+
+		/**
+		 * 区間の速さの倍率: 区間毎の速度上限 (ResetCornerSpeed) で走り、1周のタイムは変えない
+		 * 速度上限のない車 (ライバル) は一定の速さ
+		 */
+		private float GetPace(Human human, int section)
+		{
+			float[] speed = human.cornerSpeed_;
+			if (speed.Length != apdat_.map_.checkPoints_.Length)
+			{
+				return 1;
+			}
+			float time = 0;
+			float dist = 0;
+			for (int i = 0; i < speed.Length; i++)
+			{
+				if (speed[i] <= 0)
+				{
+					return 1;
+				}
+				time += apdat_.map_.checkPoints_[i].dist_ / speed[i];
+				dist += apdat_.map_.checkPoints_[i].dist_;
+			}
+			return speed[section] * time / dist;
+		}
+
+		/**
+		 * コース上の位置: 今の区間の中
+		 */
+		private void SetPosition(Human human, float dist)
+		{
+			Map map = apdat_.map_;
+			float d = GetLapDist(dist);
+			int section = GetSection(dist);
 			Map.CheckPoint cp = map.checkPoints_[section];
 			Map.CheckPoint prev = map.checkPoints_[(section - 1 + map.checkPoints_.Length) % map.checkPoints_.Length];
 			float rate = 0;
@@ -576,7 +610,6 @@ namespace form
 				}
 			}
 			state_ = STATE_RESULT;
-			frame_ = 0;
 			SetSoftLabel(null, AppData.softLabels_[SOFT_NEXT], null, null);
 		}
 
@@ -743,7 +776,6 @@ namespace form
 			{
 				offscreen_[i] = (int[])lines.ElementAt(i);
 			}
-			invalidOffscreen_ = false;
 		}
 
 		private int MapToScreenX(float x)
@@ -758,18 +790,7 @@ namespace form
 
 		public override void Draw(Graphics g)
 		{
-			int dx = (view_.GetGameWidth() - 240) / 2;
-			int dy = (view_.GetGameHeight() - 240) / 2;
-			g.SetOrigin(dx, dy);
-			try
-			{
-				_draw(g);
-			}
-			finally
-			{
-				g.SetOrigin(0, 0);
-			}
-			apdat_.DrawPopupMessage(g, view_.GetGameHeight());
+			DrawCenter(g, _draw);
 		}
 
 		private void _draw(Graphics g)
@@ -802,7 +823,7 @@ namespace form
 			g.DrawString(apdat_.GetTimeString(time_), 232, 19, Graphics.RIGHT);
 
 			// コース図と車
-			if (offscreen_ == null || invalidOffscreen_)
+			if (offscreen_ == null)
 			{
 				MakeOffscreen();
 			}

@@ -21,11 +21,6 @@ namespace form
 		public const int FORM_ID = 2;
 		// 1週にかかるフレーム (速度「普通」)
 		private const int WEEK_FRAMES = 40;
-		private const int KEYBIT_LEFT = 1 << 16;
-		private const int KEYBIT_UP = 1 << 17;
-		private const int KEYBIT_RIGHT = 1 << 18;
-		private const int KEYBIT_DOWN = 1 << 19;
-		private const int KEYBIT_SELECT = 1 << 20;
 		// デバッグメニュー (0キー、DEBUG_CMDのとき)
 		private const int KEYBIT_DEBUG = 1 << 0;
 		// ソフトキー
@@ -141,15 +136,7 @@ namespace form
 			}
 
 			// グループの選択
-			int groupNum = apdat_.groups_.Length;
-			if (canvas_.CheckKeyRepeat(KEYBIT_UP) || canvas_.CheckKeyRepeat(KEYBIT_LEFT))
-			{
-				group_ = (group_ - 1 + groupNum) % groupNum;
-			}
-			else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN) || canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
-			{
-				group_ = (group_ + 1) % groupNum;
-			}
+			group_ = RollSelect(group_, apdat_.groups_.Length);
 
 			if (openGroup_ || apdat_.IsPushSoftLabel(SOFT_INFO))
 			{
@@ -196,32 +183,14 @@ namespace form
 				apdat_.Push(SubForm.MakeDialog("出場している大会が\nありません"));
 				return;
 			}
-			EntryData ed = apdat_.entryData_[entry];
-			SubForm sf = new SubForm(SubForm.TYPE_CIRCUIT_INFO);
-			sf.arg1_ = entry;
-			sf.list1_ = new int[ed.circuits_.Length];
-			for (int i = 0; i < sf.list1_.Length; i++)
-			{
-				sf.list1_[i] = i;
-			}
-			sf.page_ = AppData.Clamp(ed.nextCircuit_, 0, sf.list1_.Length - 1);
+			SubForm sf = SubForm.MakeCircuitInfo(entry);
+			sf.page_ = AppData.Clamp(apdat_.entryData_[entry].nextCircuit_, 0, sf.list1_.Length - 1);
 			apdat_.Push(sf);
 		}
 
 		public override void Draw(Graphics g)
 		{
-			int dx = (view_.GetGameWidth() - 240) / 2;
-			int dy = (view_.GetGameHeight() - 240) / 2;
-			g.SetOrigin(dx, dy);
-			try
-			{
-				_draw(g);
-			}
-			finally
-			{
-				g.SetOrigin(0, 0);
-			}
-			apdat_.DrawPopupMessage(g, view_.GetGameHeight());
+			DrawCenter(g, _draw);
 		}
 
 		private void _draw(Graphics g)

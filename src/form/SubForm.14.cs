@@ -215,7 +215,7 @@ namespace form
 			int textW = 0;
 			for (int i = 0; i < lines.Length; i++)
 			{
-				int w1 = font.StringWidth(RemoveColorTag(lines[i]));
+				int w1 = font.StringWidth(Graphics.StripTags(lines[i]));
 				if (textW < w1)
 				{
 					textW = w1;
@@ -253,28 +253,6 @@ namespace form
 					DrawCommand(g, selectButtons_[i], area[0] + (area[1] - area[0]) / 2, y, Graphics.HCENTER, i == select_, 5, i == select_, AppData.GetTouchCommandDLGSelect(i));
 				}
 			}
-		}
-
-		/** 色タグ <co=…>、</co> を除いた文字列 (幅の計算用) */
-		private static string RemoveColorTag(string str)
-		{
-			string ret = string.Empty;
-			int i = 0;
-			while (i < StringEx.Length(str))
-			{
-				if (str.IndexOf("<co=", i, StringComparison.Ordinal) == i || str.IndexOf("</co>", i, StringComparison.Ordinal) == i)
-				{
-					int end = str.IndexOf('>', i);
-					if (end != -1)
-					{
-						i = end + 1;
-						continue;
-					}
-				}
-				ret += StringEx.CharAt(str, i);
-				i++;
-			}
-			return ret;
 		}
 
 		/**
@@ -435,6 +413,21 @@ namespace form
 				apdat_.resCom_.seb[4].Draw(g, wnd[WNDRET_BOX_RIGHT] - 5, wnd[WNDRET_BOTTOM] - 5, apdat_.resCom_.img, -1);
 			}
 			GameView.AddTouch(4);
+		}
+
+		/**
+		 * レース情報: エントリーの全レースを1ページ1レースで
+		 */
+		public static SubForm MakeCircuitInfo(int entry)
+		{
+			SubForm sf = new SubForm(TYPE_CIRCUIT_INFO);
+			sf.arg1_ = entry;
+			sf.list1_ = new int[AppData.GetInstance().entryData_[entry].circuits_.Length];
+			for (int i = 0; i < sf.list1_.Length; i++)
+			{
+				sf.list1_[i] = i;
+			}
+			return sf;
 		}
 
 		/**
@@ -690,14 +683,7 @@ namespace form
 				}
 				return true;
 			}
-			if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
-			{
-				page_ = (page_ - 1 + list1_.Length) % list1_.Length;
-			}
-			else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
-			{
-				page_ = (page_ + 1) % list1_.Length;
-			}
+			TurnPage();
 			if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 			{
 				EntryData ed = apdat_.entryData_[list1_[page_]];
@@ -707,14 +693,7 @@ namespace form
 			else if (apdat_.IsPushSoftLabel(14))
 			{
 				// レース情報
-				EntryData ed = apdat_.entryData_[list1_[page_]];
-				SubForm sf = new SubForm(TYPE_CIRCUIT_INFO);
-				sf.arg1_ = list1_[page_];
-				sf.list1_ = new int[ed.circuits_.Length];
-				for (int i = 0; i < sf.list1_.Length; i++)
-				{
-					sf.list1_[i] = i;
-				}
+				SubForm sf = MakeCircuitInfo(list1_[page_]);
 				if (type_ == TYPE_ENTRY_RACE && imgCircuits_ != null)
 				{
 					sf.imgCircuits_ = new kairo.unity.ui.Image[] {imgCircuits_[page_]};
@@ -728,6 +707,22 @@ namespace form
 				return Pop();
 			}
 			return true;
+		}
+
+		/** 左右キーで list1_ のページを回す (回したら true) */
+		private bool TurnPage()
+		{
+			if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
+			{
+				page_ = (page_ - 1 + list1_.Length) % list1_.Length;
+				return true;
+			}
+			if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
+			{
+				page_ = (page_ + 1) % list1_.Length;
+				return true;
+			}
+			return false;
 		}
 
 		/** 見たレースのNEW!を消す */
@@ -999,15 +994,8 @@ namespace form
 				}
 				dialog_ = null;
 			}
-			if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
+			if (TurnPage())
 			{
-				page_ = (page_ - 1 + list1_.Length) % list1_.Length;
-				scrollValue_ = 0;
-				select_ = 0;
-			}
-			else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
-			{
-				page_ = (page_ + 1) % list1_.Length;
 				scrollValue_ = 0;
 				select_ = 0;
 			}
@@ -1115,14 +1103,7 @@ namespace form
 				}
 				return true;
 			}
-			if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
-			{
-				page_ = (page_ - 1 + list1_.Length) % list1_.Length;
-			}
-			else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
-			{
-				page_ = (page_ + 1) % list1_.Length;
-			}
+			TurnPage();
 			if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 			{
 				Car car = apdat_.garage_[list1_[page_]];

@@ -17,11 +17,12 @@ namespace form
 			AppData ad = AppData.GetInstance();
 			SubForm sf = new SubForm(TYPE_MACINE_MENU, x, y);
 			sf.garage_ = -1;
-			for (int i = ad.garage_.Length - 1; i >= 0; i--)
+			for (int i = 0; i < ad.garage_.Length; i++)
 			{
 				if (ad.garage_[i] == null)
 				{
 					sf.garage_ = i;
+					break;
 				}
 			}
 			sf.AddMenu(22, sf.garage_ == -1 ? 0 : 1);

@@ -38,18 +38,14 @@ namespace form
 				}
 				dialog_ = null;
 			}
-			if (canvas_.CheckKeyRepeat(KEYBIT_UP) || canvas_.CheckKeyRepeat(KEYBIT_LEFT))
-			{
-				list1_[0] = (list1_[0] - 1 + list1_[1]) % list1_[1];
-			}
-			else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN) || canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
-			{
-				list1_[0] = (list1_[0] + 1) % list1_[1];
-			}
+			list1_[0] = RollSelect(list1_[0], list1_[1]);
 			if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 			{
 				int row = list1_[0] / 2;
 				Vector list = new Vector();
+				int type = TYPE_RACE_GROUP;
+				int col = 1;
+				string none = "ﾄﾞﾗｲﾊﾞｰがいません";
 				if (list1_[0] % 2 == 0)
 				{
 					// グループ (ドライバーのいる)
@@ -60,18 +56,13 @@ namespace form
 							list.AddElement(new JInteger(i));
 						}
 					}
-					if (list.Size() == 0)
-					{
-						dialog_ = MakeDialog("ﾄﾞﾗｲﾊﾞｰがいません");
-						return Push(dialog_);
-					}
-					dialog_ = new SubForm(TYPE_RACE_GROUP);
-					dialog_.list1_ = apdat_.IntegerVectorToIntAry(list);
-					dialog_.page_ = AppData.ClampMin(IndexOf(dialog_.list1_, qlist1_[row][1]), 0);
 				}
 				else
 				{
 					// マシン (作業中でない)
+					type = TYPE_RACE_MACHINE;
+					col = 0;
+					none = "出走できるﾏｼﾝがありません";
 					for (int i = 0; i < apdat_.garage_.Length; i++)
 					{
 						if (apdat_.garage_[i] != null && apdat_.garage_[i].state_ == Car.STATE_NORMAL)
@@ -79,14 +70,16 @@ namespace form
 							list.AddElement(new JInteger(i));
 						}
 					}
-					if (list.Size() == 0)
-					{
-						dialog_ = MakeDialog("出走できるﾏｼﾝがありません");
-						return Push(dialog_);
-					}
-					dialog_ = new SubForm(TYPE_RACE_MACHINE);
+				}
+				if (list.Size() == 0)
+				{
+					dialog_ = MakeDialog(none);
+				}
+				else
+				{
+					dialog_ = new SubForm(type);
 					dialog_.list1_ = apdat_.IntegerVectorToIntAry(list);
-					dialog_.page_ = AppData.ClampMin(IndexOf(dialog_.list1_, qlist1_[row][0]), 0);
+					dialog_.page_ = AppData.ClampMin(Array.IndexOf(dialog_.list1_, qlist1_[row][col]), 0);
 				}
 				return Push(dialog_);
 			}
@@ -105,19 +98,6 @@ namespace form
 				return StartRace();
 			}
 			return true;
-		}
-
-		/** 配列の中の位置 (-1は無し) */
-		private static int IndexOf(int[] list, int value)
-		{
-			for (int i = 0; i < list.Length; i++)
-			{
-				if (list[i] == value)
-				{
-					return i;
-				}
-			}
-			return -1;
 		}
 
 		/**

@@ -22,11 +22,6 @@ namespace form
 		private const int SLOT_W = 200;
 		private const int SLOT_H = 50;
 		private const int SLOT_STEP = 58;
-		private const int KEYBIT_LEFT = 1 << 16;
-		private const int KEYBIT_UP = 1 << 17;
-		private const int KEYBIT_RIGHT = 1 << 18;
-		private const int KEYBIT_DOWN = 1 << 19;
-		private const int KEYBIT_SELECT = 1 << 20;
 
 		private int select_;
 		// 結果を読むメニュー
@@ -85,14 +80,7 @@ namespace form
 				}
 				return true;
 			}
-			if (canvas_.CheckKeyRepeat(KEYBIT_UP) || canvas_.CheckKeyRepeat(KEYBIT_LEFT))
-			{
-				select_ = (select_ - 1 + SLOT_NUM) % SLOT_NUM;
-			}
-			else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN) || canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
-			{
-				select_ = (select_ + 1) % SLOT_NUM;
-			}
+			select_ = RollSelect(select_, SLOT_NUM);
 			if (canvas_.CheckKeyPulse(KEYBIT_SELECT))
 			{
 				saveMenu_ = new SubForm(SubForm.TYPE_SAVE_MENU, 136, SLOT_Y + SLOT_STEP * select_ + 4);

@@ -4,13 +4,14 @@ using java.lang;
 using kairo.unity.util;
 using kairo.unity.ui;
 using main;
+using data;
 
 namespace game
 {
 	/**
 	 * マップチップの種類
 	 */
-	public class ChipModel
+	public class ChipModel : BaseData
 	{
 		//ﾌﾗｸﾞ用定数◇
 		public const int FLAG_INIT_FIND = 0x01;// 序盤から発見されている
@@ -21,10 +22,8 @@ namespace game
 		public const int STATE_FINDED = 1;// 発見済
 
 		private static AppData apdat_;
-		public int id_;// ﾓﾃﾞﾙ番号（5,6は管制塔）
 		public string name_;// 名称
 		public int seb_;// resChip_[0] のｾﾌﾞ番号
-		public int flag_;
 		// ｾｰﾌﾞ関連変数◇
 		public int state_;// 状態
 		public bool new_;
@@ -42,15 +41,10 @@ namespace game
 		{
 			int p = 0;
 			string[] s = StringUtil.Split(src, "\t");
-			id_ = JInteger.ParseInt(s[p++]);
+			id_ = JInteger.ParseInt(s[p++]);// ﾓﾃﾞﾙ番号（5,6は管制塔）
 			name_ = s[p++];
 			seb_ = JInteger.ParseInt(s[p++]);
 			flag_ = JInteger.ParseInt(s[p++]);
-		}
-
-		public bool Check(int bits)
-		{
-			return ((flag_ & bits) != 0);
 		}
 
 		public void NewGame()

@@ -1,7 +1,6 @@
 using System;
 using java.io;
 using kairo.unity.util;
-using bririlin.unity.m3d4.util3d;
 using bririlin.unity.math;
 using main;
 using data;
@@ -15,12 +14,6 @@ namespace game
 	{
 		public const int TYPE_STAFF = 0;// 人
 		public const int TYPE_CAR = 1;// 車（characterIndex_ は 1000+車種）
-
-		// 車のｽﾃｰﾀｽ
-		private const int CAR_SPEED = 0;
-		private const int CAR_CURVE = 2;
-		private const int CAR_DURABILITY = 3;
-		private const int CAR_ROAD = 11;
 
 		private static AppData apdat_;
 
@@ -45,8 +38,6 @@ namespace game
 		// レース
 		public int baseMaxRapid_;// ｾｯﾃｨﾝｸﾞ後の最高速
 		public int section_;// 目標の赤点
-		public float targetX_;// 目標の座標
-		public float targetY_;
 		public float[] cornerSpeed_;// 赤点毎の速度上限
 
 		public Human() : this(TYPE_STAFF, -1)
@@ -132,16 +123,16 @@ namespace game
 			{
 				return 100;
 			}
-			return AppData.ClampMin(car_.GetStatus(CAR_ROAD + apdat_.map_.road_), 1);
+			return AppData.ClampMin(car_.GetStatus(CarData.STATUS_ONROAD + apdat_.map_.road_), 1);
 		}
 
 		// 最高速（damage: 損傷を加味する）
 		public int GetMaxRapid(bool damage)
 		{
-			int rapid = car_.GetStatus(CAR_SPEED) * GetRoadRatio() / 100;
+			int rapid = car_.GetStatus(CarData.STATUS_SPEED) * GetRoadRatio() / 100;
 			if (damage)
 			{
-				int max = car_.GetStatus(CAR_DURABILITY);
+				int max = car_.GetStatus(CarData.STATUS_DURABILITY);
 				if (max > 0)
 				{
 					rapid = rapid * (50 + 50 * AppData.Clamp(car_.durability_, 0, max) / max) / 100;
@@ -150,19 +141,18 @@ namespace game
 			return AppData.ClampMin(rapid, 1);
 		}
 
-		// コーナー毎の速度上限をベストコーナーの半径から決める
+		// コーナー毎の速度上限をベストコーナーの半径から決める（直線はｾｯﾃｨﾝｸﾞ後の最高速）
 		public void ResetCornerSpeed()
 		{
 			Map map = apdat_.map_;
-			int curve = AppData.ClampMin(car_.GetStatus(CAR_CURVE) * GetRoadRatio() / 100, 1);
+			int curve = AppData.ClampMin(car_.GetStatus(CarData.STATUS_CURVE) * GetRoadRatio() / 100, 1);
 			cornerSpeed_ = new float[map.checkPoints_.Length];
 			for (int i = 0; i < cornerSpeed_.Length; i++)
 			{
 				cornerSpeed_[i] = baseMaxRapid_;
 				if (map.course_[i].GetTypeA() == Map.CourseNode.TYPE_CORNER)
 				{
-					Map.CornerNode cn = (Map.CornerNode)map.course_[i];
-					float speed = FastMath.Sqrt(cn.bestCircleRad_ * curve);
+					float speed = FastMath.Sqrt(((Map.CornerNode)map.course_[i]).bestCircleRad_ * curve);
 					if (speed < cornerSpeed_[i])
 					{
 						cornerSpeed_[i] = speed;
@@ -174,11 +164,7 @@ namespace game
 		// 目標の赤点を設定する
 		public void SetTargetSection(int section)
 		{
-			Map map = apdat_.map_;
-			section_ = section % map.checkPoints_.Length;
-			Vector3D target = map.checkPoints_[section_].targetPos_;
-			targetX_ = target.GetX();
-			targetY_ = target.GetZ();
+			section_ = section % apdat_.map_.checkPoints_.Length;
 		}
 
 		//データの書き込み

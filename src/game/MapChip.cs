@@ -9,19 +9,18 @@ namespace game
 	public class MapChip
 	{
 		private static AppData apdat_;
-		private int index_;// ｸﾞﾘｯﾄﾞ内の重なり順
 		private int xi_;
 		private int yi_;
 		private ChipModel model_;
 		private int frame_;
 
+		// stackIndex（ｸﾞﾘｯﾄﾞ内の重なり順）は使わない
 		public MapChip(int stackIndex, int xi, int yi)
 		{
 			if (apdat_ == null)
 			{
 				apdat_ = AppData.GetInstance();
 			}
-			index_ = stackIndex;
 			xi_ = xi;
 			yi_ = yi;
 			model_ = null;

@@ -23,7 +23,7 @@ namespace main
 		//	  定数
 		//  - - - - - - - - - - - - - - - - - - - -
 		// データテーブルのファイル（res フォルダ）
-		private const string RES_FOLDER = "res/";
+		private const string RES_FOLDER = "res";
 
 		// 箱と枠の色（イベント番号と同じ値の定数）
 		public const int EVENT_FIRST_RACE_CHAMP = 238;
@@ -98,8 +98,7 @@ namespace main
 		public const int WEEK_STEPS = 24 * 18;
 		public const int HOUR_STEPS = 18;
 
-		// ルームのｵﾌﾞｼﾞｪｸﾄ(objects_) {種類, x, y, ﾌﾚｰﾑ, ｸﾞﾙｰﾌﾟ(-1なし)}
-		public const int OBJECT_KIND = 0, OBJECT_X = 1, OBJECT_Y = 2, OBJECT_FRAME = 3, OBJECT_GROUP = 4;
+		// ルームのｴﾌｪｸﾄ(objects_ {種類, x, y, ﾌﾚｰﾑ, ｸﾞﾙｰﾌﾟ(-1なし)})
 		public const int EFFECT_DESTRUCT_SMOKE = 10;
 
 		// 遅延スクリプトの番号 = 種類*100000 + 行*10 + 項目
@@ -232,7 +231,6 @@ namespace main
 		public void LoadData()
 		{
 			canvas_ = Canvas.GetInstance();
-			string[] rows;
 
 			characterSource_ = ReadTable("character.txt");
 			characters_ = new Character[characterSource_.Length];
@@ -242,78 +240,23 @@ namespace main
 			}
 			characters_ = (Character[])AdjustDataList(characters_, 0);
 
-			rows = ReadTable("team.txt");
-			teamData_ = new TeamData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				teamData_[i] = new TeamData(i, rows[i]);
-			}
-			rows = ReadTable("circuit.txt");
-			circuitData_ = new CircuitData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				circuitData_[i] = new CircuitData(i, rows[i]);
-			}
-			rows = ReadTable("entry.txt");
-			entryData_ = new EntryData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				entryData_[i] = new EntryData(i, rows[i]);
-			}
-			rows = ReadTable("sponsor.txt");
-			sponsorData_ = new SponsorData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				sponsorData_[i] = new SponsorData(i, rows[i]);
-			}
-			rows = ReadTable("car.txt");
-			carData_ = new CarData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				carData_[i] = new CarData(i, rows[i]);
-			}
-			rows = ReadTable("drive.txt");
-			driveData_ = new DriveData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				driveData_[i] = new DriveData(i, rows[i]);
-			}
-			rows = ReadTable("item.txt");
-			itemData_ = new ItemData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				itemData_[i] = new ItemData(i, rows[i]);
-			}
-			rows = ReadTable("training.txt");
-			trainingData_ = new TrainingData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				trainingData_[i] = new TrainingData(i, rows[i]);
-			}
-			rows = ReadTable("partstype.txt");
-			partsTypeData_ = new PartsTypeData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				partsTypeData_[i] = new PartsTypeData(i, rows[i]);
-			}
-			rows = ReadTable("parts.txt");
-			partsData_ = new PartsData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				partsData_[i] = new PartsData(i, rows[i]);
-			}
-			rows = ReadTable("event.txt");
-			eventData_ = new EventData[rows.Length];
-			for(int i = 0; i < rows.Length; i++)
-			{
-				eventData_[i] = new EventData(rows[i]);
-			}
+			teamData_ = LoadTable("team.txt", (i, row) => new TeamData(i, row));
+			circuitData_ = LoadTable("circuit.txt", (i, row) => new CircuitData(i, row));
+			entryData_ = LoadTable("entry.txt", (i, row) => new EntryData(i, row));
+			sponsorData_ = LoadTable("sponsor.txt", (i, row) => new SponsorData(i, row));
+			carData_ = LoadTable("car.txt", (i, row) => new CarData(i, row));
+			driveData_ = LoadTable("drive.txt", (i, row) => new DriveData(i, row));
+			itemData_ = LoadTable("item.txt", (i, row) => new ItemData(i, row));
+			trainingData_ = LoadTable("training.txt", (i, row) => new TrainingData(i, row));
+			partsTypeData_ = LoadTable("partstype.txt", (i, row) => new PartsTypeData(i, row));
+			partsData_ = LoadTable("parts.txt", (i, row) => new PartsData(i, row));
+			eventData_ = LoadTable("event.txt", (i, row) => new EventData(row));
 			EventData.LoadStringTable(ReadText("eventstr.txt"));
 			newsTexts_ = ReadTable("news.txt");
 			eventNum_ = new int[eventData_.Length];
 
 			// ﾁｯﾌﾟﾓﾃﾞﾙはID番目に置く（欠番はnull）
-			rows = ReadTable("chipmodel.txt");
+			string[] rows = ReadTable("chipmodel.txt");
 			Vector models = new Vector();
 			int modelMax = 0;
 			for(int i = 0; i < rows.Length; i++)
@@ -350,6 +293,18 @@ namespace main
 			InitCheckScriptData();
 		}
 
+		// テーブルの1行を1件のデータにする（i 行番号）
+		private static T[] LoadTable<T>(string file, Func<int, string, T> create)
+		{
+			string[] rows = ReadTable(file);
+			T[] list = new T[rows.Length];
+			for(int i = 0; i < rows.Length; i++)
+			{
+				list[i] = create(i, rows[i]);
+			}
+			return list;
+		}
+
 		// テーブルを行に分ける（\r を除き、空行は飛ばす）
 		private static string[] ReadTable(string file)
 		{
@@ -372,10 +327,15 @@ namespace main
 			return result;
 		}
 
+		// res フォルダのファイルのパス
+		private static string ResourcePath(string file)
+		{
+			return System.IO.Path.Combine(AppContext.BaseDirectory, RES_FOLDER, file);
+		}
+
 		private static string ReadText(string file)
 		{
-			string path = System.IO.Path.Combine(AppContext.BaseDirectory, RES_FOLDER + file);
-			string text = System.IO.File.ReadAllText(path, System.Text.Encoding.UTF8);
+			string text = System.IO.File.ReadAllText(ResourcePath(file), System.Text.Encoding.UTF8);
 			text = text.Replace("\r", "");
 			if(text.EndsWith("\n"))
 			{
@@ -462,7 +422,6 @@ namespace main
 			NewData();
 			eventNum_ = new int[eventData_.Length];
 			strTable_ = new Vector();
-			popupScriptBuffer_ = new Vector();
 			delayEvents_ = new Vector();
 			recordReports_ = JTool.MakeArray<long[][][]>(2, 2, 6);
 			objects_.RemoveAllElements();
@@ -678,16 +637,7 @@ namespace main
 		// 三角形の内接円 {cx, cy, r}
 		public static float[] GetInscribedCircle(float x0, float y0, float x1, float y1, float x2, float y2)
 		{
-			float a = Dist(x1, y1, x2, y2);
-			float b = Dist(x0, y0, x2, y2);
-			float c = Dist(x0, y0, x1, y1);
-			float sum = a + b + c;
-			float area = TriangleArea(x0, y0, x1, y1, x2, y2);
-			if(sum <= 0)
-			{
-				return new float[]{x0, y0, 0};
-			}
-			return new float[]{(a * x0 + b * x1 + c * x2) / sum, (a * y0 + b * y1 + c * y2) / sum, 2 * area / sum};
+			return bririlin.unity.math.BririlinMath.GetInscribedCircle(x0, y0, x1, y1, x2, y2);
 		}
 
 		// 三角形の傍接円 {cx, cy, r}：n番目(1から)の頂点の対辺に接する円
@@ -1172,61 +1122,17 @@ namespace main
 		// スクリプトの番号（ロード後も同じスクリプトを指す）
 		private int GetScriptId(int[][] script)
 		{
-			for(int i = 0; i < eventData_.Length; i++)
+			for(int kind = SCRIPTID_EVENT; kind <= SCRIPTID_CHARACTER; kind++)
 			{
-				if(eventData_[i].execsScript_ == script)
+				int[][][] scripts;
+				for(int row = 0; (scripts = GetRowScripts(kind, row)) != null; row++)
 				{
-					return SCRIPTID_EVENT * 100000 + i * 10;
-				}
-			}
-			for(int i = 0; i < entryData_.Length; i++)
-			{
-				int[][][] scripts = {entryData_[i].findsScript_, entryData_[i].champScriptTrue_, entryData_[i].champScriptFalse_};
-				for(int j = 0; j < scripts.Length; j++)
-				{
-					if(scripts[j] == script)
+					for(int field = 0; field < scripts.Length; field++)
 					{
-						return SCRIPTID_ENTRY * 100000 + i * 10 + j;
-					}
-				}
-			}
-			for(int i = 0; i < itemData_.Length; i++)
-			{
-				int[][][] scripts = {itemData_[i].findsScript_, itemData_[i].execsScript_};
-				for(int j = 0; j < scripts.Length; j++)
-				{
-					if(scripts[j] == script)
-					{
-						return SCRIPTID_ITEM * 100000 + i * 10 + j;
-					}
-				}
-			}
-			for(int i = 0; i < sponsorData_.Length; i++)
-			{
-				int[][][] scripts = {sponsorData_[i].findsScript_, sponsorData_[i].bonusScriptTrue_, sponsorData_[i].bonusScriptFalse_};
-				for(int j = 0; j < scripts.Length; j++)
-				{
-					if(scripts[j] == script)
-					{
-						return SCRIPTID_SPONSOR * 100000 + i * 10 + j;
-					}
-				}
-			}
-			for(int i = 0; i < trainingData_.Length; i++)
-			{
-				if(trainingData_[i].execsScript_ == script)
-				{
-					return SCRIPTID_TRAINING * 100000 + i * 10;
-				}
-			}
-			for(int i = 0; i < characters_.Length; i++)
-			{
-				int[][][] scripts = {characters_[i].employScript_, characters_[i].layoffScript_, characters_[i].findsScript_};
-				for(int j = 0; j < scripts.Length; j++)
-				{
-					if(scripts[j] == script)
-					{
-						return SCRIPTID_CHARACTER * 100000 + i * 10 + j;
+						if(scripts[field] == script)
+						{
+							return kind * 100000 + row * 10 + field;
+						}
 					}
 				}
 			}
@@ -1254,52 +1160,34 @@ namespace main
 			{
 				return EMPTY_SCRIPT;
 			}
-			int kind = id / 100000;
-			int row = id % 100000 / 10;
-			int field = id % 10;
+			int[][][] scripts = GetRowScripts(id / 100000, id % 100000 / 10);
+			if(scripts == null)
+			{
+				return EMPTY_SCRIPT;
+			}
+			// 項目が範囲外なら最後のスクリプト
+			return scripts[System.Math.Min(id % 10, scripts.Length - 1)];
+		}
+
+		// 種類 kind の row 行が持つスクリプト（項目の順）、行が無ければ null
+		private int[][][] GetRowScripts(int kind, int row)
+		{
 			switch(kind)
 			{
 			case SCRIPTID_EVENT:
-				if(row < eventData_.Length)
-				{
-					return eventData_[row].execsScript_;
-				}
-				break;
+				return row < eventData_.Length ? new int[][][]{eventData_[row].execsScript_} : null;
 			case SCRIPTID_ENTRY:
-				if(row < entryData_.Length)
-				{
-					EntryData entry = entryData_[row];
-					return field == 0 ? entry.findsScript_ : field == 1 ? entry.champScriptTrue_ : entry.champScriptFalse_;
-				}
-				break;
+				return row < entryData_.Length ? new int[][][]{entryData_[row].findsScript_, entryData_[row].champScriptTrue_, entryData_[row].champScriptFalse_} : null;
 			case SCRIPTID_ITEM:
-				if(row < itemData_.Length)
-				{
-					return field == 0 ? itemData_[row].findsScript_ : itemData_[row].execsScript_;
-				}
-				break;
+				return row < itemData_.Length ? new int[][][]{itemData_[row].findsScript_, itemData_[row].execsScript_} : null;
 			case SCRIPTID_SPONSOR:
-				if(row < sponsorData_.Length)
-				{
-					SponsorData sponsor = sponsorData_[row];
-					return field == 0 ? sponsor.findsScript_ : field == 1 ? sponsor.bonusScriptTrue_ : sponsor.bonusScriptFalse_;
-				}
-				break;
+				return row < sponsorData_.Length ? new int[][][]{sponsorData_[row].findsScript_, sponsorData_[row].bonusScriptTrue_, sponsorData_[row].bonusScriptFalse_} : null;
 			case SCRIPTID_TRAINING:
-				if(row < trainingData_.Length)
-				{
-					return trainingData_[row].execsScript_;
-				}
-				break;
+				return row < trainingData_.Length ? new int[][][]{trainingData_[row].execsScript_} : null;
 			case SCRIPTID_CHARACTER:
-				if(row < characters_.Length)
-				{
-					Character chara = characters_[row];
-					return field == 0 ? chara.employScript_ : field == 1 ? chara.layoffScript_ : chara.findsScript_;
-				}
-				break;
+				return row < characters_.Length ? new int[][][]{characters_[row].employScript_, characters_[row].layoffScript_, characters_[row].findsScript_} : null;
 			}
-			return EMPTY_SCRIPT;
+			return null;
 		}
 
 		/**
@@ -1526,11 +1414,12 @@ namespace main
 				if(group.mecWork_ == Group.MECWORK_REPAIR)
 				{
 					Car car = group.repair_;
-					if(car != null && SearchGarage(car) != -1)
+					bool inGarage = SearchGarage(car) != -1;
+					if(inGarage)
 					{
 						car.Repair(group);
 					}
-					if(car == null || SearchGarage(car) == -1 || car.durability_ >= car.GetStatus(3))
+					if(!inGarage || car.durability_ >= car.GetStatus(3))
 					{
 						group.ResetWork();
 						group.repair_ = null;
@@ -1696,7 +1585,7 @@ namespace main
 			for(int i = 0; i < garage_.Length; i++)
 			{
 				Car car = garage_[i];
-				if(car == null || car.state_ != Car.STATE_NORMAL || car.durability_ >= car.GetStatus(3))
+				if(!NeedRepair(car))
 				{
 					continue;
 				}
@@ -1815,13 +1704,18 @@ namespace main
 			int count = 0;
 			for(int i = 0; i < garage_.Length; i++)
 			{
-				Car car = garage_[i];
-				if(car != null && car.state_ == Car.STATE_NORMAL && car.durability_ < car.GetStatus(3))
+				if(NeedRepair(garage_[i]))
 				{
 					count++;
 				}
 			}
 			return count;
+		}
+
+		// 走れる状態で耐久が減っている車
+		private static bool NeedRepair(Car car)
+		{
+			return car != null && car.state_ == Car.STATE_NORMAL && car.durability_ < car.GetStatus(3);
 		}
 
 		// グループのメカニックの上限
@@ -1865,12 +1759,7 @@ namespace main
 		{
 			Group g = groups_[group];
 			CarData carData = carData_[carId];
-			Car car = new Car(0, save_.ints[4]++, carId, driveId);
-			car.parts_ = JTool.MakeArray<int[][]>(CAR_PARTS_SLOT, Car.PARTS_END);
-			for(int i = 0; i < car.parts_.Length; i++)
-			{
-				car.parts_[i][Car.PARTS_ID] = -1;
-			}
+			Car car = NewTeamCar(carId, driveId);
 			// 開発しない性能は設計値
 			for(int i = 0; i < car.status_.Length; i++)
 			{
@@ -1879,7 +1768,6 @@ namespace main
 					car.status_[i] = carData.GetStatus(driveId, i);
 				}
 			}
-			car.color_ = teamData_[0].color_;
 			car.ChangeState(Car.STATE_DEVELOP);
 			garage_[slot] = car;
 			g.SetCar(car);
@@ -1887,6 +1775,19 @@ namespace main
 			// 開発ﾀｽｸの間隔(最大90)が4つ以上入る長さ、ｾｰﾌﾞ(short)に収まる長さ
 			int time = Clamp(carData.GetBaseSpeed() * 86400 / 432, 40 + 90 * 5, 30000);
 			g.SetMechanicWork(Group.MECWORK_DEVCAR, time);
+		}
+
+		// チームの新しい車（ﾊﾟｰﾂ枠は空、チームカラー）
+		private Car NewTeamCar(int carId, int driveId)
+		{
+			Car car = new Car(0, save_.ints[4]++, carId, driveId);
+			car.parts_ = JTool.MakeArray<int[][]>(CAR_PARTS_SLOT, Car.PARTS_END);
+			for(int i = 0; i < car.parts_.Length; i++)
+			{
+				car.parts_[i][Car.PARTS_ID] = -1;
+			}
+			car.color_ = teamData_[0].color_;
+			return car;
 		}
 
 		/**
@@ -2015,7 +1916,7 @@ namespace main
 		//	  ルームのオブジェクト
 		//  - - - - - - - - - - - - - - - - - - - -
 		/**
-		 * グループの人物と車をルームに合わせ直し、グループのｴﾌｪｸﾄを消す
+		 * グループの人物と車をルームに合わせ直す
 		 */
 		public void ResetRoomObjects(int group)
 		{
@@ -2023,19 +1924,11 @@ namespace main
 			{
 				return;
 			}
-			for(int i = objects_.Size() - 1; i >= 0; i--)
-			{
-				int[] obj = (int[])objects_.ElementAt(i);
-				if(obj[OBJECT_GROUP] == group)
-				{
-					objects_.RemoveElementAt(i);
-				}
-			}
 			// いなくなったキャラと車
 			for(int i = allHumans_.Size() - 1; i >= 0; i--)
 			{
 				Human human = (Human)allHumans_.ElementAt(i);
-				if(human.type_ == 0 && GetCharaGroup(human.characterIndex_) == -1)
+				if(human.type_ == 0 && characters_[human.characterIndex_].GetGroup() == -1)
 				{
 					RemoveHuman(human);
 				}
@@ -2079,25 +1972,6 @@ namespace main
 					human.y_ = 110;
 				}
 			}
-		}
-
-		private int GetCharaGroup(int chara)
-		{
-			for(int i = 0; i < groups_.Length; i++)
-			{
-				if(groups_[i].driver_ == chara)
-				{
-					return i;
-				}
-				for(int j = 0; j < groups_[i].mechanic_.Size(); j++)
-				{
-					if(((JInteger)groups_[i].mechanic_.ElementAt(j)).IntValue() == chara)
-					{
-						return i;
-					}
-				}
-			}
-			return -1;
 		}
 
 		private void PlaceHuman(int chara, int group, int n)

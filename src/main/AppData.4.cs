@@ -63,9 +63,7 @@ namespace main
 
 		// サウンド番号 (resSound_.sound)
 		public static readonly int[] BGM = new int[] {0, 1, 2, 3, 4};
-		public static readonly int[] JINGLE = new int[] {5, 6};
 		public static readonly int[] SE = new int[] {7, 8, 9, 10, 11, 12, 13};
-		public const int SOUND_NUM = 14;
 		// 鳴らしている音 (-1はなし)
 		public int bgm_ = -1;
 		public int jingle_ = -1;
@@ -73,7 +71,6 @@ namespace main
 
 		// リソース
 		public const int RESCOM_SEB_FUKIDASHI = 38;
-		public const int RESCOM_SEB_NUM = 39;
 		public const int RESIDENT_IMAGE_NUM = 128;
 		public const int COLOR_IMAGE_NUM = 100;
 		public ResourceManager resCom_;
@@ -172,53 +169,16 @@ namespace main
 				mapInfo_[i] = new int[] {i, 0, 0, MAPINFO_W, MAPINFO_H};
 			}
 
-			manualTexts_ = SplitPages(ReadResourceText("manual.txt"));
+			manualTexts_ = SplitPages(ReadText("manual.txt"));
 			// 会話の表 (なければ空)
 			talks_ = new string[0];
-			if (ResourceExists("talk.txt"))
+			if (System.IO.File.Exists(ResourcePath("talk.txt")))
 			{
-				talks_ = ReadResourceLines("talk.txt");
+				talks_ = ReadTable("talk.txt");
 			}
 
 			updateResourceHumans_ = new Vector();
 			popupMessages_ = new Vector();
-		}
-
-		/** res/のファイルのパス */
-		private static string ResourcePath(string name)
-		{
-			return System.IO.Path.Combine(AppContext.BaseDirectory, "res", name);
-		}
-
-		private static bool ResourceExists(string name)
-		{
-			return System.IO.File.Exists(ResourcePath(name));
-		}
-
-		/** res/のテキスト */
-		private static string ReadResourceText(string name)
-		{
-			return System.IO.File.ReadAllText(ResourcePath(name), System.Text.Encoding.UTF8).Replace("\r", "");
-		}
-
-		/** 1行1件 (空行は除く) */
-		private static string[] ReadResourceLines(string name)
-		{
-			string[] lines = StringUtil.Split(ReadResourceText(name), "\n");
-			Vector v = new Vector();
-			for (int i = 0; i < lines.Length; i++)
-			{
-				if (lines[i].Length > 0)
-				{
-					v.AddElement(lines[i]);
-				}
-			}
-			string[] ret = new string[v.Size()];
-			for (int i = 0; i < ret.Length; i++)
-			{
-				ret[i] = (string)v.ElementAt(i);
-			}
-			return ret;
 		}
 
 		/** 「----」だけの行でページを区切る */
@@ -253,7 +213,7 @@ namespace main
 			}
 			if (page != null)
 			{
-				pages.AddElement(page.TrimEnd('\n'));
+				pages.AddElement(page);
 			}
 			string[] ret = new string[pages.Size()];
 			for (int i = 0; i < ret.Length; i++)
@@ -354,15 +314,7 @@ namespace main
 
 		private void DrawCommandBox(Graphics g, string str, int x, int y, int w, int anchor, bool active, bool cursor, FormBase form, int loop, int color)
 		{
-			int left = x;
-			if ((anchor & Graphics.HCENTER) != 0)
-			{
-				left = x - w / 2;
-			}
-			else if ((anchor & Graphics.RIGHT) != 0)
-			{
-				left = x - w;
-			}
+			int left = GetAnchorLeft(x, w, anchor);
 			int top = y - 2;
 			if (active)
 			{
@@ -398,6 +350,20 @@ namespace main
 				option = TouchOption.Create(TouchOption.FLAG_SELECT);
 			}
 			GameView.AddTouch(g, 10, left - m[0], top - m[1], w + m[0] + m[2], COMMAND_H + m[1] + m[3], command[0], option);
+		}
+
+		/** 幅wのものをanchor (HCENTER / RIGHT) でxに置いた時の左端 */
+		private static int GetAnchorLeft(int x, int w, int anchor)
+		{
+			if ((anchor & Graphics.HCENTER) != 0)
+			{
+				return x - w / 2;
+			}
+			if ((anchor & Graphics.RIGHT) != 0)
+			{
+				return x - w;
+			}
+			return x;
 		}
 
 		/**
@@ -445,15 +411,7 @@ namespace main
 				width += seb.GetBoundingRect(frames[i])[2] + space;
 			}
 			width -= space;
-			int left = x;
-			if ((anchor & Graphics.HCENTER) != 0)
-			{
-				left = x - width / 2;
-			}
-			else if ((anchor & Graphics.RIGHT) != 0)
-			{
-				left = x - width;
-			}
+			int left = GetAnchorLeft(x, width, anchor);
 			for (int i = 0; i < frames.Length; i++)
 			{
 				short[] brect = seb.GetBoundingRect(frames[i]);

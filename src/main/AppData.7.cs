@@ -62,18 +62,12 @@ namespace main
 			if(car != -1)
 			{
 				CarData carData = carData_[car];
-				Car c = new Car(0, save_.ints[4]++, car);
-				c.parts_ = JTool.MakeArray<int[][]>(CAR_PARTS_SLOT, Car.PARTS_END);
-				for(int i = 0; i < c.parts_.Length; i++)
-				{
-					c.parts_[i][Car.PARTS_ID] = -1;
-				}
+				Car c = NewTeamCar(car, 0);
 				for(int i = 0; i < c.status_.Length; i++)
 				{
 					c.status_[i] = carData.GetStatus(c.drive_, i);
 				}
 				c.durability_ = c.GetStatus(3);
-				c.color_ = teamData_[0].color_;
 				carData.ChangeState(CarData.STATE_FINDED);
 				garage_[0] = c;
 			}

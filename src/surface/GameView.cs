@@ -6,9 +6,6 @@ namespace surface
 	// The game's screen over kairo.unity.surface: its size and the touch areas the forms add while they draw.
 	public class GameView : SurfaceManagerBase
 	{
-		public const int GAME_WIDTH = 240;
-		public const int GAME_HEIGHT = 240;
-
 		private static GameView instance_ = null;
 
 		public static GameView GetInstance()
@@ -22,12 +19,12 @@ namespace surface
 
 		public int GetGameWidth()
 		{
-			return GAME_WIDTH;
+			return cfg.MyConfig.GAMESCREEN_WIDTH;
 		}
 
 		public int GetGameHeight()
 		{
-			return GAME_HEIGHT;
+			return cfg.MyConfig.SCREEN_HEIGHT;
 		}
 
 		// The side soft-key bar: none in portrait.

@@ -90,10 +90,9 @@ namespace bririlin.unity.math
 			return (float)System.Math.Sqrt(v);
 		}
 
-		/** Java semantics: int.MinValue stays itself. */
 		public static int Abs(int a)
 		{
-			return a < 0 ? unchecked(-a) : a;
+			return java.lang.JMath.Abs(a);
 		}
 	}
 }

@@ -36,6 +36,7 @@ namespace java.lang
 			return l.ToString(CultureInfo.InvariantCulture);
 		}
 
+		/** The character itself, not its code (SubForm.cs gathers digits one by one). */
 		public static string ValueOf(char c)
 		{
 			return c.ToString();

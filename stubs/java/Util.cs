@@ -3,21 +3,20 @@ using System.Collections.Generic;
 
 namespace java.util
 {
-	/** java.util.Vector of objects; Java argument order. */
-	public class Vector
+	public class Vector<T>
 	{
-		private readonly List<object> list_ = new List<object>();
+		protected readonly List<T> list_ = new List<T>();
 
 		public Vector()
 		{
 		}
 
-		public void AddElement(object obj)
+		public void AddElement(T obj)
 		{
 			list_.Add(obj);
 		}
 
-		public object ElementAt(int index)
+		public T ElementAt(int index)
 		{
 			return list_[index];
 		}
@@ -25,6 +24,14 @@ namespace java.util
 		public int Size()
 		{
 			return list_.Count;
+		}
+	}
+
+	/** java.util.Vector of objects; Java argument order. */
+	public class Vector : Vector<object>
+	{
+		public Vector()
+		{
 		}
 
 		public void RemoveAllElements()
@@ -63,30 +70,6 @@ namespace java.util
 		public void InsertElementAt(object obj, int index)
 		{
 			list_.Insert(index, obj);
-		}
-	}
-
-	public class Vector<T>
-	{
-		private readonly List<T> list_ = new List<T>();
-
-		public Vector()
-		{
-		}
-
-		public void AddElement(T obj)
-		{
-			list_.Add(obj);
-		}
-
-		public T ElementAt(int index)
-		{
-			return list_[index];
-		}
-
-		public int Size()
-		{
-			return list_.Count;
 		}
 	}
 

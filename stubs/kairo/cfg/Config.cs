@@ -9,7 +9,7 @@ namespace kairo.common.cfg
 		public static bool DEBUG_SLOW = DEBUG;
 		public static bool DEBUG_CMD = DEBUG;
 
-		/** Printing caught exceptions: on when PROGRAM_LOG is set (Log writes only then anyway). */
+		/** Printing caught exceptions: on when PROGRAM_LOG is set; Log writes only then. */
 		public static bool PRINT = !string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("PROGRAM_LOG"));
 
 		/** The trial check; nothing can turn it off. */

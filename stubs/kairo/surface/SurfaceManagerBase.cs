@@ -167,7 +167,7 @@ namespace kairo.unity.surface
 				int w = opt.dragW_ > 0 ? opt.dragW_ : a.w_;
 				int left = opt.dragW_ > 0 ? opt.dragX_ : a.x_;
 				int v = w > 0 ? (pendingX_ - left) * steps / w : 0;
-				v = Clamp(v, 0, steps - 1);
+				v = System.Math.Clamp(v, 0, steps - 1);
 				form.SetTouchValue((a.value_ & KIND_MASK) | v, v);
 			}
 			else
@@ -215,32 +215,19 @@ namespace kairo.unity.surface
 		{
 			int max = System.Math.Max(0, opt.num_ - opt.showMax_);
 			int v = a.h_ > 0 ? (pendingY_ - a.y_) * (max + 1) / a.h_ : 0;
-			v = Clamp(v, 0, max);
+			v = System.Math.Clamp(v, 0, max);
 			int scrollKind = (a.value_ & KIND_MASK) != 0 ? (a.value_ & KIND_MASK) : KIND_SCROLL;
 			form.SetTouchValue(scrollKind | v, v);
 			int selKind = opt.selectValueType_ & KIND_MASK;
 			if (selKind != 0 && opt.showMax_ > 0)
 			{
 				int sel = form.GetTouchValue(opt.selectValueType_, 0);
-				int newSel = Clamp(sel, v, v + opt.showMax_ - 1);
+				int newSel = System.Math.Clamp(sel, v, v + opt.showMax_ - 1);
 				if (newSel != sel)
 				{
 					form.SetTouchValue(opt.selectValueType_ & KIND_MASK | (newSel & 0xffff), newSel);
 				}
 			}
-		}
-
-		private static int Clamp(int v, int min, int max)
-		{
-			if (v < min)
-			{
-				return min;
-			}
-			if (v > max)
-			{
-				return max;
-			}
-			return v;
 		}
 	}
 }

@@ -15,12 +15,10 @@ namespace kairo.unity.surface
 		public int num_;
 		public int showMax_;
 		public int selectValueType_;
-		// slider (Drag): absolute rect and steps
+		// slider (Drag): absolute left and width (the height plays no part), and steps
 		public bool drag_;
 		public int dragX_;
-		public int dragY_;
 		public int dragW_;
-		public int dragH_;
 		public int dragSteps_;
 
 		public static TouchOption Create()
@@ -50,9 +48,7 @@ namespace kairo.unity.surface
 			TouchOption opt = new TouchOption();
 			opt.drag_ = true;
 			opt.dragX_ = x;
-			opt.dragY_ = y;
 			opt.dragW_ = w;
-			opt.dragH_ = h;
 			opt.dragSteps_ = steps;
 			return opt;
 		}

@@ -16,9 +16,6 @@ namespace kairo.unity.ui
 		public const int KEY_SOFT1 = 1 << 21;
 		public const int KEY_SOFT2 = 1 << 22;
 
-		// The last address given to OpenBrowser (the stand-in opens nothing).
-		public static string lastUrl_ = null;
-
 		private static Canvas instance_ = null;
 
 		private Graphics graphics_ = new Graphics();
@@ -71,9 +68,10 @@ namespace kairo.unity.ui
 			return (keys_ & ~usedKeys_ & bits) != 0;
 		}
 
+		// A key is down for one frame only: a repeat is a pulse.
 		public bool CheckKeyRepeat(int bits)
 		{
-			return (keys_ & ~usedKeys_ & bits) != 0;
+			return CheckKeyPulse(bits);
 		}
 
 		// Keys already down count as used: they no longer pulse or repeat this frame.
@@ -101,9 +99,9 @@ namespace kairo.unity.ui
 		{
 		}
 
+		// Opens nothing.
 		public static void OpenBrowser(string url)
 		{
-			lastUrl_ = url;
 		}
 	}
 }

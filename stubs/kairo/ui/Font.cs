@@ -17,9 +17,10 @@ namespace kairo.unity.ui
 			size_ = size;
 		}
 
+		// The width rounded down.
 		public int StringWidth(string text)
 		{
-			return StringWidth(text, size_);
+			return (int)StringWidthF(text, size_);
 		}
 
 		public float StringWidthF(string text)
@@ -27,31 +28,10 @@ namespace kairo.unity.ui
 			return StringWidthF(text, size_);
 		}
 
-		public static bool IsHalfWidth(char c)
+		// Half the size for ASCII and half-width kana, the size otherwise.
+		public static float CharWidthF(char c, int size)
 		{
-			return c < 0x80 || (c >= '\uff61' && c <= '\uff9f');
-		}
-
-		public static int StringWidth(string text, int size)
-		{
-			if (text == null)
-			{
-				return 0;
-			}
-			int halves = 0;
-			int fulls = 0;
-			foreach (char c in text)
-			{
-				if (IsHalfWidth(c))
-				{
-					halves++;
-				}
-				else
-				{
-					fulls++;
-				}
-			}
-			return halves * size / 2 + fulls * size;
+			return c < 0x80 || (c >= '\uff61' && c <= '\uff9f') ? size / 2f : size;
 		}
 
 		public static float StringWidthF(string text, int size)
@@ -63,7 +43,7 @@ namespace kairo.unity.ui
 			float w = 0f;
 			foreach (char c in text)
 			{
-				w += IsHalfWidth(c) ? size / 2f : size;
+				w += CharWidthF(c, size);
 			}
 			return w;
 		}

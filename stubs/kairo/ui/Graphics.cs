@@ -15,16 +15,12 @@ namespace kairo.unity.ui
 			public string text_;
 			public int x_;
 			public int y_;
-			public int color_;
-			public int size_;
 
-			public TextRecord(string text, int x, int y, int color, int size)
+			public TextRecord(string text, int x, int y)
 			{
 				text_ = text;
 				x_ = x;
 				y_ = y;
-				color_ = color;
-				size_ = size;
 			}
 
 			public override string ToString()
@@ -37,18 +33,16 @@ namespace kairo.unity.ui
 		{
 			public int op_;
 			public int src_;
-			public int dst_;
 
-			public RenderMode(int op, int src, int dst)
+			public RenderMode(int op, int src)
 			{
 				op_ = op;
 				src_ = src;
-				dst_ = dst;
 			}
 		}
 
 		// The text drawn since the frame began, in drawing order.
-		public List<TextRecord> texts_ = new List<TextRecord>();
+		private List<TextRecord> texts_ = new List<TextRecord>();
 
 		private int color_;
 		private Font font_ = new Font();
@@ -58,7 +52,6 @@ namespace kairo.unity.ui
 		private List<float[]> clipStack_ = new List<float[]>();
 		private List<Matrix> matrixStack_ = new List<Matrix>();
 		private List<RenderMode> renderModes_ = new List<RenderMode>();
-		private int flipMode_;
 
 		// Framework: a new frame forgets the text and resets the state.
 		public void BeginFrame()
@@ -72,7 +65,6 @@ namespace kairo.unity.ui
 			clipStack_.Clear();
 			matrixStack_.Clear();
 			renderModes_.Clear();
-			flipMode_ = 0;
 		}
 
 		public List<TextRecord> GetTexts()
@@ -210,7 +202,7 @@ namespace kairo.unity.ui
 					return;
 				}
 			}
-			texts_.Add(new TextRecord(text, (int)System.Math.Round(ax), (int)System.Math.Round(ay), color_, size));
+			texts_.Add(new TextRecord(text, (int)System.Math.Round(ax), (int)System.Math.Round(ay)));
 		}
 
 		// shapes and images: nothing to record
@@ -331,9 +323,10 @@ namespace kairo.unity.ui
 
 		// render mode
 
+		// Only the operator and the source ratio are asked: dst is not kept.
 		public void PushRenderMode(int op, int src, int dst)
 		{
-			renderModes_.Add(new RenderMode(op, src, dst));
+			renderModes_.Add(new RenderMode(op, src));
 		}
 
 		public void PopRenderMode()
@@ -354,11 +347,10 @@ namespace kairo.unity.ui
 			return renderModes_.Count > 0 ? renderModes_[renderModes_.Count - 1].src_ : 255;
 		}
 
-		// flip: 0 none, 1 horizontal, 2 vertical, 3 both
+		// flip (0 none, 1 horizontal, 2 vertical, 3 both): images change nothing, so it is not kept
 
 		public void SetFlipMode(int mode)
 		{
-			flipMode_ = mode;
 		}
 	}
 }

@@ -3,31 +3,16 @@ namespace kairo.unity.ui
 {
 	public class Image
 	{
+		// The callers pass -1 for both.
 		public enum Format
 		{
-			DEFAULT = 0
 		}
 
 		public enum Filter
 		{
-			DEFAULT = 0
 		}
 
 		public const int PLACEHOLDER_SIZE = 256;
-
-		private int width_;
-		private int height_;
-		private string name_;
-
-		public Image() : this(PLACEHOLDER_SIZE, PLACEHOLDER_SIZE)
-		{
-		}
-
-		public Image(int width, int height)
-		{
-			width_ = width;
-			height_ = height;
-		}
 
 		public static Image Load(byte[] data, Format format, Filter filter)
 		{
@@ -36,7 +21,6 @@ namespace kairo.unity.ui
 
 		public void SetName(string name)
 		{
-			name_ = name;
 		}
 
 		public void LoadOptimize(byte[] data, object option)
@@ -45,12 +29,12 @@ namespace kairo.unity.ui
 
 		public int GetWidth()
 		{
-			return width_;
+			return PLACEHOLDER_SIZE;
 		}
 
 		public int GetHeight()
 		{
-			return height_;
+			return PLACEHOLDER_SIZE;
 		}
 
 		public void Dispose()

@@ -10,13 +10,9 @@ namespace kairo.unity.ui
 		public string[][] list_;
 		public Sound[] sound;
 
-		private string imgInf_;
-		private string sebInf_;
-
+		// The .inf names and the rest pick an archive's contents; placeholders stand for them all.
 		public ResourceManager(string imgInf, string sebInf, object a, object b, object c, object d, object e)
 		{
-			imgInf_ = imgInf;
-			sebInf_ = sebInf;
 			Fill();
 		}
 
@@ -74,16 +70,13 @@ namespace kairo.unity.ui
 	{
 		public const int STATE_STOP = 0;
 
-		private int state_ = STATE_STOP;
-
 		public int GetState()
 		{
-			return state_;
+			return STATE_STOP;
 		}
 
 		public void Stop()
 		{
-			state_ = STATE_STOP;
 		}
 	}
 }

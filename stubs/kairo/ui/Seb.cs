@@ -5,31 +5,15 @@ namespace kairo.unity.ui
 	{
 		public const int PLACEHOLDER_SIZE = 16;
 
-		private int maxFrame_;
-		private int frame_;
-		private int width_;
-		private int height_;
-
-		public Seb() : this(1, PLACEHOLDER_SIZE, PLACEHOLDER_SIZE)
-		{
-		}
-
-		public Seb(int maxFrame, int width, int height)
-		{
-			maxFrame_ = maxFrame < 1 ? 1 : maxFrame;
-			width_ = width;
-			height_ = height;
-		}
-
+		// One frame only.
 		public int GetMaxFrame()
 		{
-			return maxFrame_;
+			return 1;
 		}
 
-		// Advances its own animation.
+		// Advances its own animation: one frame, nothing to advance.
 		public void Frame()
 		{
-			frame_ = (frame_ + 1) % maxFrame_;
 		}
 
 		// The sprites of a frame: none in a placeholder.
@@ -42,13 +26,13 @@ namespace kairo.unity.ui
 		// [8],[9] flips, [10] alpha mode, [11] ARGB.
 		public int[] GetSprite(int frame, int layer)
 		{
-			return new int[] { 0, 0, 0, 0, width_, height_, 0, 0, 0, 0, 0, unchecked((int)0xff000000) };
+			return new int[] { 0, 0, 0, 0, PLACEHOLDER_SIZE, PLACEHOLDER_SIZE, 0, 0, 0, 0, 0, unchecked((int)0xff000000) };
 		}
 
 		// {x, y, w, h} around the drawing point.
 		public short[] GetBoundingRect(int frame)
 		{
-			return new short[] { (short)(-width_ / 2), (short)(-height_ / 2), (short)width_, (short)height_ };
+			return new short[] { -PLACEHOLDER_SIZE / 2, -PLACEHOLDER_SIZE / 2, PLACEHOLDER_SIZE, PLACEHOLDER_SIZE };
 		}
 
 		public void Draw(Graphics g, float x, float y, Image[] imgs)

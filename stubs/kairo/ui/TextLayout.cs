@@ -161,7 +161,7 @@ namespace kairo.unity.ui
 			}
 		}
 
-		public static int LinesHeight(int lines, int size, int lineSpace)
+		private static int LinesHeight(int lines, int size, int lineSpace)
 		{
 			if (lines <= 0)
 			{
@@ -171,7 +171,7 @@ namespace kairo.unity.ui
 		}
 
 		// Breaks at new lines and wherever the next character would pass the width.
-		public static List<string> Wrap(string text, float width, int size)
+		private static List<string> Wrap(string text, float width, int size)
 		{
 			List<string> lines = new List<string>();
 			if (text == null || text.Length == 0)
@@ -185,7 +185,7 @@ namespace kairo.unity.ui
 				float lineWidth = 0f;
 				foreach (char c in paragraph)
 				{
-					float cw = Font.IsHalfWidth(c) ? size / 2f : size;
+					float cw = Font.CharWidthF(c, size);
 					if (line.Length > 0 && lineWidth + cw > width)
 					{
 						lines.Add(line.ToString());

@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (JarInflater, reached through kairo.unity.util), written from its only caller ByteImage.Load: entries are files under a folder.
+// Stand-in for the maker's framework (JarInflater, reached through kairo.unity.util), written from its callers (RaceForm, ByteImage.Load): entries are files under a folder.
 using System.IO;
 
 namespace kairo.unity.util

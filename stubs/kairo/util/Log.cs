@@ -1,17 +1,14 @@
-// Stand-in for the maker's framework (kairo.unity.util.Log), written from its callers: writes to stderr only when PROGRAM_LOG is set.
+// Stand-in for the maker's framework (kairo.unity.util.Log), written from its callers: writes to stderr only when PROGRAM_LOG is set (Config.PRINT).
+using kairo.common.cfg;
 
 namespace kairo.unity.util
 {
 	public static class Log
 	{
-		private static bool Enabled()
-		{
-			return !string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("PROGRAM_LOG"));
-		}
 
 		public static void Info(object o)
 		{
-			if (Enabled())
+			if (Config.PRINT)
 			{
 				System.Console.Error.WriteLine(o);
 			}
@@ -19,7 +16,7 @@ namespace kairo.unity.util
 
 		public static void Info(string s, object o)
 		{
-			if (Enabled())
+			if (Config.PRINT)
 			{
 				System.Console.Error.WriteLine(o == null ? s : s + " " + o);
 			}

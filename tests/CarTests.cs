@@ -16,15 +16,10 @@ namespace Program.Tests
 			AppData.GetInstance().ResetScriptQueue();
 		}
 
-		private static int TypeOf(GameDriver d)
-		{
-			return d.Top is SubForm ? ((SubForm)d.Top).type_ : -1;
-		}
-
 		// Reads through the talks that the events put up.
 		private static void Talks(GameDriver d)
 		{
-			for (int i = 0; i < 60 && (TypeOf(d) == 0 || TypeOf(d) == 8); i++)
+			for (int i = 0; i < 60 && (d.Type == 0 || d.Type == 8); i++)
 			{
 				d.Key("SELECT", 3);
 			}
@@ -58,9 +53,9 @@ namespace Program.Tests
 		// Lets the weeks pass, reading talks, until a screen of the type is on top.
 		private static void RunUntil(GameDriver d, int type)
 		{
-			for (int i = 0; i < 600 && TypeOf(d) != type; i++)
+			for (int i = 0; i < 600 && d.Type != type; i++)
 			{
-				int t = TypeOf(d);
+				int t = d.Type;
 				if (d.Top is RoomForm)
 				{
 					d.Wait(5);
@@ -70,7 +65,7 @@ namespace Program.Tests
 					d.Key(t == 0 || t == 1 || t == 8 || t == 53 || t == 75 ? "SELECT" : "SOFT2");
 				}
 			}
-			Assert.Equal(type, TypeOf(d));
+			Assert.Equal(type, d.Type);
 		}
 
 		// Closes a result screen once its animation is over.
@@ -93,7 +88,7 @@ namespace Program.Tests
 		// Opens a screen from the room by a key, or by a tap when key is null (a talk that comes up first takes it).
 		private static void OpenFromRoom(GameDriver d, string key, int type)
 		{
-			for (int i = 0; i < 5 && TypeOf(d) != type; i++)
+			for (int i = 0; i < 5 && d.Type != type; i++)
 			{
 				d.ToRoom();
 				if (key == null)
@@ -106,7 +101,7 @@ namespace Program.Tests
 				}
 				Talks(d);
 			}
-			Assert.Equal(type, TypeOf(d));
+			Assert.Equal(type, d.Type);
 		}
 
 		private static void OpenMachineMenu(GameDriver d)
@@ -119,7 +114,7 @@ namespace Program.Tests
 			OpenMachineMenu(d);
 			K(d, "DOWN");
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_GARAGE, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_GARAGE, d.Type);
 		}
 
 		private static void OpenMainMenu(GameDriver d, int row)
@@ -172,9 +167,9 @@ namespace Program.Tests
 			long money = d.Data.save_.lngs[0];
 			OpenGarage(d);
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_PARTS_EQUIP, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_PARTS_EQUIP, d.Type);
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_PARTS_CHANGE, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_PARTS_CHANGE, d.Type);
 			K(d, "SELECT");
 			Assert.Contains("ﾉｰﾏﾙﾀｲﾔ", d.Screen());
 			for (int i = 0; i < 5; i++)
@@ -201,9 +196,9 @@ namespace Program.Tests
 			AppData ad = d.Data;
 			ad.AddResearch(20);
 			OpenMainMenu(d, 2);
-			Assert.Equal(SubForm.TYPE_LABORATORY, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_LABORATORY, d.Type);
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_RESEARCH_GROUP, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_RESEARCH_GROUP, d.Type);
 			ItemData item = ad.itemData_[0];
 			int weeks = ad.groups_[0].GetEstimateWeek(item);
 			Assert.Contains(weeks + "週間", d.Screen());
@@ -232,10 +227,10 @@ namespace Program.Tests
 			OpenMainMenu(d, 3);
 			K(d, "DOWN");
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_TUNE_PARTS_LIST, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_TUNE_PARTS_LIST, d.Type);
 			K(d, "SELECT");
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_TUNEUP_GROUP, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_TUNEUP_GROUP, d.Type);
 			K(d, "SELECT");
 			Assert.Equal(Group.MECWORK_TUNEPARTS, ad.groups_[0].mecWork_);
 			Assert.Equal(5, ad.save_.ints[22]);
@@ -247,7 +242,7 @@ namespace Program.Tests
 			int speed = mini.status_[0];
 			OpenMainMenu(d, 3);
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_TUNE_MACHINE_LIST, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_TUNE_MACHINE_LIST, d.Type);
 			K(d, "SELECT");
 			K(d, "SELECT");
 			K(d, "SELECT");
@@ -283,7 +278,7 @@ namespace Program.Tests
 			K(d, "DOWN");
 			K(d, "DOWN");
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_PAINT, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_PAINT, d.Type);
 			K(d, "RIGHT");
 			K(d, "SELECT");
 			K(d, "SELECT");
@@ -294,7 +289,7 @@ namespace Program.Tests
 			K(d, "DOWN");
 			K(d, "UP");
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_ANALYSIS, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_ANALYSIS, d.Type);
 			CloseResult(d);
 			Assert.Null(ad.garage_[1]);
 			Assert.Equal(research + scrap.GetResearchFromAnalyze(), ad.save_.ints[22]);
@@ -311,7 +306,7 @@ namespace Program.Tests
 			OpenFromRoom(d, "SOFT1", SubForm.TYPE_GROUPINFO);
 			K(d, "RIGHT");
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_REPAIR_CAR, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_REPAIR_CAR, d.Type);
 			K(d, "SELECT");
 			Assert.Equal(Group.MECWORK_REPAIR, group.mecWork_);
 			Assert.Same(car, group.repair_);
@@ -457,7 +452,7 @@ namespace Program.Tests
 			K(d, "SELECT");
 			Assert.Contains("マシンを開発しています", d.Screen());
 			K(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_DEVCAR_GROUP, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_DEVCAR_GROUP, d.Type);
 			Assert.True(ad.CheckAlreadyEvent(144));
 			Assert.Null(ad.garage_[1]);
 
@@ -485,7 +480,7 @@ namespace Program.Tests
 			Assert.Equal(1, mini.level_);
 			Assert.Equal(1, ad.partsData_[0].level_);
 			Assert.Equal(0, ad.partsData_[6].exp_);
-			Assert.Equal(SubForm.TYPE_LEVELUP_MACHINE_PARTS, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_LEVELUP_MACHINE_PARTS, d.Type);
 			Assert.Equal(curve + mini.GetLevelUpValue(1)[2], mini.status_[2]);
 			d.Wait(80);
 			K(d, "SELECT");

@@ -10,17 +10,12 @@ namespace Program.Tests
 {
 	public class CoreTests
 	{
-		private static int TypeOf(GameDriver d)
-		{
-			return d.Top is SubForm ? ((SubForm)d.Top).type_ : -1;
-		}
-
 		// Opens the main menu's row (0 ﾚｰｽ … 4 ｼｽﾃﾑ) and returns the screen it opens.
 		private static void OpenMainMenu(GameDriver d, int row)
 		{
 			d.ToRoom();
 			d.Key("SOFT2", 5);
-			Assert.Equal(2, TypeOf(d));
+			Assert.Equal(2, d.Type);
 			for (int i = 0; i < row; i++)
 			{
 				d.Key("DOWN");
@@ -65,7 +60,7 @@ namespace Program.Tests
 			{
 				OpenMainMenu(d, row);
 				d.ReadTalks();
-				Assert.Equal(expected[row], TypeOf(d));
+				Assert.Equal(expected[row], d.Type);
 				Assert.True(row > 0 || d.Data.CheckAlreadyEvent(221));
 				d.Key("SOFT2", 5);
 				d.ToRoom();
@@ -131,7 +126,7 @@ namespace Program.Tests
 			OpenMainMenu(d, 4);
 			d.Key("DOWN");
 			d.Key("SELECT", 5);
-			Assert.Equal(9, TypeOf(d));
+			Assert.Equal(9, d.Type);
 			d.Key("DOWN");
 			d.Key("DOWN");
 			d.Key("LEFT");
@@ -150,7 +145,7 @@ namespace Program.Tests
 			d.Key("DOWN");
 			d.Key("DOWN");
 			d.Key("SELECT", 5);
-			Assert.Equal(10, TypeOf(d));
+			Assert.Equal(10, d.Type);
 			Assert.Contains("遊び方 1/", d.Screen());
 			d.Key("RIGHT", 3);
 			Assert.Contains("遊び方 2/", d.Screen());
@@ -189,7 +184,7 @@ namespace Program.Tests
 			d.Key("SELECT", 3);
 			Assert.Contains("ゲームを終了します", d.Screen());
 			d.Key("SELECT", 3);
-			Assert.Equal(4, TypeOf(d));
+			Assert.Equal(4, d.Type);
 			d.Key("SELECT", 3);
 			kairo.unity.ui.Canvas.GetInstance().PressKey(kairo.unity.ui.Canvas.KEY_LEFT);
 			Assert.True(d.game_.Frame());
@@ -228,7 +223,7 @@ namespace Program.Tests
 			Assert.False(d.Data.CheckAlreadyEvent(116));
 			d.Data.ExecEvent(116, "3");
 			d.Wait(15);
-			Assert.Equal(0, TypeOf(d));
+			Assert.Equal(0, d.Type);
 			Assert.Contains("契約できそうなｽﾎﾟﾝｻｰが3社あります", d.Flat());
 			Assert.True(d.Data.CheckAlreadyEvent(116));
 		}
@@ -247,7 +242,7 @@ namespace Program.Tests
 
 			a.ExecuteScript(new int[][]{new int[]{EventData.SCR_DRIVE, 2}}, true, null, null, 0);
 			d.Wait(2);
-			Assert.Equal(53, TypeOf(d));
+			Assert.Equal(53, d.Type);
 			Assert.Equal(new int[]{1, 2}, ((SubForm)d.Top).list1_);
 			Assert.Equal(DriveData.STATE_FINDED, a.driveData_[2].state_);
 		}
@@ -263,7 +258,7 @@ namespace Program.Tests
 			d.Wait(1);
 			Assert.IsType<RoomForm>(d.Top);
 			d.Wait(30);
-			Assert.Equal(0, TypeOf(d));
+			Assert.Equal(0, d.Type);
 			Assert.Contains("契約できそうなｽﾎﾟﾝｻｰが5社あります", d.Flat());
 		}
 

@@ -55,6 +55,27 @@ namespace Program.Tests
 			get { return FormManagerBase.GetCurrent().GetTopForm(); }
 		}
 
+		// The type of the SubForm on top, -1 for another form.
+		public int Type
+		{
+			get { return Top is form.SubForm ? ((form.SubForm)Top).type_ : -1; }
+		}
+
+		// Taps the last drawn text that reads s (the topmost screen draws last).
+		public void TapText(string s)
+		{
+			Graphics.TextRecord hit = null;
+			foreach (Graphics.TextRecord t in Canvas.GetInstance().GetGraphics().GetTexts())
+			{
+				if (t.text_ == s)
+				{
+					hit = t;
+				}
+			}
+			Assert.True(hit != null, s + " is not on the screen:\n" + Screen());
+			Tap(hit.x_ + 2, hit.y_ + 2);
+		}
+
 		public void Wait(int n)
 		{
 			for (int i = 0; i < n; i++)

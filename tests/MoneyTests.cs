@@ -12,30 +12,11 @@ namespace Program.Tests
 	{
 		private const int MARUICHI = 0, SMILE = 1, FUTURE = 3, CLEAN = 4;
 
-		private static int TypeOf(GameDriver d)
-		{
-			return d.Top is SubForm ? ((SubForm)d.Top).type_ : -1;
-		}
-
 		// Taps the last drawn text that reads s, then reads the talks that follow.
 		private static void TapText(GameDriver d, string s)
 		{
-			Tap(d, s);
+			d.TapText(s);
 			Read(d);
-		}
-
-		private static void Tap(GameDriver d, string s)
-		{
-			Graphics.TextRecord hit = null;
-			foreach (Graphics.TextRecord t in Canvas.GetInstance().GetGraphics().GetTexts())
-			{
-				if (t.text_ == s)
-				{
-					hit = t;
-				}
-			}
-			Assert.True(hit != null, s + " is not on the screen:\n" + d.Screen());
-			d.Tap(hit.x_ + 2, hit.y_ + 2);
 		}
 
 		private static void Key(GameDriver d, string key)
@@ -73,12 +54,12 @@ namespace Program.Tests
 		// SELECT until the screen of this type closes (the pay counts up before it takes it).
 		private static void SelectThrough(GameDriver d, int type)
 		{
-			for (int i = 0; i < 100 && TypeOf(d) == type; i++)
+			for (int i = 0; i < 100 && d.Type == type; i++)
 			{
 				d.Wait(4);
 				d.Key("SELECT");
 			}
-			Assert.NotEqual(type, TypeOf(d));
+			Assert.NotEqual(type, d.Type);
 		}
 
 		private static GameDriver NewGame()
@@ -101,7 +82,7 @@ namespace Program.Tests
 			}
 			d.ToRoom();
 			Office(d, "ｽﾎﾟﾝｻｰ");
-			Assert.Equal(SubForm.TYPE_SPONSOR_SPACE, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_SPACE, d.Type);
 			Assert.Contains("契約 1社", d.Screen());
 			Key(d, "DOWN");
 			Key(d, "SELECT");
@@ -114,7 +95,7 @@ namespace Program.Tests
 			Assert.Contains("ｽﾏｲﾙ銀行", d.Screen());
 			d.Key("SELECT");
 			Key(d, "SELECT");
-			Assert.Equal(SubForm.TYPE_SPONSOR_SPACE, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_SPACE, d.Type);
 			Assert.Contains("契約 3社", d.Screen());
 			Assert.Contains("160万", d.Screen());
 			Assert.Equal(SponsorData.STATE_CONTRACT, ad.sponsorData_[SMILE].state_);
@@ -145,7 +126,7 @@ namespace Program.Tests
 			d.Wait(40);
 			Assert.Contains("今は1社までしか契約できません", d.Flat());
 			d.ReadTalks();
-			Assert.Equal(SubForm.TYPE_SPONSOR_CONTRACT, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_CONTRACT, d.Type);
 			Assert.Equal(1, d.Data.sponsors_.Size());
 		}
 
@@ -156,14 +137,14 @@ namespace Program.Tests
 			d.Data.save_.ints[6] |= 2;
 			d.Data.ExecEvent(5);
 			Read(d);
-			Assert.Equal(SubForm.TYPE_SPONSOR_INTRODUCTION, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_INTRODUCTION, d.Type);
 			Assert.Contains("ﾌｭｰﾁｬｰ技研", d.Screen());
 			d.Key("SELECT");
 			d.Key("SELECT");
 			d.Wait(30);
 			Assert.Contains("ﾌｭｰﾁｬｰ技研開発部からｽﾎﾟﾝｻｰの話が来ています", d.Flat());
 			Read(d);
-			Assert.Equal(SubForm.TYPE_GETITEM, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_GETITEM, d.Type);
 			Assert.Contains("がスポンサー候補になりました", d.Screen());
 			Assert.Equal(SponsorData.STATE_FINDED, d.Data.sponsorData_[FUTURE].state_);
 			d.ToRoom();
@@ -185,7 +166,7 @@ namespace Program.Tests
 			long money = ad.save_.lngs[0];
 
 			EndOfWeek(d, 0, 5, 3);
-			Assert.Equal(SubForm.TYPE_SPONSOR_PAY, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_PAY, d.Type);
 			d.Wait(40);
 			Assert.Contains("ｽﾎﾟﾝｻｰ料  上半期", d.Screen());
 			Assert.Contains("受け取る", d.Screen());
@@ -225,7 +206,7 @@ namespace Program.Tests
 			EndOfWeek(d, 0, 3, 3);
 			ad.AddReport(1, 4, 50);
 			Office(d, "収支情報");
-			Assert.Equal(SubForm.TYPE_REPORT, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_REPORT, d.Type);
 			Assert.Contains("収支報告(月間) 1/2", d.Screen());
 			Assert.DoesNotContain("130万", d.Screen());
 			Assert.Contains("50万", d.Screen());
@@ -240,7 +221,7 @@ namespace Program.Tests
 		{
 			GameDriver d = NewGame();
 			Office(d, "ﾁｰﾑ情報");
-			Assert.Equal(SubForm.TYPE_TEAMINFO, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_TEAMINFO, d.Type);
 			string s = d.Screen();
 			Assert.Contains("ﾁｰﾑ情報 1/2", s);
 			Assert.Contains("ﾋﾞｷﾞﾅｰｽﾞｶｯﾌﾟ", s);
@@ -258,7 +239,7 @@ namespace Program.Tests
 			AppData ad = d.Data;
 			// 最後の年の前に集計はない
 			EndOfWeek(d, 0, 11, 3);
-			Assert.Equal(SubForm.TYPE_SPONSOR_PAY, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_PAY, d.Type);
 			SelectThrough(d, SubForm.TYPE_SPONSOR_PAY);
 			d.ToRoom();
 
@@ -276,7 +257,7 @@ namespace Program.Tests
 				ad.partsData_[i].state_ = i == 1 ? PartsData.STATE_POSSESS : PartsData.STATE_UNFINDED;
 			}
 			EndOfWeek(d, AppData.GAME_YEARS - 1, 11, 3);
-			Assert.Equal(SubForm.TYPE_CLEARPOINT, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_CLEARPOINT, d.Type);
 			Assert.Contains("ｸﾘｱﾎﾟｲﾝﾄ 1/2", d.Screen());
 			Assert.Contains("最終資金  10,000万", d.Screen());
 			d.Key("SELECT");
@@ -288,7 +269,7 @@ namespace Program.Tests
 			// 車種2500 ﾊﾟｰﾂ1300 ｽﾎﾟﾝｻｰ候補2社1900 累計宣伝2000
 			Assert.Contains("合計 30,700P !!", d.Screen());
 			d.Key("SELECT");
-			Assert.Equal(SubForm.TYPE_SPONSOR_PAY, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SPONSOR_PAY, d.Type);
 			SelectThrough(d, SubForm.TYPE_SPONSOR_PAY);
 
 			d = GameDriver.Restart();
@@ -314,7 +295,7 @@ namespace Program.Tests
 			d.Key("LEFT");
 			d.Key("SELECT");
 			d.Wait(3);
-			Assert.Equal(SubForm.TYPE_MAKE_TEAM, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_MAKE_TEAM, d.Type);
 			Assert.Contains("ﾗﾘｰｶｰ", d.Screen());
 			Assert.Contains("ﾊｲｸﾞﾘｯﾌﾟﾀｲﾔ", d.Screen());
 			// 戻ると始まらない
@@ -329,12 +310,12 @@ namespace Program.Tests
 			d.Key("SELECT");
 			d.Wait(3);
 			d.Key("SELECT");
-			Assert.Equal(SubForm.TYPE_TAKECARS, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_TAKECARS, d.Type);
 			Assert.Contains("引き継ぐ車種の選択 1/1", d.Screen());
 			d.Key("SELECT");
 			d.Key("DOWN");
 			d.Key("SELECT");
-			Assert.Equal(SubForm.TYPE_TAKEPARTS, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_TAKEPARTS, d.Type);
 			d.Key("SOFT1");
 			d.Wait(1);
 			Assert.Contains("なし", d.Screen());
@@ -364,7 +345,7 @@ namespace Program.Tests
 			// ｼｽﾃﾑﾒﾆｭｰのﾊｲｽｺｱは体験版のお知らせ
 			d.Key("SELECT");
 			TapText(d, "ｼｽﾃﾑ");
-			Tap(d, "ハイスコア");
+			d.TapText("ハイスコア");
 			d.Wait(30);
 			Assert.Contains("ハイスコアは正式版でご利用頂けます!!", d.Flat());
 			d.ToRoom();

@@ -15,11 +15,6 @@ namespace Program.Tests
 		private const int GRASS = 0;
 		private const int GP = 2;
 
-		private static int TypeOf(GameDriver d)
-		{
-			return d.Top is SubForm ? ((SubForm)d.Top).type_ : -1;
-		}
-
 		// A mini car built as StartDevelopCar builds it, finished, its speed, acceleration and curve at power.
 		private static Car MakeCar(AppData ad, int power)
 		{
@@ -56,9 +51,9 @@ namespace Program.Tests
 		// Lets the room's weeks run, reading talks and closing notices, until a screen of the type is on top.
 		private static void RunUntil(GameDriver d, int type)
 		{
-			for (int i = 0; i < 600 && TypeOf(d) != type; i++)
+			for (int i = 0; i < 600 && d.Type != type; i++)
 			{
-				int t = TypeOf(d);
+				int t = d.Type;
 				if (d.Top is RoomForm)
 				{
 					d.Wait(5);
@@ -68,16 +63,16 @@ namespace Program.Tests
 					d.Key(t == 0 || t == 1 || t == 8 || t == 53 ? "SELECT" : "SOFT2", 3);
 				}
 			}
-			Assert.Equal(type, TypeOf(d));
+			Assert.Equal(type, d.Type);
 		}
 
 		// From the preparation: starts, goes through the test run (65) and the start, skips to the goal.
 		private static RaceForm RunRace(GameDriver d, bool retire = false)
 		{
-			Assert.Equal(SubForm.TYPE_RACE_READY, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_RACE_READY, d.Type);
 			d.Key("SOFT2", 2);
 			d.ReadTalks();
-			Assert.Equal(SubForm.TYPE_SETUP, TypeOf(d));
+			Assert.Equal(SubForm.TYPE_SETUP, d.Type);
 			for (int i = 0; i < 60 && !(d.Top is RaceForm); i++)
 			{
 				d.Key("SELECT", 5);
@@ -86,11 +81,11 @@ namespace Program.Tests
 			if (retire)
 			{
 				// the menu opens once the cars run; リタイア is its third row, then はい
-				for (int i = 0; i < 60 && TypeOf(d) != SubForm.TYPE_RACE_MENU; i++)
+				for (int i = 0; i < 60 && d.Type != SubForm.TYPE_RACE_MENU; i++)
 				{
 					d.Key("SOFT2");
 				}
-				Assert.Equal(SubForm.TYPE_RACE_MENU, TypeOf(d));
+				Assert.Equal(SubForm.TYPE_RACE_MENU, d.Type);
 				d.Key("DOWN");
 				d.Key("DOWN");
 				d.Key("SELECT", 2);
@@ -102,7 +97,7 @@ namespace Program.Tests
 			for (int i = 0; i < 60 && !(d.Top == race && d.Screen().Contains("レース結果")); i++)
 			{
 				// the level-ups of the car and its parts (72) come up over the result
-				d.Key(TypeOf(d) == 0 || TypeOf(d) == 72 ? "SELECT" : "SOFT1", TypeOf(d) == 72 ? 80 : 2);
+				d.Key(d.Type == 0 || d.Type == 72 ? "SELECT" : "SOFT1", d.Type == 72 ? 80 : 2);
 			}
 			Assert.Same(race, d.Top);
 			Assert.Contains("レース結果", d.Screen());
@@ -190,11 +185,11 @@ namespace Program.Tests
 				}
 
 				// the ranking (21) lists the teams in that order with their points
-				for (int i = 0; i < 10 && TypeOf(d) != SubForm.TYPE_RANK; i++)
+				for (int i = 0; i < 10 && d.Type != SubForm.TYPE_RANK; i++)
 				{
 					d.Key("SELECT", 3);
 				}
-				Assert.Equal(SubForm.TYPE_RANK, TypeOf(d));
+				Assert.Equal(SubForm.TYPE_RANK, d.Type);
 				string s = d.Screen();
 				int at = s.IndexOf("チーム順位");
 				for (int i = 0; i < teams.Length; i++)

@@ -12,24 +12,10 @@ namespace Program.Tests
 		// Characters of res/character.txt
 		private const int HAYAMI = 1, KAZAMA = 2, KUDOU = 5, SUZUKI = 6, TETSUYAMA = 7;
 
-		private static int TypeOf(GameDriver d)
-		{
-			return d.Top is SubForm ? ((SubForm)d.Top).type_ : -1;
-		}
-
 		// Taps the last drawn text that reads s (the topmost screen draws last).
 		private static void TapText(GameDriver d, string s)
 		{
-			Graphics.TextRecord hit = null;
-			foreach (Graphics.TextRecord t in Canvas.GetInstance().GetGraphics().GetTexts())
-			{
-				if (t.text_ == s)
-				{
-					hit = t;
-				}
-			}
-			Assert.True(hit != null, s + " is not on the screen:\n" + d.Screen());
-			d.Tap(hit.x_ + 2, hit.y_ + 2);
+			d.TapText(s);
 			d.Wait(3);
 			Read(d);
 		}
@@ -38,7 +24,7 @@ namespace Program.Tests
 		private static void Read(GameDriver d)
 		{
 			d.Wait(2);
-			for (int i = 0; i < 40 && TypeOf(d) == SubForm.TYPE_TALK; i++)
+			for (int i = 0; i < 40 && d.Type == SubForm.TYPE_TALK; i++)
 			{
 				d.Key("SELECT", 3);
 			}
@@ -61,12 +47,12 @@ namespace Program.Tests
 				{
 					return;
 				}
-				int type = TypeOf(d);
+				int type = d.Type;
 				Assert.True(type == SubForm.TYPE_TALK || type == SubForm.TYPE_DIALOG || type == SubForm.TYPE_GETITEM || type == SubForm.TYPE_SPONSOR_INTRODUCTION, type + ":\n" + d.Screen());
 				d.Wait(18);
 				d.Key("SELECT");
 			}
-			Assert.True(d.Top is RoomForm, TypeOf(d) + ":\n" + d.Screen());
+			Assert.True(d.Top is RoomForm, d.Type + ":\n" + d.Screen());
 		}
 
 		// From the room: the main menu's row, then the submenu's item.
@@ -106,7 +92,7 @@ namespace Program.Tests
 			for (int i = 0; i < 200 && d.Data.save_.ints[1] == month; i++)
 			{
 				d.Wait(5);
-				if (TypeOf(d) == SubForm.TYPE_TALK)
+				if (d.Type == SubForm.TYPE_TALK)
 				{
 					d.Key("SELECT");
 				}
@@ -120,9 +106,9 @@ namespace Program.Tests
 		{
 			GameDriver d = NewGame(true);
 			Menu(d, "人材", "雇用する");
-			Assert.Equal(60, TypeOf(d));
+			Assert.Equal(60, d.Type);
 			TapText(d, "速水ﾀｹｼ");
-			Assert.Equal(61, TypeOf(d));
+			Assert.Equal(61, d.Type);
 			Press(d, "SELECT");
 			Assert.Equal(HAYAMI, d.Data.groups_[0].driver_);
 			Assert.Equal(3000 - 300, d.Data.save_.lngs[0]);
@@ -141,7 +127,7 @@ namespace Program.Tests
 			Press(d, "SOFT2");
 
 			Menu(d, "本部", "ﾒﾝﾊﾞｰﾘｽﾄ");
-			Assert.Equal(57, TypeOf(d));
+			Assert.Equal(57, d.Type);
 			Assert.Contains("速水ﾀｹｼ", d.Screen());
 			Assert.Contains("工藤ｹﾞﾝ", d.Screen());
 			Press(d, "RIGHT");
@@ -150,7 +136,7 @@ namespace Program.Tests
 
 			Room(d);
 			Press(d, "SOFT1");
-			Assert.Equal(43, TypeOf(d));
+			Assert.Equal(43, d.Type);
 			Assert.Contains("ｸﾞﾙｰﾌﾟ - 速水ﾀｹｼ", d.Screen());
 			Press(d, "DOWN");
 			Assert.Contains("工藤ｹﾞﾝ", d.Screen());
@@ -181,7 +167,7 @@ namespace Program.Tests
 			TapText(d, "風間ﾘｮｳ");
 			Press(d, "SELECT");
 			// a second driver: the one in place is shown to dismiss
-			Assert.Equal(62, TypeOf(d));
+			Assert.Equal(62, d.Type);
 			Assert.Contains("速水ﾀｹｼ", d.Screen());
 			Press(d, "SELECT");
 			Press(d, "LEFT");
@@ -197,7 +183,7 @@ namespace Program.Tests
 			Press(d, "UP");
 			TapText(d, "鉄山ｺﾞﾛｳ");
 			Press(d, "SELECT");
-			Assert.Equal(62, TypeOf(d));
+			Assert.Equal(62, d.Type);
 			Press(d, "SOFT2");
 			Assert.Equal(2, d.Data.groups_[0].mechanic_.Size());
 			Assert.Equal(-1, d.Data.characters_[TETSUYAMA].team_);
@@ -212,7 +198,7 @@ namespace Program.Tests
 			Menu(d, "人材", "雇用する");
 			TapText(d, "風間ﾘｮｳ");
 			Press(d, "SELECT");
-			Assert.Equal(49, TypeOf(d));
+			Assert.Equal(49, d.Type);
 			Press(d, "RIGHT");
 			Press(d, "SELECT");
 			Assert.Equal(KAZAMA, d.Data.groups_[1].driver_);
@@ -229,7 +215,7 @@ namespace Program.Tests
 			Room(d);
 			Press(d, "SOFT1");
 			Press(d, "SELECT");
-			Assert.Equal(41, TypeOf(d));
+			Assert.Equal(41, d.Type);
 			Assert.Contains("基礎ﾄﾚｰﾆﾝｸﾞ", d.Screen());
 			Press(d, "SELECT");
 			Assert.Equal(3000 - 10, d.Data.save_.lngs[0]);
@@ -278,13 +264,13 @@ namespace Program.Tests
 			d.Data.AddResearch(15);
 			int tech = c.status_[Character.STATUS_TECK];
 			Menu(d, "人材", "ﾚﾍﾞﾙｱｯﾌﾟ");
-			Assert.Equal(57, TypeOf(d));
+			Assert.Equal(57, d.Type);
 			Press(d, "SELECT");
-			Assert.Equal(58, TypeOf(d));
+			Assert.Equal(58, d.Type);
 			Press(d, "SELECT");
 			Assert.Contains("研究ﾃﾞｰﾀを 10 消費して", d.Flat());
 			Press(d, "SELECT");
-			Assert.Equal(42, TypeOf(d));
+			Assert.Equal(42, d.Type);
 			Assert.Equal(5, d.Data.save_.ints[22]);
 			d.Wait(120);
 			Assert.Contains("月給 100万 → 110万", d.Screen());
@@ -305,9 +291,9 @@ namespace Program.Tests
 			Character driver = Join(d, HAYAMI, 0);
 			Character mechanic = Join(d, KUDOU, 0);
 			Menu(d, "人材", "解雇する");
-			Assert.Equal(57, TypeOf(d));
+			Assert.Equal(57, d.Type);
 			Press(d, "SELECT");
-			Assert.Equal(62, TypeOf(d));
+			Assert.Equal(62, d.Type);
 			Press(d, "SELECT");
 			Press(d, "LEFT");
 			Press(d, "SELECT");
@@ -319,7 +305,7 @@ namespace Program.Tests
 			Press(d, "SOFT2");
 			Room(d);
 			TapText(d, mechanic.omit_);
-			Assert.Equal(59, TypeOf(d));
+			Assert.Equal(59, d.Type);
 			TapText(d, "解雇する");
 			Press(d, "SELECT");
 			Assert.Equal(0, d.Data.groups_[0].mechanic_.Size());
@@ -346,7 +332,7 @@ namespace Program.Tests
 			Assert.Equal(100, d.Data.recordReports_[1][1][3]);
 
 			// the contract runs out: renew for GetReContractCost
-			Assert.Equal(74, TypeOf(d));
+			Assert.Equal(74, d.Type);
 			Assert.Contains("更新料", d.Screen());
 			Press(d, "SELECT");
 			Press(d, "SELECT");
@@ -358,7 +344,7 @@ namespace Program.Tests
 			Room(d);
 			d.Data.UpdateStaff(true);
 			d.Wait(1);
-			Assert.Equal(74, TypeOf(d));
+			Assert.Equal(74, d.Type);
 			Press(d, "RIGHT");
 			Press(d, "SELECT");
 			Press(d, "LEFT");

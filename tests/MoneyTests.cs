@@ -243,6 +243,8 @@ namespace Program.Tests
 			SelectThrough(d, SubForm.TYPE_SPONSOR_PAY);
 			d.ToRoom();
 
+			ad.groups_[0].Emproy(ad.characters_[4]);
+			Assert.Equal(0, ad.sysSave_.ints[11]);
 			ad.save_.lngs[0] = 10000;
 			ad.save_.ints[22] = 100;
 			ad.save_.ints[50] = 1000;
@@ -279,6 +281,10 @@ namespace Program.Tests
 			Assert.Equal("ﾏｲﾁｰﾑ", ad.sysSave_.strs[0]);
 			Assert.Equal(1, ad.takeCars_[2][0]);
 			Assert.Equal(1, ad.takeParts_[1][0]);
+			// ｸﾘｱ済み、ﾁｰﾑの仲間は次のﾁｰﾑ候補
+			Assert.Equal(1, ad.sysSave_.ints[11]);
+			Assert.Equal(1, ad.sysSave_.bins[0][4]);
+			Assert.Equal(0, ad.sysSave_.bins[0][5]);
 		}
 
 		[Fact]
@@ -312,6 +318,8 @@ namespace Program.Tests
 			d.Key("SELECT");
 			Assert.Equal(SubForm.TYPE_TAKECARS, d.Type);
 			Assert.Contains("引き継ぐ車種の選択 1/1", d.Screen());
+			// 再起動の後も車種の設計値と開発費
+			Assert.Contains("1,200万", d.Screen());
 			d.Key("SELECT");
 			d.Key("DOWN");
 			d.Key("SELECT");

@@ -103,7 +103,8 @@ namespace data
 			if (GameDefines.ISForShenHe) {
 				this.name_ = MonkeyGaojiChange.GetChangeToStr (this.name_);
 			}
-			this.status_ = new int[STATUS_END];
+			// NewGame の前（ﾀｲﾄﾙの引継ぎ画面）にも設計値を見せる
+			this.status_ = (int[])this.baseStatus_.Clone ();
 			this.tuneCount_ = new int[TUNE_END];
 			this.highRecord_ = new int[3];
 		}

@@ -14,7 +14,7 @@ namespace main
 
 		/**
 		 * ゲームの終わり：ﾊｲｽｺｱ（ｸﾘｱﾎﾟｲﾝﾄと最終資金）と、次のゲームに引き継げる
-		 * 手に入れた車種・持っているﾊﾟｰﾂをシステムセーブに残す
+		 * ﾁｰﾑの仲間・手に入れた車種・持っているﾊﾟｰﾂ、ｸﾘｱ済みをシステムセーブに残す
 		 */
 		public void SetClearPoint(long point)
 		{
@@ -27,6 +27,13 @@ namespace main
 			{
 				sysSave_.lngs[1] = save_.lngs[0];
 				sysSave_.strs[1] = save_.strs[0];
+			}
+			for(int i = 0; i < characters_.Length; i++)
+			{
+				if(characters_[i].team_ == Character.TEAM_GOLD)
+				{
+					sysSave_.bins[0][i] = 1;
+				}
 			}
 			for(int i = 0; i < carData_.Length; i++)
 			{
@@ -44,6 +51,8 @@ namespace main
 					takeParts_[i][0] = 1;
 				}
 			}
+			// ｸﾘｱ済み（高速ｽﾋﾟｰﾄﾞの設定が使える）
+			sysSave_.ints[11] = 1;
 			try
 			{
 				SaveSystem();

@@ -50,24 +50,6 @@ namespace Program.Tests
 			return d;
 		}
 
-		// Lets the weeks pass, reading talks, until a screen of the type is on top.
-		private static void RunUntil(GameDriver d, int type)
-		{
-			for (int i = 0; i < 600 && d.Type != type; i++)
-			{
-				int t = d.Type;
-				if (d.Top is RoomForm)
-				{
-					d.Wait(5);
-				}
-				else
-				{
-					d.Key(t == 0 || t == 1 || t == 8 || t == 53 || t == 75 ? "SELECT" : "SOFT2");
-				}
-			}
-			Assert.Equal(type, d.Type);
-		}
-
 		// Closes a result screen once its animation is over.
 		private static void CloseResult(GameDriver d)
 		{
@@ -80,7 +62,7 @@ namespace Program.Tests
 		private static Car ReadyCar(GameDriver d, int slot)
 		{
 			d.Data.StartDevelopCar(slot, 0, 0, 0);
-			RunUntil(d, SubForm.TYPE_DEVELOPED_MACHINE);
+			d.RunUntil(SubForm.TYPE_DEVELOPED_MACHINE);
 			CloseResult(d);
 			return d.Data.garage_[slot];
 		}
@@ -147,7 +129,7 @@ namespace Program.Tests
 			Assert.Equal(Group.MECWORK_DEVCAR, group.mecWork_);
 			// 開発費は駆動方式で変わる (FF -10%)
 			Assert.Equal(money - 270, d.Data.save_.lngs[0]);
-			RunUntil(d, SubForm.TYPE_DEVELOPED_MACHINE);
+			d.RunUntil(SubForm.TYPE_DEVELOPED_MACHINE);
 			Assert.Contains("マシンの開発結果", d.Screen());
 			Assert.Equal(0, group.developTask_.Size());
 			CloseResult(d);
@@ -181,7 +163,7 @@ namespace Program.Tests
 			K(d, "SELECT");
 			Assert.Equal(Car.STATE_PARTS, car.state_);
 			Assert.Equal(money - 50, d.Data.save_.lngs[0]);
-			RunUntil(d, SubForm.TYPE_DEVELOPED_PARTS);
+			d.RunUntil(SubForm.TYPE_DEVELOPED_PARTS);
 			Assert.Equal(1, car.parts_[0][Car.PARTS_COMPLETE]);
 			Assert.InRange(car.parts_[0][Car.PARTS_RATIO], 90, 110);
 			CloseResult(d);
@@ -234,7 +216,7 @@ namespace Program.Tests
 			K(d, "SELECT");
 			Assert.Equal(Group.MECWORK_TUNEPARTS, ad.groups_[0].mecWork_);
 			Assert.Equal(5, ad.save_.ints[22]);
-			RunUntil(d, SubForm.TYPE_TUNEUPD_PARTS);
+			d.RunUntil(SubForm.TYPE_TUNEUPD_PARTS);
 			Assert.Equal(1, tire.tuneCount_);
 			CloseResult(d);
 
@@ -247,7 +229,7 @@ namespace Program.Tests
 			K(d, "SELECT");
 			K(d, "SELECT");
 			Assert.Equal(Group.MECWORK_TUNECAR, ad.groups_[0].mecWork_);
-			RunUntil(d, SubForm.TYPE_TUNEUPD_MACHINE);
+			d.RunUntil(SubForm.TYPE_TUNEUPD_MACHINE);
 			Assert.Equal(1, mini.tuneCount_[0]);
 			Assert.Equal(speed + mini.GetTuneUpValue(0, 1) + mini.tuneBonus_, mini.status_[0]);
 			CloseResult(d);

@@ -145,6 +145,24 @@ namespace Program.Tests
 			return Screen().Replace("\n", "");
 		}
 
+		// Lets the room's weeks run, reading talks and closing notices, until a screen of the type is on top.
+		public void RunUntil(int type)
+		{
+			for (int i = 0; i < 600 && Type != type; i++)
+			{
+				int t = Type;
+				if (Top is form.RoomForm)
+				{
+					Wait(5);
+				}
+				else
+				{
+					Key(t == 0 || t == 1 || t == 8 || t == 53 || t == 75 ? "SELECT" : "SOFT2", 3);
+				}
+			}
+			Assert.Equal(type, Type);
+		}
+
 		// Presses keys until the screen shows the text, or fails.
 		public void KeyUntil(string name, string text, int tries = 60)
 		{

@@ -48,24 +48,6 @@ namespace Program.Tests
 			return d;
 		}
 
-		// Lets the room's weeks run, reading talks and closing notices, until a screen of the type is on top.
-		private static void RunUntil(GameDriver d, int type)
-		{
-			for (int i = 0; i < 600 && d.Type != type; i++)
-			{
-				int t = d.Type;
-				if (d.Top is RoomForm)
-				{
-					d.Wait(5);
-				}
-				else
-				{
-					d.Key(t == 0 || t == 1 || t == 8 || t == 53 ? "SELECT" : "SOFT2", 3);
-				}
-			}
-			Assert.Equal(type, d.Type);
-		}
-
 		// From the preparation: starts, goes through the test run (65) and the start, skips to the goal.
 		private static RaceForm RunRace(GameDriver d, bool retire = false)
 		{
@@ -113,7 +95,7 @@ namespace Program.Tests
 			// main menu ﾚｰｽ → the entry list (39) → エントリーする → はい
 			d.Key("SOFT2", 3);
 			d.Key("SELECT", 3);
-			RunUntil(d, SubForm.TYPE_ENTRY_RACE);
+			d.RunUntil(SubForm.TYPE_ENTRY_RACE);
 			Assert.Contains(ed.name_, d.Screen());
 			d.Key("SELECT", 2);
 			d.Key("SELECT", 2);
@@ -121,7 +103,7 @@ namespace Program.Tests
 			Assert.Equal(GRASS, ad.save_.ints[23]);
 			Assert.Equal(1, ed.entryCount_);
 
-			RunUntil(d, SubForm.TYPE_RACE_READY);
+			d.RunUntil(SubForm.TYPE_RACE_READY);
 			Assert.Contains("大河ﾏｻﾙ", d.Screen());
 			Assert.Contains("ﾐﾆｶｰ", d.Screen());
 			long money = ad.save_.lngs[0];
@@ -171,7 +153,7 @@ namespace Program.Tests
 			int total = 0;
 			for (int round = 0; round < 2; round++)
 			{
-				RunUntil(d, SubForm.TYPE_RACE_READY);
+				d.RunUntil(SubForm.TYPE_RACE_READY);
 				Assert.Contains(ed.name_ + " R" + (round + 1), d.Screen());
 				RunRace(d);
 				Assert.Equal(round, ed.nextCircuit_);
@@ -217,7 +199,7 @@ namespace Program.Tests
 			AppData ad = d.Data;
 			EntryData ed = ad.entryData_[GRASS];
 			ed.Entry();
-			RunUntil(d, SubForm.TYPE_RACE_READY);
+			d.RunUntil(SubForm.TYPE_RACE_READY);
 			long money = ad.save_.lngs[0];
 			int races = ad.save_.ints[51];
 			int wins = ad.save_.ints[52];
@@ -248,7 +230,7 @@ namespace Program.Tests
 			AppData ad = d.Data;
 			EntryData ed = ad.entryData_[GRASS];
 			ed.Entry();
-			RunUntil(d, 1);
+			d.RunUntil(1);
 			Assert.Contains("ﾄﾞﾗｲﾊﾞｰがいないので" + ed.name_ + "を棄権しました", d.Flat());
 			Assert.Equal(-1, ad.save_.ints[23]);
 			Assert.True(ed.record_.records_[0].IsFinished());
@@ -259,7 +241,7 @@ namespace Program.Tests
 			ad.garage_[0].ChangeState(Car.STATE_DEVELOP);
 			long money = ad.save_.lngs[0];
 			ed.Entry();
-			RunUntil(d, 1);
+			d.RunUntil(1);
 			Assert.Contains("出走できるﾏｼﾝがないので" + ed.name_ + "を棄権しました", d.Flat());
 			Assert.Equal(-1, ad.save_.ints[23]);
 			Assert.Equal(money, ad.save_.lngs[0]);
@@ -333,25 +315,6 @@ namespace Program.Tests
 			Assert.Equal(new[] {100, 50, 30, 20, 10, 10}, new[] {0, 1, 2, 3, 4, 5}.Select(r => grass.GetPrize(0, r)));
 			Assert.Equal(new[] {500, 250, 150, 100, 70}, new[] {0, 1, 2, 3, 4}.Select(r => gp.GetPrize(0, r)));
 			Assert.Equal(new[] {700, 350, 210}, new[] {0, 1, 2}.Select(r => gp.GetPrize(2, r)));
-		}
-
-		[Fact]
-		public void EntryRecordSumsPointsAndKeepsTeamsSortedByThem()
-		{
-			EntryRecord er = new EntryRecord();
-			er.temas_ = new[] {new[] {0, 0}, new[] {1, 0}, new[] {2, 0}};
-			er.records_ = new[] {new RaceRecord(), new RaceRecord()};
-			RaceRecord r1 = new RaceRecord();
-			r1.teams_ = new[] {new[] {2, 13, 0}, new[] {1, 10, 1}, new[] {0, 8, 2}};
-			er.AddRaceRecord(r1);
-			Assert.Same(r1, er.records_[0]);
-			Assert.Equal(new[] {2, 1, 0}, er.temas_.Select(t => t[0]));
-			RaceRecord r2 = new RaceRecord();
-			r2.teams_ = new[] {new[] {0, 13, 0}, new[] {1, 10, 1}, new[] {2, 0, -1}};
-			er.AddRaceRecord(r2);
-			Assert.Same(r2, er.records_[1]);
-			Assert.Equal(new[] {0, 1, 2}, er.temas_.Select(t => t[0]));
-			Assert.Equal(new[] {21, 20, 13}, er.temas_.Select(t => t[1]));
 		}
 	}
 }

@@ -308,11 +308,6 @@ namespace form
 					apdat_.sysSave_.ints[AppData.SYSINT_CURRENCY] = AppData.Clamp(value, CURRENCY_YEN, CURRENCY_DOLLAR);
 					return;
 				case TOUCH_CONFIG_ORIENTATION:
-					// 体験版の自動回転 (横画面) は正式版のみ
-					if (value == -1 && GameDefines.ADMOB_ENABLE && kairo.common.cfg.Config.TRIAL_VERSION)
-					{
-						return;
-					}
 					apdat_.sysSave_.ints[AppData.SYSINT_ORIENTATION] = value;
 					return;
 				case TOUCH_CONFIG_SPEED_UNIT:

@@ -126,19 +126,10 @@ namespace game
 			return AppData.ClampMin(car_.GetStatus(CarData.STATUS_ONROAD + apdat_.map_.road_), 1);
 		}
 
-		// 最高速（damage: 損傷を加味する）
+		// 最高速（路面適性を加味する）
 		public int GetMaxRapid(bool damage)
 		{
-			int rapid = car_.GetStatus(CarData.STATUS_SPEED) * GetRoadRatio() / 100;
-			if (damage)
-			{
-				int max = car_.GetStatus(CarData.STATUS_DURABILITY);
-				if (max > 0)
-				{
-					rapid = rapid * (50 + 50 * AppData.Clamp(car_.durability_, 0, max) / max) / 100;
-				}
-			}
-			return AppData.ClampMin(rapid, 1);
+			return AppData.ClampMin(car_.GetStatus(CarData.STATUS_SPEED) * GetRoadRatio() / 100, 1);
 		}
 
 		// コーナー毎の速度上限をベストコーナーの半径から決める（直線はｾｯﾃｨﾝｸﾞ後の最高速）

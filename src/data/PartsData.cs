@@ -202,7 +202,7 @@ namespace data
         }
         public bool CheckType(int bits)
         {
-            return apdat_.partsTypeData_[this.type_].Check(PartsTypeData.FLAG_UNIQUE);
+            return apdat_.partsTypeData_[this.type_].Check(bits);
         }
 
         public int GetTypeIcon()

@@ -1016,8 +1016,10 @@ namespace form {
 					if ("zh-CN".Equals(languageCode))
 					{
 						Font font = g.GetFont(null);
+						int size = font.GetSize();
 						Lib.SetFontSize(g, font, 8);
 						g.DrawString(apdat_.driveData_[car.drive_].name_, (float)(box[WNDRET_BOX_RIGHT] - 5), (float)y, 4);
+						Lib.SetFontSize(g, font, size);
 					}
 					else
 					{

@@ -958,7 +958,7 @@ namespace game
 				int[] devPart = (int[])devTask.ElementAt(i);
 				if (devPart[2] == 0)
 				{
-					break;
+					continue;
 				}
 				developTask_.AddElement(devPart);
 			}

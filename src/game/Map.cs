@@ -909,6 +909,10 @@ namespace game {
 				return null;
 			}
 			var items = mapchips_[cellLoc[1]][cellLoc[0]];
+			if (items == null)
+			{
+				return null;
+			}
 			return items[items.Length - 1];
 		}
 

@@ -159,8 +159,7 @@ public partial class AppData
             }
             else
             {
-                g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2] + ucnt * 
-                    sprite[4], sprite[3], 
+                g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2], sprite[3], 
                     sprite[4], sprite[5]);
             }
         }
@@ -262,7 +261,7 @@ public partial class AppData
     public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, int chara, 
         int flag, int headDir, int color)
     {
-        DrawHuman(g, x, y, sebId, frame, chara, flag, -1, color, 0);
+        DrawHuman(g, x, y, sebId, frame, chara, flag, headDir, color, 0);
     }
     public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, int chara, 
         int flag, int headDir, int color, int tire)
@@ -305,7 +304,11 @@ public partial class AppData
                 int toffx = sprite[6];
                 int toffy = sprite[7];
                 int body = sprite[1];
-                if (body < 0) continue;
+                if (body < 0)
+                {
+                    if (useLoseAlpha) g.PopRenderMode();
+                    continue;
+                }
                 kairo.unity.ui.Image img = null;
                 if (body >= 100)
                 {
@@ -347,6 +350,10 @@ public partial class AppData
                 {
                     g.PopRenderMode();
                 }
+            }
+            if (BitUtil.Check(flag, 2))
+            {
+                g.SetFlipMode(0);
             }
             return;
         }

@@ -17,7 +17,7 @@ namespace form
 	 */
 	public partial class SubForm : MyFormBase
 	{
-		// SubForm.11.csでの画面の呼び名
+		// SubForm.UpdateMembersAndGroups.csでの画面の呼び名
 		public const int TYPE_SENTO = TYPE_TRAINING;
 		public const int TYPE_RESEARCH = TYPE_LABORATORY;
 		public const int TYPE_PARTS_LIST = TYPE_PARTS_CHANGE;

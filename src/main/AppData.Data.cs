@@ -121,7 +121,7 @@ namespace main
 		public static readonly Property[] defSaveP_ = new Property[]{new Property(null, new int[0], null, null, null)};
 
 		// ｼｽﾃﾑｾｰﾌﾞ ints: 6-7手動の日付 8-9自動の日付 10最後のｽﾛｯﾄ 11速度解放 12車 13ﾄﾞﾗｲﾊﾞｰ 14車の色 15ﾁｰﾑ色
-		// (0 BGM 1 SE 2通貨 3画面の向き 4速度の単位：AppData.4.cs の SYSINT_*)
+		// (0 BGM 1 SE 2通貨 3画面の向き 4速度の単位：AppData.Screen.cs の SYSINT_*)
 		public static readonly int[] defSysSaveI_ = new int[]{3, 3, 0, -1, 0, 0, -1, -1, -1, -1, 0, 0, 0, -1, 0, 0};
 		// lngs: 0最高ｸﾘｱﾎﾟｲﾝﾄ 1最高利益
 		public static readonly long[] defSysSaveL_ = new long[]{0L, 0L};

@@ -15,7 +15,7 @@ namespace form
 	 */
 	public partial class SubForm : MyFormBase
 	{
-		// レースの準備の項目 (SubForm.13.csのタッチ種別 0xC0000: 上位8bitがカーソル、下位8bitが項目数)
+		// レースの準備の項目 (SubForm.EmployAndTouch.csのタッチ種別 0xC0000: 上位8bitがカーソル、下位8bitが項目数)
 		private const int TOUCH_RACE_READY = 0xC0000;
 		private static readonly string[] RACE_READY_ROW = new string[] {"ﾒｲﾝﾏｼﾝ", "ｻﾌﾞﾏｼﾝ"};
 

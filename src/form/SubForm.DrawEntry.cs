@@ -38,7 +38,7 @@ public partial class SubForm : MyFormBase
 			if(raceEntry) {
 				title = "ｸﾞﾗﾝﾌﾟﾘ ｴﾝﾄﾘｰ";
 			}
-			int[] pos = DrawWindow(g, boxWidth, boxHeight, title, 8, 30, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, list1_.Length);
+			int[] pos = DrawWindow(g, boxWidth, boxHeight, title, 8, 30, 21, 80, WNDFLAG_BOX, page_, list1_.Length);
 			int xx = pos[WNDRET_BOX_LEFT] + 10;
 			int yy = GetBoxHeaderY(pos[WNDRET_BOX_TOP]);
 			yy = GetBoxHeaderY(pos[WNDRET_BOX_TOP]);
@@ -191,8 +191,8 @@ public partial class SubForm : MyFormBase
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(apdat_.GetTimeString(cd.bestTime_), pos[WNDRET_BOX_RIGHT] - 10, pos[WNDRET_BOX_TOP]+5, 4);
 
-					int W = TYPE_SCRAP;
-					int H = TYPE_TUNEUP_GROUP;
+					int W = 55;
+					int H = 48;
 					int xxx = x3 + (pos[WNDRET_BOX_RIGHT] - x3)/2 - W/2;
 					int yyy = pos[WNDRET_BOX_TOP] + 19;
 					Image image = imgCircuits_[page_];

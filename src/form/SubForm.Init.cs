@@ -375,7 +375,7 @@ namespace form {
 					textLay_.SetLineSpace(8);
 					textLay_.SetFontSize(11);
 				}
-				textLay_.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+				textLay_.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				textLay_.SetText( apdat_.manualTexts_[page_]);
 				textLay_.Flush();
 				if (apdat_.map_ != null) {
@@ -534,19 +534,19 @@ namespace form {
 
 				for (int i=0; i<list1_.Length; i++) {
 					int r = driver.status_[tCategorys[i]] / 2;
-					if (r > MENU_RETIRE) {
-						r = MENU_RETIRE + (r - MENU_RETIRE) / 2;
+					if (r > 30) {
+						r = 30 + (r - 30) / 2;
 					}
-					if (r > TYPE_OFFERLIST) {
-						r = TYPE_OFFERLIST + (r - TYPE_OFFERLIST) / 2;
+					if (r > 60) {
+						r = 60 + (r - 60) / 2;
 					}
 					qlist1_[i] = new int[2];
-					qlist1_[i][0] = r * (TYPE_TAKEWINDOW + abicarBonus) / 100;
+					qlist1_[i][0] = r * (80 + abicarBonus) / 100;
 					qlist1_[i][1] = r * 120 / 100;
-					if (driver.stamina_ < TYPE_OFFERLIST) {
+					if (driver.stamina_ < 60) {
 						qlist1_[i][1] = qlist1_[i][1] * 110 / 100;
 					}
-					else if (driver.stamina_ < MENU_RETIRE) {
+					else if (driver.stamina_ < 30) {
 						qlist1_[i][1] = qlist1_[i][1] * 100 / 100;
 					}
 					if (qlist1_[i][0] >= qlist1_[i][1]) {
@@ -566,10 +566,10 @@ namespace form {
 						rate += (list1_[i] - qlist1_[i][0]) * 100 / (qlist1_[i][1] - qlist1_[i][0]);
 					}
 					rate /= qlist1_.Length;
-					if (rate < MENU_RETIRE) {
+					if (rate < 30) {
 						mode_ = 0;
 					}
-					else if (rate < TYPE_SETUP) {
+					else if (rate < 65) {
 						mode_ = 1;
 					}
 					else if (rate < 95) {
@@ -586,7 +586,7 @@ namespace form {
 						apdat_.save_.ints[35] = 0;
 					}
 
-					if (apdat_.save_.ints[35] <= 1 || driver.stamina_ < TYPE_OFFERLIST) {
+					if (apdat_.save_.ints[35] <= 1 || driver.stamina_ < 60) {
 						break;
 					}
 				}
@@ -626,7 +626,7 @@ namespace form {
 				values[0] = apdat_.save_.lngs[0];
 				values[1] = apdat_.save_.ints[22];
 			
-				values[9] = apdat_.save_.ints[TYPE_DEVPARTS_GROUP];
+				values[9] = apdat_.save_.ints[50];
 				for(int i=0 ; i<apdat_.entryData_.Length ; ++i){
 					EntryData edata = apdat_.entryData_[i];
 					if( edata.highRank_ != 0 ) continue;
@@ -785,7 +785,7 @@ namespace form {
 						qlist1_[i][0] = car.parts_[i][0];
 					}
 				}
-				value1_ = apdat_.save_.ints[TYPE_TALENT_MENU];
+				value1_ = apdat_.save_.ints[45];
 				if (value1_ != -1) {
 					if (apdat_.groups_[value1_].GetMemberNum() == 0 || apdat_.groups_[value1_].CheckWorkOccupy() == true) {
 						value1_ = -1;
@@ -994,7 +994,7 @@ namespace form {
 					int baseCar = -1;
 					if (i == 0) {
 						// ベストドライバー
-						baseDriver = apdat_.save_.ints[MENU_RETIRE];
+						baseDriver = apdat_.save_.ints[30];
 						baseCar = apdat_.save_.ints[31];
 					}
 					else {

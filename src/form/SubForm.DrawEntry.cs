@@ -13,7 +13,7 @@ public partial class SubForm : MyFormBase
 	{
 		Font fontSaved = g.GetFont();
 
-		if(type_ == 39 || type_ == 40)
+		if(type_ == TYPE_ENTRY_RACE || type_ == TYPE_ENTRY_GRANDPRIX)
 		{
 			EntryData ed = null;
 			if(page_ < list1_.Length) {

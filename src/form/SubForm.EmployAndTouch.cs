@@ -162,7 +162,7 @@ namespace form
                 case 131072:
                 {
                     this.select_ = value;
-                    if ((int)this.type_ == 57 || (int)this.type_ == 60)
+                    if (this.type_ == TYPE_MEMBERLIST || this.type_ == TYPE_OFFERLIST)
                     {
                         if (1 < this.list1_.Length && this.list1_[0] <= -10 && this.select_ == 0)
                         {
@@ -180,7 +180,7 @@ namespace form
                     this.scrollValue_ = value;
                     break;
                 case 786432:
-                    if (this.type_ == 20)
+                    if (this.type_ == TYPE_RACE_READY)
                     {
                         this.list1_[0] = (int)((int)((int)(value & 0xff00) >> 8));
                         this.list1_[1] = (int)(value & 0xff);
@@ -205,15 +205,15 @@ namespace form
                 }
                 case 1114112:
                     this.list3_[this.page_] = value;
-                    if ((int)this.type_ == 32)
+                    if (this.type_ == TYPE_PARTS_CHANGE)
                     {
                         this.list3_[this.page_] = this.ScrollControl(this.qlist1_[this.page_].Length, 5, this.list3_[this.page_]);
                     }
-                    else if ((int)this.type_ == 79)
+                    else if (this.type_ == TYPE_TAKEPARTS)
                     {
                         this.list3_[this.page_] = this.ScrollControl(this.qlist1_[this.page_].Length, 5, this.list3_[this.page_]);
                     }
-                    else if ((int)this.type_ == 35)
+                    else if (this.type_ == TYPE_TUNE_PARTS_LIST)
                     {
                         this.list3_[this.page_] = this.ScrollControl(this.qlist1_[this.page_].Length, 6, this.list3_[this.page_]);
                     }

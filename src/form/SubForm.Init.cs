@@ -21,7 +21,7 @@ namespace form {
 
 			SetSoftlabel();
 
-			if (type_ == 2) {
+			if (type_ == TYPE_MAIN_MENU) {
 				// ホーム
 				menus_ = null;
 				bool state = true;
@@ -65,7 +65,7 @@ namespace form {
 				value1_ = 0;
 			}
 			else
-			if (type_ == 5 ){
+			if (type_ == TYPE_RACE_MENU ){
 				// レース情報
 
 				menus_ = null;
@@ -74,7 +74,7 @@ namespace form {
 				AddMenu(MENU_RETIRE, 1);
 			}
 			else
-			if (type_ == 6) {
+			if (type_ == TYPE_OFFICE_MENU) {
 				// スカウト
 
 				if (BitUtil.Check(apdat_.save_.ints[6], 2)) {
@@ -85,7 +85,7 @@ namespace form {
 				AddMenu(32, 1); // メカニック移籍料
 			}
 			else
-			if (type_ == 7) {
+			if (type_ == TYPE_TUNE_MENU) {
 				// 開発
 
 				AddMenu(33, 1);
@@ -99,7 +99,7 @@ namespace form {
 				AddMenu(29, apdat_.groups_.Length <= 1 ? 0 : 1);
 			}
 			else
-			if (type_ == 4) {
+			if (type_ == TYPE_SYSTEM_MENU) {
 				// マシーン開発
 
 				AddMenu(1, 1);
@@ -179,7 +179,7 @@ namespace form {
 				apdat_.UpdateResource(apdat_.updateResourceHumans_);
 			}
 			else
-			if (type_ == 35) {
+			if (type_ == TYPE_TUNE_PARTS_LIST) {
 				// パーツ一覧
 
 				ary = new Vector();
@@ -234,7 +234,7 @@ namespace form {
 				list4_ = new int[ary3.Size()+1];
 			}
 			else
-			if (type_ == 37) {
+			if (type_ == TYPE_TUNE_MACHINE_LIST) {
 				// マシーン一覧
 
 				ary = new Vector();
@@ -257,7 +257,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 19 ) {
+			if (type_ == TYPE_CIRCUIT_INFO ) {
 				// レース情報
 
 				EntryData entryData = apdat_.entryData_[arg1_];
@@ -270,7 +270,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 41) {
+			if (type_ == TYPE_TRAINING) {
 				// 訓練
 
 				Vector ary2 = new Vector();
@@ -309,7 +309,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 39 || type_ == 40) {
+			if (type_ == TYPE_ENTRY_RACE || type_ == TYPE_ENTRY_GRANDPRIX) {
 				// Event Info (種別毎) / (全休=誰か選択)
 
 				list2_ = new int[apdat_.entryData_.Length];
@@ -318,7 +318,7 @@ namespace form {
 					apdat_.ExecEvent(207, null, null);
 				}
 
-				if (type_ == 39 ) {
+				if (type_ == TYPE_ENTRY_RACE ) {
 					imgCircuits_ = new kairo.unity.ui.Image[list1_.Length];
 					for (int i=0; i<list1_.Length; i++) {
 						CircuitData data = apdat_.circuitData_[apdat_.entryData_[list1_[i]].circuits_[0][0]];
@@ -362,7 +362,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 10) {
+			if (type_ == TYPE_MANUAL) {
 				// ルールズ
 
 				textLay_ = new TextLayout(false, true);
@@ -393,7 +393,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 9) {
+			if (type_ == TYPE_CONFIG) {
 				// ゲーム設定
 
 				// 英語版は通貨単位を追加
@@ -483,13 +483,13 @@ namespace form {
 				value2_ = apdat_.save_.ints[15];
 			}
 			else
-			if (type_ == 11) {
+			if (type_ == TYPE_SAVE) {
 				// ゲームセーブ
 
 				InitDialog("ゲームセーブ中", string.Empty);
 			}
 			else
-			if (type_ == 12) {
+			if (type_ == TYPE_NEWS) {
 				// 引退確認
 			}
 			else
@@ -616,7 +616,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 14) {
+			if (type_ == TYPE_CLEARPOINT) {
 				// Pont
 
 				long[] values = new long[11];
@@ -706,13 +706,13 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 8) {
+			if (type_ == TYPE_EVENT) {
 				// 説明
 				resEvents_ = new ResourceManager[3];
 				SetEvent(0);
 			}
 			else
-			if (type_ == 17) {
+			if (type_ == TYPE_SAVE_MENU) {
 				// ワンウェイメニュー
 
 				AddMenu(6, 1); // 前の選択肢へ戻る
@@ -720,7 +720,7 @@ namespace form {
 				AddMenu(8, 1); // 引退する
 			}
 			else
-			if (type_ == 18) {
+			if (type_ == TYPE_MAKE_TEAM) {
 				// パーツ入手/車両入手
 
 				bool existTransPort = false;
@@ -802,7 +802,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 26) {
+			if (type_ == TYPE_SPONSOR_SPACE) {
 				if (apdat_.CheckAlreadyEvent(215) == false) {
 					apdat_.ExecEvent(215, JString.ValueOf(apdat_.save_.ints[34]), null);
 				}
@@ -968,7 +968,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 20) {
+			if (type_ == TYPE_RACE_READY) {
 				// ドライバー、メカニック交代
 
 				int akeiNum = 1;
@@ -1250,7 +1250,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 22) {
+			if (type_ == TYPE_TEAMINFO) {
 				// メンバー配置
 
 				ary1_ = new Vector();
@@ -1279,7 +1279,7 @@ namespace form {
 				list1_ = new int[]{left, right};
 			}
 			else
-			if (type_ == 23) {
+			if (type_ == TYPE_DRIVER_MARKET) {
 				// スカウト-移籍選出
 
 				ary = new Vector();
@@ -1306,7 +1306,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 33) {
+			if (type_ == TYPE_MECHANIC_MARKET) {
 				// 切替金
 
 				ary = new Vector();
@@ -1333,7 +1333,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 34) {
+			if (type_ == TYPE_MECHANIC_MANAGE) {
 				// ドライバー-候補系選出
 
 				Group group = apdat_.groups_[value1_];
@@ -1371,7 +1371,7 @@ namespace form {
 				list1_ = apdat_.IntegerVectorToIntAry(ary);
 			}
 			else
-			if (type_ == 31) {
+			if (type_ == TYPE_CREATE_CAR) {
 				// マシーン売却
 
 				ary = new Vector();
@@ -1392,7 +1392,7 @@ namespace form {
 				list3_ = new int[2];
 			}
 			else
-			if (type_ == 32 || type_ == TYPE_TAKEPARTS) {
+			if (type_ == TYPE_PARTS_CHANGE || type_ == TYPE_TAKEPARTS) {
 				// パーツ売却
 
 				int startPage = 0;
@@ -1454,7 +1454,7 @@ namespace form {
 				
 			}
 			else
-			if (type_ == 29) {
+			if (type_ == TYPE_LABORATORY) {
 				// 所持品売却
 
 				ary = new Vector();
@@ -1513,7 +1513,7 @@ namespace form {
 				}
 			}
 			else
-			if (type_ == 27) {
+			if (type_ == TYPE_SPONSOR_CONTRACT) {
 				list2_ = new int[apdat_.sponsorData_.Length];
 			}
 			else

@@ -44,7 +44,7 @@ namespace form
                 }
                 this.apdat_.UpdateResource(vector);
             }
-            if (this.type_ == 0xa)
+            if (this.type_ == TYPE_MANUAL)
             {
                 if (this.ary3_ != null)
                 {

@@ -93,17 +93,17 @@ namespace form
             {
                 if (chara.cost_ <= 300)
                 {
-                    this.apdat_.ExecEvent(0xb7, null, null);
+                    this.apdat_.ExecEvent(183, null, null);
                 }
                 else
                 {
                     if (chara.cost_ <= 600)
                     {
-                        this.apdat_.ExecEvent(0xb8, null, null);
+                        this.apdat_.ExecEvent(184, null, null);
                     }
                     else
                     {
-                        this.apdat_.ExecEvent(0xb9, null, null);
+                        this.apdat_.ExecEvent(185, null, null);
                     }
                 }
             }
@@ -111,7 +111,7 @@ namespace form
             {
                 if (chara.cost_ < 0)
                 {
-                    this.apdat_.ExecEvent(0xb3, null, null);
+                    this.apdat_.ExecEvent(179, null, null);
                 }
                 else
                 {
@@ -123,11 +123,11 @@ namespace form
                     {
                         if (chara.cost_ <= 2500)
                         {
-                            this.apdat_.ExecEvent(0xb5, null, null);
+                            this.apdat_.ExecEvent(181, null, null);
                         }
                         else
                         {
-                            this.apdat_.ExecEvent(0xb6, null, null);
+                            this.apdat_.ExecEvent(182, null, null);
                         }
                     }
                 }
@@ -150,13 +150,13 @@ namespace form
             }
             else
             {
-                this.apdat_.ExecEvent(0x7c, null, null);
+                this.apdat_.ExecEvent(124, null, null);
             }
             this.apdat_.ResetRoomObjects(group);
         }
         public override void SetTouchValue(int type, int value)
         {
-            type = (int)((int)type & unchecked((int)0xffff0000u));
+            type = type & unchecked((int)0xffff0000u);
             switch (type)
             {
                 case 131072:
@@ -182,8 +182,8 @@ namespace form
                 case 786432:
                     if (this.type_ == TYPE_RACE_READY)
                     {
-                        this.list1_[0] = (int)((int)((int)(value & 0xff00) >> 8));
-                        this.list1_[1] = (int)(value & 0xff);
+                        this.list1_[0] = (value & 0xff00) >> 8;
+                        this.list1_[1] = value & 0xff;
                     }
                     else
                     {
@@ -225,7 +225,7 @@ namespace form
         }
         public override int GetTouchValue(int type, int index)
         {
-            type = (int)((int)type & unchecked((int)0xffff0000u));
+            type = type & unchecked((int)0xffff0000u);
             switch (type)
             {
                 case 131072:

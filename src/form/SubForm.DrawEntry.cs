@@ -21,7 +21,7 @@ public partial class SubForm : MyFormBase
 			}
 			
 			bool raceEntry = false;
-			if(ed != null && ed.type_ == 1) {
+			if(ed != null && ed.type_ == EntryData.TYPE_GRANDPRIX) {
 				raceEntry = true;
 			}
 			
@@ -55,7 +55,7 @@ public partial class SubForm : MyFormBase
 					}
 					apdat_.resCom_.DrawSeb(g, pos[WNDRET_BOX_LEFT]+7, yyy, 40, n);
 				}
-				if(ed.type_ == 1) {
+				if(ed.type_ == EntryData.TYPE_GRANDPRIX) {
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(ed.name_, 120, yy, 2);
 				}

@@ -1,6 +1,7 @@
 using kairo.unity.ui;
 using kairo.unity.surface;
 using data;
+using @base;
 namespace form
 {
     public partial class SubForm: MyFormBase
@@ -60,11 +61,11 @@ namespace form
         }
         public void Employ(int group, Character chara)
         {
-            this.apdat_.save_.ints[8] = chara.id_;
+            this.apdat_.save_.ints[SceneData.INT_USER_TALK_CHARACTER] = chara.id_;
             if (chara.cost_ < 0)
             {
                 this.apdat_.AddMoney(-chara.cost_);
-                if (chara.Check(4))
+                if (chara.Check(Character.FLAG_TYPE_DRIVER))
                 {
                     this.apdat_.AddReport(0, 2, -chara.cost_);
                 }
@@ -76,7 +77,7 @@ namespace form
             else
             {
                 this.apdat_.SubMoney(chara.cost_);
-                if (chara.Check(4))
+                if (chara.Check(Character.FLAG_TYPE_DRIVER))
                 {
                     this.apdat_.AddReport(1, 2, chara.cost_);
                 }
@@ -89,7 +90,7 @@ namespace form
             {
                 this.apdat_.ExecuteScript(chara.employScript_, true, null, null, 0);
             }
-            else if (chara.Check(8))
+            else if (chara.Check(Character.FLAG_TYPE_MECHANIC))
             {
                 if (chara.cost_ <= 300)
                 {
@@ -143,7 +144,7 @@ namespace form
                 return;
             }
             this.apdat_.groups_[group].Layoff(chara);
-            this.apdat_.save_.ints[8] = chara.id_;
+            this.apdat_.save_.ints[SceneData.INT_USER_TALK_CHARACTER] = chara.id_;
             if (chara.layoffScript_.Length > 0)
             {
                 this.apdat_.ExecuteScript(chara.layoffScript_, true, null, null, 0);
@@ -179,7 +180,7 @@ namespace form
                 case 262144:
                     this.scrollValue_ = value;
                     break;
-                case 786432:
+                case TOUCH_RACE_READY:
                     if (this.type_ == TYPE_RACE_READY)
                     {
                         this.list1_[0] = (value & 0xff00) >> 8;
@@ -236,7 +237,7 @@ namespace form
                 {
                     return this.scrollValue_;
                 }
-                case 786432:
+                case TOUCH_RACE_READY:
                 {
                     return this.list1_[0];
                 }

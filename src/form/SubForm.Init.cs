@@ -5,6 +5,7 @@ using kairo.unity.util;
 using main;
 using game;
 using data;
+using @base;
 
 namespace form {
 	/**
@@ -34,7 +35,7 @@ namespace form {
 						EntryData data = apdat_.entryData_[i];
 						if (data.state_ == 1 &&
 							data.appearWeeksWait_ == 0 &&
-							data.type_ == 0) {
+							data.type_ == EntryData.TYPE_FREE) {
 							count ++;
 						}
 					}
@@ -145,7 +146,7 @@ namespace form {
 					EntryData data = apdat_.entryData_[i];
 					if (data.state_ == 1 &&
 						data.appearWeeksWait_ == 0) {
-						if (data.type_ == 1) {
+						if (data.type_ == EntryData.TYPE_GRANDPRIX) {
 							raceEntryNum ++;
 						}
 						else {
@@ -153,17 +154,17 @@ namespace form {
 						}
 					}
 				}
-				if (apdat_.save_.ints[24] == -1 && BitUtil.Check(apdat_.save_.ints[6], 1)) {
+				if (apdat_.save_.ints[SceneData.INT_TODAYENTRYDATA] == -1 && BitUtil.Check(apdat_.save_.ints[6], 1)) {
 					AddMenu(39, raceEntryNum > 0 ? 1 : 0);
 				}
 				if (apdat_.save_.ints[23] == -1) {
 					AddMenu(40, eventNum > 0 ? 1 : 0);
 				}
-				if (apdat_.save_.ints[24] != -1 ||
+				if (apdat_.save_.ints[SceneData.INT_TODAYENTRYDATA] != -1 ||
 					apdat_.save_.ints[23] != -1) {
 					AddMenu(15, 1);
 				}
-				if (apdat_.save_.ints[24] != -1) {
+				if (apdat_.save_.ints[SceneData.INT_TODAYENTRYDATA] != -1) {
 					AddMenu(16, 1);
 				}
 			}
@@ -624,7 +625,7 @@ namespace form {
 				edPoints_ = new long[11];
 				edEffectPoints_ = new long[11];
 				values[0] = apdat_.save_.lngs[0];
-				values[1] = apdat_.save_.ints[22];
+				values[1] = apdat_.save_.ints[SceneData.INT_RSRCHPOINT];
 			
 				values[9] = apdat_.save_.ints[50];
 				for(int i=0 ; i<apdat_.entryData_.Length ; ++i){
@@ -632,10 +633,10 @@ namespace form {
 					if( edata.highRank_ != 0 ) continue;
 
 					// 優勝レース数
-					if( edata.type_ == 0 ) values[2]++;
+					if( edata.type_ == EntryData.TYPE_FREE ) values[2]++;
 					
 					// 優勝GP数
-					if( edata.type_ == 1) values[3]++;
+					if( edata.type_ == EntryData.TYPE_GRANDPRIX) values[3]++;
 				}
 				
 				for(int i=0 ; i<apdat_.carData_.Length ; ++i){
@@ -804,7 +805,7 @@ namespace form {
 			else
 			if (type_ == TYPE_SPONSOR_SPACE) {
 				if (apdat_.CheckAlreadyEvent(215) == false) {
-					apdat_.ExecEvent(215, JString.ValueOf(apdat_.save_.ints[34]), null);
+					apdat_.ExecEvent(215, JString.ValueOf(apdat_.save_.ints[SceneData.INT_LIMIT_SPONSOR]), null);
 				}
 			}
 			else

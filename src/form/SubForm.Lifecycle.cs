@@ -1,4 +1,5 @@
 using UnityEngine;
+using @base;
 
 namespace form
 {
@@ -53,7 +54,7 @@ namespace form
             }
             if (this.delayEvent_ != null)
             {
-                this.apdat_.save_.ints[8] = this.delayEvent_.rideChara_;
+                this.apdat_.save_.ints[SceneData.INT_USER_TALK_CHARACTER] = this.delayEvent_.rideChara_;
                 this.apdat_.ExecuteScript(this.apdat_.GetDelayScript(this.delayEvent_.delayId_), true, this.delayEvent_.args_, this.delayEvent_.argi_, this.delayEvent_.line_);
             }
             return true;
@@ -79,19 +80,19 @@ namespace form
                 }
             }
             int i = 0;
-            if (this.canvas_.CheckKeyState(0x20000))
+            if (this.canvas_.CheckKeyState(KEYBIT_UP))
             {
                 i += 1;
             }
-            if (this.canvas_.CheckKeyState(0x80000))
+            if (this.canvas_.CheckKeyState(KEYBIT_DOWN))
             {
                 i += 1;
             }
-            if (this.canvas_.CheckKeyState(0x10000))
+            if (this.canvas_.CheckKeyState(KEYBIT_LEFT))
             {
                 i += 1;
             }
-            if (this.canvas_.CheckKeyState(0x40000))
+            if (this.canvas_.CheckKeyState(KEYBIT_RIGHT))
             {
                 i += 1;
             }

@@ -53,15 +53,15 @@ namespace form {
 					}
 				}
 
-				AddMenu(18, state ? 1 : 0);
-				AddMenu(19, 1);
+				AddMenu(MENU_ENTRY, state ? 1 : 0);
+				AddMenu(MENU_MACHINE, 1);
 				if (BitUtil.Check(apdat_.save_.ints[6], 8)) {
-					AddMenu(11, edit ? 1 : 0);
-					AddMenu(41, 1);
+					AddMenu(MENU_LAB, edit ? 1 : 0);
+					AddMenu(MENU_TUNE, 1);
 				}
-				AddMenu(20, 1);
-				AddMenu(12, 1);
-				AddMenu(0, 1);
+				AddMenu(MENU_TALENT, 1);
+				AddMenu(MENU_OFFICE, 1);
+				AddMenu(MENU_SYSTEM, 1);
 
 				value1_ = 0;
 			}
@@ -70,8 +70,8 @@ namespace form {
 				// レース情報
 
 				menus_ = null;
-				AddMenu(2, 1);
-				AddMenu(3, 1);
+				AddMenu(MENU_CONFIG, 1);
+				AddMenu(MENU_TUTORIAL, 1);
 				AddMenu(MENU_RETIRE, 1);
 			}
 			else
@@ -79,36 +79,36 @@ namespace form {
 				// スカウト
 
 				if (BitUtil.Check(apdat_.save_.ints[6], 2)) {
-					AddMenu(17, 1);
+					AddMenu(MENU_SPONSOR, 1);
 				}
-				AddMenu(38, 1); // 未スカウトのドライバー一覧
-				AddMenu(31, 1); // ドライバー移籍金
-				AddMenu(32, 1); // メカニック移籍料
+				AddMenu(MENU_MEMBERLIST, 1); // 未スカウトのドライバー一覧
+				AddMenu(MENU_BALANCE_SHEET, 1); // ドライバー移籍金
+				AddMenu(MENU_TEAM_INFO, 1); // メカニック移籍料
 			}
 			else
 			if (type_ == TYPE_TUNE_MENU) {
 				// 開発
 
-				AddMenu(33, 1);
-				AddMenu(23, 1);
+				AddMenu(MENU_CARTUNE, 1);
+				AddMenu(MENU_TUNEUP, 1);
 			}
 			else
 			if (type_ == TYPE_MEMBER_MENU) {
 				// メンバーメニュー
 
-				AddMenu(28, 1);
-				AddMenu(29, apdat_.groups_.Length <= 1 ? 0 : 1);
+				AddMenu(MENU_DISMISSAL, 1);
+				AddMenu(MENU_REPLACE, apdat_.groups_.Length <= 1 ? 0 : 1);
 			}
 			else
 			if (type_ == TYPE_SYSTEM_MENU) {
 				// マシーン開発
 
-				AddMenu(1, 1);
-				AddMenu(2, 1);
-				AddMenu(3, 1);
-				AddMenu(4, 1);
-				AddMenu(5, 1);
-				AddMenu(9, 1);
+				AddMenu(MENU_SAVE, 1);
+				AddMenu(MENU_CONFIG, 1);
+				AddMenu(MENU_TUTORIAL, 1);
+				AddMenu(MENU_RANKING, 1);
+				AddMenu(MENU_EXIT, 1);
+				AddMenu(MENU_TITLE, 1);
 			}
 			else
 			if (type_ == TYPE_TALENT_MENU) {
@@ -130,10 +130,10 @@ namespace form {
 					}
 				}
 
-				AddMenu(36, mechanicExist ? 1 : 0);	// メカニック配置
-				AddMenu(25, 1);	// メカニック交代
+				AddMenu(MENU_LEVELUP, mechanicExist ? 1 : 0);	// メカニック配置
+				AddMenu(MENU_RECRUIT, 1);	// メカニック交代
 
-				AddMenu(28, membersExist ? 1 : 0);	// メンバー情報
+				AddMenu(MENU_DISMISSAL, membersExist ? 1 : 0);	// メンバー情報
 			}
 			else
 			if (type_ == TYPE_ENTRY_MENU) {
@@ -155,17 +155,17 @@ namespace form {
 					}
 				}
 				if (apdat_.save_.ints[SceneData.INT_TODAYENTRYDATA] == -1 && BitUtil.Check(apdat_.save_.ints[6], 1)) {
-					AddMenu(39, raceEntryNum > 0 ? 1 : 0);
+					AddMenu(MENU_GRANDPRIX, raceEntryNum > 0 ? 1 : 0);
 				}
 				if (apdat_.save_.ints[23] == -1) {
-					AddMenu(40, eventNum > 0 ? 1 : 0);
+					AddMenu(MENU_GRASSRACE, eventNum > 0 ? 1 : 0);
 				}
 				if (apdat_.save_.ints[SceneData.INT_TODAYENTRYDATA] != -1 ||
 					apdat_.save_.ints[23] != -1) {
-					AddMenu(15, 1);
+					AddMenu(MENU_PROGRAM, 1);
 				}
 				if (apdat_.save_.ints[SceneData.INT_TODAYENTRYDATA] != -1) {
-					AddMenu(16, 1);
+					AddMenu(MENU_RANK, 1);
 				}
 			}
 			else
@@ -716,9 +716,9 @@ namespace form {
 			if (type_ == TYPE_SAVE_MENU) {
 				// ワンウェイメニュー
 
-				AddMenu(6, 1); // 前の選択肢へ戻る
-				AddMenu(7, 1); // 既定の選択肢を選ぶ
-				AddMenu(8, 1); // 引退する
+				AddMenu(MENU_CONTINUE, 1); // 前の選択肢へ戻る
+				AddMenu(MENU_NEWGAME, 1); // 既定の選択肢を選ぶ
+				AddMenu(MENU_DELETE, 1); // 引退する
 			}
 			else
 			if (type_ == TYPE_MAKE_TEAM) {

@@ -15,47 +15,47 @@ namespace form
             kairo.unity.ui.Seb seb = this.apdat_.resRoom_.seb[23];
             for (int i = 0; i < max; i++)
             {
-                int[] array = this.apdat_.GetEvenlyDivisionArea(left, right, 1, i, max);
+                int[] area = this.apdat_.GetEvenlyDivisionArea(left, right, 1, i, max);
                 if (i == max - 1)
                 {
-                    array[1] = right;
+                    area[1] = right;
                 }
-                int num = array[1] - array[0] + 1;
-                int num2 = 0;
+                int width = area[1] - area[0] + 1;
+                int frame = 0;
                 if (i < count)
                 {
-                    num2 = 1;
+                    frame = 1;
                 }
-                if (actibe && num2 == 0 && i == count)
+                if (actibe && frame == 0 && i == count)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(255, 0x80, 0));
-                    g.FillRect((float)(array[0] - 1), (float)(y - 1), (float)num, 12f);
+                    g.FillRect(area[0] - 1, y - 1, width, 12f);
                 }
-                int[] sprite = seb.GetSprite(num2, 0);
+                int[] sprite = seb.GetSprite(frame, 0);
                 kairo.unity.ui.Image img = this.apdat_.resRoom_.img[sprite[1]];
-                int num3 = sprite[4] / 2;
-                int num4 = sprite[4] / 2;
-                int num5 = num - (num3 + num4);
-                while (num5 < 0)
+                int leftWidth = sprite[4] / 2;
+                int rightWidth = sprite[4] / 2;
+                int middleWidth = width - (leftWidth + rightWidth);
+                while (middleWidth < 0)
                 {
-                    num3--;
-                    num5++;
-                    if (num5 < 0)
+                    leftWidth--;
+                    middleWidth++;
+                    if (middleWidth < 0)
                     {
-                        num4--;
-                        num5++;
+                        rightWidth--;
+                        middleWidth++;
                     }
                 }
-                g.DrawImage(img, (float)array[0], (float)y, sprite[2], sprite[3], num3, sprite[5]);
-                g.DrawImage(img, (float)(array[1] - num4), (float)y, sprite[2] + sprite[4] - num4, sprite[3], num4, sprite[5]);
-                for (int j = 0; j < num5; j++)
+                g.DrawImage(img, area[0], y, sprite[2], sprite[3], leftWidth, sprite[5]);
+                g.DrawImage(img, area[1] - rightWidth, y, sprite[2] + sprite[4] - rightWidth, sprite[3], rightWidth, sprite[5]);
+                for (int j = 0; j < middleWidth; j++)
                 {
-                    g.DrawImage(img, (float)(array[0] + num3 + j), (float)y, sprite[2] + num3, sprite[3], 1, sprite[5]);
+                    g.DrawImage(img, area[0] + leftWidth + j, y, sprite[2] + leftWidth, sprite[3], 1, sprite[5]);
                 }
-                if (actibe && num2 == 0 && i == count)
+                if (actibe && frame == 0 && i == count)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(255, 0x80, 0));
-                    g.DrawRect((float)(array[0] - 1), (float)(y - 1), (float)(num - 1), 11f);
+                    g.DrawRect(area[0] - 1, y - 1, width - 1, 11f);
                 }
             }
         }

@@ -19,45 +19,45 @@ public partial class AppData
         int dh = BoxY2 - BoxY1;
         g.SetColor(Graphics.GetColorOfRGB(EVENT_FIRST_RACE_CHAMP, EVENT_FIRST_RACE_CHAMP,
             EVENT_FIRST_RACE_CHAMP));
-        g.FillRect((float) BoxX1, (float) BoxY1, (float) dw, (float) dh);
+        g.FillRect(BoxX1, BoxY1, dw, dh);
         g.SetColor(Graphics.GetColorOfRGB(EVENT_OFFERLIST_EXPL2, EVENT_OFFERLIST_EXPL2,
             EVENT_OFFERLIST_EXPL2));
-        g.DrawRect((float) BoxX1, (float) BoxY1, (float) (dw - 1), (float) (dh - 1));
+        g.DrawRect(BoxX1, BoxY1, dw - 1, dh - 1);
         g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
-        g.DrawRect((float) (BoxX1 + 1), (float) (BoxY1 + 1), (float) (dw - (2 + 1)),
-            (float) (dh - (2 + 1)));
-        resCom_.seb[2].DrawFrame(g, (float) BoxX1, (float) BoxY1, resCom_.img, head, -1);
-        resCom_.seb[2].DrawFrame(g, (float) BoxX2, (float) BoxY1, resCom_.img, head + 1, -1);
-        resCom_.seb[2].DrawFrame(g, (float) BoxX2, (float) BoxY2, resCom_.img, head + 2, -1);
-        resCom_.seb[2].DrawFrame(g, (float) BoxX1, (float) BoxY2, resCom_.img, head + 3, -1);
+        g.DrawRect(BoxX1 + 1, BoxY1 + 1, dw - (2 + 1),
+            dh - (2 + 1));
+        resCom_.seb[2].DrawFrame(g, BoxX1, BoxY1, resCom_.img, head, -1);
+        resCom_.seb[2].DrawFrame(g, BoxX2, BoxY1, resCom_.img, head + 1, -1);
+        resCom_.seb[2].DrawFrame(g, BoxX2, BoxY2, resCom_.img, head + 2, -1);
+        resCom_.seb[2].DrawFrame(g, BoxX1, BoxY2, resCom_.img, head + 3, -1);
     }
 
     public void DrawArcRect(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int r)
     {
         int r2 = r * 2;
-        g.DrawLine((float)x, (float) (y + r), (float) x, (float) (y + h - r), (float)1);
-        g.DrawLine((float) (x + w), (float) (y + r), (float) (x + w), (float) (y + h - r), (float)1);
-        g.DrawLine((float) (x + r), (float)y, (float) (x + w - r), (float)y, (float)1);
-        g.DrawLine((float) (x + r), (float) (y + h), (float) (x + w - r), (float) (y + h), (float)1);
-        g.DrawArc((float)x, (float)y, (float) r2, (float) r2, (float)90, (float)90, (float)1);
-        g.DrawArc((float)x, (float) (y + h - r2), (float) r2, (float) r2, (float)180, (float)90, (float)1);
-        g.DrawArc((float) (x + w - r2), (float)y, (float) r2, (float) r2, (float)0, (float)90, (float)1);
-        g.DrawArc((float) (x + w - r2), (float) (y + h - r2), (float) r2, (float) r2, (float)270, (float)90, 
-            (float)1);
+        g.DrawLine(x, y + r, x, y + h - r, 1);
+        g.DrawLine(x + w, y + r, x + w, y + h - r, 1);
+        g.DrawLine(x + r, y, x + w - r, y, 1);
+        g.DrawLine(x + r, y + h, x + w - r, y + h, 1);
+        g.DrawArc(x, y, r2, r2, 90, 90, 1);
+        g.DrawArc(x, y + h - r2, r2, r2, 180, 90, 1);
+        g.DrawArc(x + w - r2, y, r2, r2, 0, 90, 1);
+        g.DrawArc(x + w - r2, y + h - r2, r2, r2, 270, 90, 
+            1);
     }
 
     public void FillArcRect(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int r)
     {
         int r2 = r * 2;
-        g.FillRect((float)x, (float) (y + r), (float)r, (float) (h - r2));
-        g.FillRect((float) (x + w - r), (float) (y + r), (float)r, (float) (h - r2));
-        g.FillRect((float) (x + r), (float)y, (float) (w - r2), (float)r);
-        g.FillRect((float) (x + r), (float) (y + h - r), (float) (w - r2), (float)r);
-        g.FillRect((float) (x + r), (float) (y + r), (float) (w - r2), (float) (h - r2));
-        g.FillArc((float)x, (float)y, (float) r2, (float) r2, (float)90, (float)90);
-        g.FillArc((float)x, (float) (y + h - r2), (float) r2, (float) r2, (float)180, (float)90);
-        g.FillArc((float) (x + w - r2), (float)y, (float) r2, (float) r2, (float)0, (float)90);
-        g.FillArc((float) (x + w - r2), (float) (y + h - r2), (float) r2, (float) r2, (float)270, (float)90);
+        g.FillRect(x, y + r, r, h - r2);
+        g.FillRect(x + w - r, y + r, r, h - r2);
+        g.FillRect(x + r, y, w - r2, r);
+        g.FillRect(x + r, y + h - r, w - r2, r);
+        g.FillRect(x + r, y + r, w - r2, h - r2);
+        g.FillArc(x, y, r2, r2, 90, 90);
+        g.FillArc(x, y + h - r2, r2, r2, 180, 90);
+        g.FillArc(x + w - r2, y, r2, r2, 0, 90);
+        g.FillArc(x + w - r2, y + h - r2, r2, r2, 270, 90);
     }
     /// <summary> 角を丸めたボックスを描く 
     /// </summary>
@@ -85,24 +85,24 @@ public partial class AppData
         int w = width;
         int h = height;
         g.SetColor(Graphics.GetColorOfRGB(colors[0][0], colors[0][1], colors[0][2]));
-        g.DrawRect((float)x, (float)y, (float) (w - 1), (float) (h - 1));
+        g.DrawRect(x, y, w - 1, h - 1);
         int x2 = offset_x + 1;
         int y2 = offset_y + 1;
         int w2 = width - 2;
         int h2 = height - 2;
         g.SetColor(Graphics.GetColorOfRGB(colors[2][0], colors[2][1], colors[2][2]));
-        g.DrawLine((float)x2, (float)y2, (float) (x2 + w2 - 1), (float)y2, (float)1);
-        g.DrawLine((float)x2, (float) (y2 + 1), (float)x2, (float) (y2 + h2 - 2), (float)1);
+        g.DrawLine(x2, y2, x2 + w2 - 1, y2, 1);
+        g.DrawLine(x2, y2 + 1, x2, y2 + h2 - 2, 1);
         g.SetColor(Graphics.GetColorOfRGB(colors[3][0], colors[3][1], colors[3][2]));
-        g.DrawLine((float)x2, (float) (y2 + h2 - 1), (float) (x2 + w2 - 1), (float) (y2 + h2 - 1), (float)1);
-        g.DrawLine((float) (x2 + w2 - 1), (float) (y2 + 1), (float) (x2 + w2 - 1), (float) (y2 + h2 - 2), 
-            (float)1);
+        g.DrawLine(x2, y2 + h2 - 1, x2 + w2 - 1, y2 + h2 - 1, 1);
+        g.DrawLine(x2 + w2 - 1, y2 + 1, x2 + w2 - 1, y2 + h2 - 2, 
+            1);
         int x3 = offset_x + 2;
         int y3 = offset_y + 2;
         int w3 = width - 4;
         int h3 = height - 4;
         g.SetColor(Graphics.GetColorOfRGB(colors[1][0], colors[1][1], colors[1][2]));
-        g.FillRect((float)x3, (float)y3, (float)w3, (float)h3);
+        g.FillRect(x3, y3, w3, h3);
     }
 
     public bool IsTopForm(FormBase formBase)
@@ -136,7 +136,7 @@ public partial class AppData
             int sh1000 = (sh - 1) * h1000 / 1000;
             if (w1000 > 0) sw1000++;
             if (h1000 > 0) sh1000++;
-            g.DrawImage(image, (float) (x + sprite[6]), (float) (y + sprite[7]), sprite[2], sprite[3], 
+            g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2], sprite[3], 
                 sw1000, sh1000);
             int ret2 = x + sprite[6] + sw * w1000 / 1000;
             if (ret < ret2) ret = ret2;
@@ -607,9 +607,9 @@ public partial class AppData
     {
         if (maximum < largeChange - 1) maximum = largeChange - 1;
         g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
-        g.FillRect((float)(x + 1), (float)y, (float)1, (float) (h - 2));
-        g.FillRect((float)x, (float)y, (float)w, (float)1);
-        g.FillRect((float)x, (float) (y - 1 + h - 2), (float)w, (float)1);
+        g.FillRect(x + 1, y, 1, h - 2);
+        g.FillRect(x, y, w, 1);
+        g.FillRect(x, y - 1 + h - 2, w, 1);
         if (maximum < 0) maximum = 0;
         h -= 2;
         int sy = y + value * h / (maximum + 1);
@@ -618,21 +618,21 @@ public partial class AppData
         if (sh <= 0) return;
         g.SetColor(Graphics.GetColorOfRGB(EVENT_FIRST_WINNER_SMILE, 30, 
             EVENT_CAR_SALE1));
-        g.FillRect((float)x, (float)sy, (float)w, (float)sh);
+        g.FillRect(x, sy, w, sh);
         g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
-        g.FillRect((float)x, (float)sy, (float)1, (float)1);
-        g.FillRect((float) (x + w - 1), (float)sy, (float)1, (float)1);
-        g.FillRect((float)x, (float) (sy + sh - 1), (float)1, (float)1);
-        g.FillRect((float) (x + w - 1), (float) (sy + sh - 1), (float)1, (float)1);
+        g.FillRect(x, sy, 1, 1);
+        g.FillRect(x + w - 1, sy, 1, 1);
+        g.FillRect(x, sy + sh - 1, 1, 1);
+        g.FillRect(x + w - 1, sy + sh - 1, 1, 1);
     }
 
     public void DrawHorizontallScroll(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
     {
         if (maximum < largeChange - 1) maximum = largeChange - 1;
         g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
-        g.FillRect((float)x, (float) (y + 1), (float) (w - 2), (float)1);
-        g.FillRect((float)x, (float)y, (float)1, (float)h);
-        g.FillRect((float) (x - 1 + w - 2), (float)y, (float)1, (float)h);
+        g.FillRect(x, y + 1, w - 2, 1);
+        g.FillRect(x, y, 1, h);
+        g.FillRect(x - 1 + w - 2, y, 1, h);
         if (maximum < 0) maximum = 0;
         int sx = x + value * w / (maximum + 1);
         int sw = largeChange * w / (maximum + 1);
@@ -640,12 +640,12 @@ public partial class AppData
         if (sw <= 0) return;
         g.SetColor(Graphics.GetColorOfRGB(EVENT_FIRST_WINNER_SMILE, 30, 
             EVENT_CAR_SALE1));
-        g.FillRect((float)sx, (float)y, (float)sw, (float)h);
+        g.FillRect(sx, y, sw, h);
         g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
-        g.FillRect((float)sx, (float)y, (float)1, (float)1);
-        g.FillRect((float)sx, (float) (y + h - 1), (float)1, (float)1);
-        g.FillRect((float) (sx + sw - 1), (float)y, (float)1, (float)1);
-        g.FillRect((float) (sx + sw - 1), (float) (y + h - 1), (float)1, (float)1);
+        g.FillRect(sx, y, 1, 1);
+        g.FillRect(sx, y + h - 1, 1, 1);
+        g.FillRect(sx + sw - 1, y, 1, 1);
+        g.FillRect(sx + sw - 1, y + h - 1, 1, 1);
     }
     public static void Randomize(long seed)
     {
@@ -766,7 +766,7 @@ public partial class AppData
             frameRate < 1f;
         if (frameScaling)
         {
-            int frameBottom = (int) ((float) 21 * (1f - frameRate)) + 1;
+            int frameBottom = (int) (21 * (1f - frameRate)) + 1;
             maxHeight += frameBottom;
             g.PushMatrix(Matrix.Scale(frameRate, frameRate, 0, 0));
             g.BeginLocalCoordination(ref sx, ref maxHeight);
@@ -791,7 +791,7 @@ public partial class AppData
                     if (type == 3)
                     {
                         data.Character cha = characters_[popupDesc[6]];
-                        g.ClipRect(0f, (float)(maxHeight + 2), cfg.MyConfig.GAMESCREEN_WIDTH, 
+                        g.ClipRect(0f, maxHeight + 2, cfg.MyConfig.GAMESCREEN_WIDTH, 
                             18f, true);
                         DrawHuman(g, 228, maxHeight + 20, 0, 0, 
                             cha.id_);
@@ -800,7 +800,7 @@ public partial class AppData
                     else if (type == 4)
                     {
                         data.Character cha = characters_[popupDesc[6]];
-                        g.ClipRect((float)(0 + sx), (float)(maxHeight + 2), cfg.MyConfig.GAMESCREEN_WIDTH, 
+                        g.ClipRect(0 + sx, maxHeight + 2, cfg.MyConfig.GAMESCREEN_WIDTH, 
                             18f, true);
                         DrawHuman(g, 228 + sx, maxHeight + 20, 0, 0, 
                             cha.id_);

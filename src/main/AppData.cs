@@ -810,17 +810,17 @@ namespace main
 			int x2 = x1/2-GWidth/2;
 			int y2 = y1/2-GHeight/2+GTop;
 			g.SetColor(Graphics.GetColorOfRGB(28, 28, 28));
-			g.DrawRect((float)(x2-1), (float)(y2-2), (float)(GWidth+1), (float)(GHeight+2));
+			g.DrawRect(x2-1, y2-2, GWidth+1, GHeight+2);
 			g.SetColor(Graphics.GetColorOfRGB(245, 245, 245));
-			g.FillRect((float)x2, (float)(y2-1), (float)GWidth, (float)GHeight);
+			g.FillRect(x2, y2-1, GWidth, GHeight);
 			g.SetColor(Graphics.GetColorOfRGB(57, 57, 57));
-			g.DrawRect((float)x2, (float)(y2-1), (float)(GWidth-1), (float)17);
-			DrawSeb(g, x2+1, y2, resCom_.seb[6], resCom_.img, 0/*文字色*/, 1000, (short)1000, GWidth-2, -1);
+			g.DrawRect(x2, y2-1, GWidth-1, 17);
+			DrawSeb(g, x2+1, y2, resCom_.seb[6], resCom_.img, 0/*文字色*/, 1000, 1000, GWidth-2, -1);
 			g.SetColor(Graphics.GetColorOfRGB(222, 222, 222));
-			g.FillRect((float)(x2+1), (float)(y2-1+GHeight), (float)(GWidth-1), (float)1);
-			g.FillRect((float)(x2+GWidth-1), (float)(y2+18), (float)1, (float)(GHeight-18-1));
+			g.FillRect(x2+1, y2-1+GHeight, GWidth-1, 1);
+			g.FillRect(x2+GWidth-1, y2+18, 1, GHeight-18-1);
 			g.SetColor(Graphics.GetColorOfRGB(245, 255, 241));
-			g.DrawString(T_S, (float)(center-f.StringWidth(T_S)/2), (float)(y1/2-GHeight/2-1+GTop+3));
+			g.DrawString(T_S, center-f.StringWidth(T_S)/2, y1/2-GHeight/2-1+GTop+3);
 		}
 
 		public void DrawBox(Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2)

@@ -13,7 +13,7 @@ namespace main
 {
 public partial class AppData
 {
-    public void DrawBox(kairo.unity.ui.Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2, int head)
+    public void DrawBox(Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2, int head)
     {
         int dw = BoxX2 - BoxX1;
         int dh = BoxY2 - BoxY1;
@@ -32,7 +32,7 @@ public partial class AppData
         resCom_.seb[2].DrawFrame(g, BoxX1, BoxY2, resCom_.img, head + 3, -1);
     }
 
-    public void DrawArcRect(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int r)
+    public void DrawArcRect(Graphics g, int x, int y, int w, int h, int r)
     {
         int r2 = r * 2;
         g.DrawLine(x, y + r, x, y + h - r, 1);
@@ -46,7 +46,7 @@ public partial class AppData
             1);
     }
 
-    public void FillArcRect(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int r)
+    public void FillArcRect(Graphics g, int x, int y, int w, int h, int r)
     {
         int r2 = r * 2;
         g.FillRect(x, y + r, r, h - r2);
@@ -61,14 +61,14 @@ public partial class AppData
     }
     /// <summary> 角を丸めたボックスを描く 
     /// </summary>
-    public void DrawFillArcRect(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int r, int r0, int g0, int b0, int r1, int g1, int b1)
+    public void DrawFillArcRect(Graphics g, int x, int y, int w, int h, int r, int r0, int g0, int b0, int r1, int g1, int b1)
     {
         g.SetColor(Graphics.GetColorOfRGB(r0, g0, b0));
         FillArcRect(g, x + 1, y + 1, w - 2, h - 2, r);
         g.SetColor(Graphics.GetColorOfRGB(r1, g1, b1));
         DrawArcRect(g, x, y, w - 1, h - 1, r);
     }
-    public void DrawFillArcRect(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int r, int color1, int color2)
+    public void DrawFillArcRect(Graphics g, int x, int y, int w, int h, int r, int color1, int color2)
     {
         g.SetColor(color1);
         FillArcRect(g, x + 1, y + 1, w - 2, h - 2, r);
@@ -77,7 +77,7 @@ public partial class AppData
     }
     /// <summary> 立体的な(浮き出した感じのする)ボックスを描く 
     /// </summary>
-    public void Draw3DBox(kairo.unity.ui.Graphics g, int offset_x, int offset_y, int width, int height, 
+    public void Draw3DBox(Graphics g, int offset_x, int offset_y, int width, int height, 
         int[][] colors)
     {
         int x = offset_x;
@@ -111,12 +111,12 @@ public partial class AppData
         return formBase == formManager.GetTopForm();
     }
 
-    public int DrawSeb(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, kairo.unity.ui.Image[] imgs, int frame, 
+    public int DrawSeb(Graphics g, int x, int y, Seb seb, Image[] imgs, int frame, 
         int w1000, int h1000)
     {
         return DrawSeb(g, x, y, seb, imgs, frame, w1000, h1000, -1, -1);
     }
-    public int DrawSeb(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, kairo.unity.ui.Image[] imgs, int frame, 
+    public int DrawSeb(Graphics g, int x, int y, Seb seb, Image[] imgs, int frame, 
         int w1000, int h1000, int maxWidth, int maxHeight)
     {
         int ret = x;
@@ -131,7 +131,7 @@ public partial class AppData
             int sh = maxHeight;
             if (sw == -1) sw = sprite[4];
             if (sh == -1) sh = sprite[5];
-            kairo.unity.ui.Image image = imgs[sprite[1]];
+            Image image = imgs[sprite[1]];
             int sw1000 = (sw - 1) * w1000 / 1000;
             int sh1000 = (sh - 1) * h1000 / 1000;
             if (w1000 > 0) sw1000++;
@@ -144,12 +144,12 @@ public partial class AppData
         return ret;
     }
     
-    public void DrawSebU(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, kairo.unity.ui.Image[] imgs, int frame, int ucnt)
+    public void DrawSebU(Graphics g, int x, int y, Seb seb, Image[] imgs, int frame, int ucnt)
     {
         int[][] sprites = seb.GetSprites(frame);
         foreach (int[] sprite in sprites)
         {
-            kairo.unity.ui.Image image = imgs[sprite[1]];
+            Image image = imgs[sprite[1]];
             if (sprite[2] + ucnt * sprite[4] + sprite[4] < image.GetWidth()) 
                 //[0]ｘを描くのでx + sprite[6] - 1は不要。[1]からが必要なので+sprite[4]
             {
@@ -164,11 +164,11 @@ public partial class AppData
             }
         }
     }
-    public void DrawSebU(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, kairo.unity.ui.Image[] imgs, int frame, 
+    public void DrawSebU(Graphics g, int x, int y, Seb seb, Image[] imgs, int frame, 
         int layer, int ucnt)
     {
         int[] sprite = seb.GetSprite(frame, layer);
-        kairo.unity.ui.Image image = imgs[sprite[1]];
+        Image image = imgs[sprite[1]];
         if (sprite[2] + ucnt * sprite[4] + sprite[4] < image.GetWidth())
         {
             g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2] + ucnt * 
@@ -182,13 +182,13 @@ public partial class AppData
         }
 
     }
-    public void DrawSebV(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, kairo.unity.ui.Image[] imgs, int frame
+    public void DrawSebV(Graphics g, int x, int y, Seb seb, Image[] imgs, int frame
         , int vcnt)
     {
         int[][] sprites = seb.GetSprites(frame);
         foreach (int[] sprite in sprites)
         {
-            kairo.unity.ui.Image image = imgs[sprite[1]];
+            Image image = imgs[sprite[1]];
             if (sprite[3] + vcnt * sprite[5] + sprite[5] < image.GetHeight()) 
                 //[0]ｘを描くのでx + sprite[6] - 1は不要。[1]からが必要なので+sprite[4]
             {
@@ -203,7 +203,7 @@ public partial class AppData
             }
         }
     }
-    public void DrawSeb(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, kairo.unity.ui.Image img, int frame)
+    public void DrawSeb(Graphics g, int x, int y, Seb seb, Image img, int frame)
     {
         int[][] sprites = seb.GetSprites(frame);
         foreach (int[] sprite in sprites)
@@ -213,7 +213,7 @@ public partial class AppData
                 sprite[4], sprite[5]);
         }
     }
-    public void DrawSebReverse(kairo.unity.ui.Graphics g, int x, int y, kairo.unity.ui.Seb seb, int frame, kairo.unity.ui.Image[] 
+    public void DrawSebReverse(Graphics g, int x, int y, Seb seb, int frame, Image[] 
         imgs)
     {
         int[][] sprites = seb.GetSprites(frame);
@@ -225,7 +225,7 @@ public partial class AppData
                 sprite[4], sprite[5]);
         }
     }
-    public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, game.Human human)
+    public void DrawHuman(Graphics g, int x, int y, int sebId, int frame, Human human)
     {
         int tire = 1;
         int chara = human.characterIndex_;
@@ -236,7 +236,7 @@ public partial class AppData
         }
         DrawHuman(g, x, y, sebId, frame, chara, 0, human.headDir_, human.color_, tire);
     }
-    public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, int chara)
+    public void DrawHuman(Graphics g, int x, int y, int sebId, int frame, int chara)
     {
         int color = 0;
         if (teamData_ != null) color = teamData_[0].color_;
@@ -247,7 +247,7 @@ public partial class AppData
         }
         DrawHuman(g, x, y, sebId, frame, chara, 0, -1, color, 0);
     }
-    public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, int chara, int flag)
+    public void DrawHuman(Graphics g, int x, int y, int sebId, int frame, int chara, int flag)
     {
         int color = 0;
         if (teamData_ != null) color = teamData_[0].color_;
@@ -258,12 +258,12 @@ public partial class AppData
         }
         DrawHuman(g, x, y, sebId, frame, chara, flag, -1, color, 0);
     }
-    public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, int chara, 
+    public void DrawHuman(Graphics g, int x, int y, int sebId, int frame, int chara, 
         int flag, int headDir, int color)
     {
         DrawHuman(g, x, y, sebId, frame, chara, flag, headDir, color, 0);
     }
-    public void DrawHuman(kairo.unity.ui.Graphics g, int x, int y, int sebId, int frame, int chara, 
+    public void DrawHuman(Graphics g, int x, int y, int sebId, int frame, int chara, 
         int flag, int headDir, int color, int tire)
     {
         if (BitUtil.Check(flag, 2))
@@ -309,7 +309,7 @@ public partial class AppData
                     if (useLoseAlpha) g.PopRenderMode();
                     continue;
                 }
-                kairo.unity.ui.Image img = null;
+                Image img = null;
                 if (body >= 100)
                 {
                     body = car.bodyResource_;
@@ -448,7 +448,7 @@ public partial class AppData
             if (body < 0) continue;
             bool isHead = body >= 10;
             bool isBody = body <= 1;
-            kairo.unity.ui.Image img = null;
+            Image img = null;
             if (isBody)
             {
                 body = hchara.head_;
@@ -533,7 +533,7 @@ public partial class AppData
             g.SetFlipMode(0);
         }
     }
-    public void DrawResident(kairo.unity.ui.Graphics g, int x, int y, int seb, int frame, int id)
+    public void DrawResident(Graphics g, int x, int y, int seb, int frame, int id)
     {
         int[][] sprites = resResident_.seb[seb].GetSprites(frame);
         foreach (int[] sprite in sprites)
@@ -546,7 +546,7 @@ public partial class AppData
             if (flip != 0) g.SetFlipMode(flip);
             try
             {
-                kairo.unity.ui.Image img = bImgResident_[body].ToImage();
+                Image img = bImgResident_[body].ToImage();
                 g.DrawImage(img, x + sprite[6], y + sprite[7], sprite[2], sprite[3],
                     sprite[4], sprite[5]);
                 if (img != null) img.Dispose();
@@ -593,7 +593,7 @@ public partial class AppData
         return cominavalue;
     }
     //return x, y, w, h
-    public int[] GetBRectSeb(kairo.unity.ui.Seb seb, int x, int y, int frame)
+    public int[] GetBRectSeb(Seb seb, int x, int y, int frame)
     {
         short[] brect = seb.GetBoundingRect(frame);
         getBRectSeb_tmp[0] = x + brect[0];
@@ -602,7 +602,7 @@ public partial class AppData
         getBRectSeb_tmp[3] = brect[3];
         return getBRectSeb_tmp;
     }
-    public void DrawVerticalScroll(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int value, 
+    public void DrawVerticalScroll(Graphics g, int x, int y, int w, int h, int value, 
         int maximum, int largeChange)
     {
         if (maximum < largeChange - 1) maximum = largeChange - 1;
@@ -626,7 +626,7 @@ public partial class AppData
         g.FillRect(x + w - 1, sy + sh - 1, 1, 1);
     }
 
-    public void DrawHorizontallScroll(kairo.unity.ui.Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
+    public void DrawHorizontallScroll(Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
     {
         if (maximum < largeChange - 1) maximum = largeChange - 1;
         g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
@@ -653,7 +653,7 @@ public partial class AppData
     }
     public static int Random(int n) 
     {
-        return java.lang.JMath.Abs(random.NextInt() % n);
+        return JMath.Abs(random.NextInt() % n);
     }
     public void ClearPopupMessages()
     {
@@ -688,7 +688,7 @@ public partial class AppData
         for (int i = 0; i < popupMessages_.Size(); i++)
         {
             object[] popupMessage = (object[]) popupMessages_.ElementAt(i);
-            kairo.unity.ui.TextLayout text = (kairo.unity.ui.TextLayout) popupMessage[0];
+            TextLayout text = (TextLayout) popupMessage[0];
             if (text.GetText().Equals(msg))
             {
                 int[] popupDesc = (int[]) popupMessage[1];
@@ -696,7 +696,7 @@ public partial class AppData
                 return;
             }
         }
-        kairo.unity.ui.TextLayout t = new kairo.unity.ui.TextLayout();
+        TextLayout t = new TextLayout();
         t.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
         t.SetText(msg);
         t.Flush();
@@ -716,11 +716,11 @@ public partial class AppData
             }
         }
     }
-    public void DrawPopupMessage(kairo.unity.ui.Graphics g, int bottom)
+    public void DrawPopupMessage(Graphics g, int bottom)
     {
         DrawPopupMessage(g, bottom, false);
     }
-    public void DrawPopupMessage(kairo.unity.ui.Graphics g, int bottom, bool fukidashi)
+    public void DrawPopupMessage(Graphics g, int bottom, bool fukidashi)
     {
         GameView gv = GameView.GetInstance();
         GamePad gp = GamePad.GetInstance();
@@ -780,7 +780,7 @@ public partial class AppData
                 int[] popupDesc = (int[]) popupMessage[1];
                 if (popupDesc[4] > 0) continue;
                 int type = popupDesc[1];
-                kairo.unity.ui.TextLayout t = (kairo.unity.ui.TextLayout) popupMessage[0];
+                TextLayout t = (TextLayout) popupMessage[0];
                 if (popupH[i] <= 0) continue;
                 if (!fukidashi)
                 {
@@ -791,7 +791,7 @@ public partial class AppData
                     if (type == 3)
                     {
                         data.Character cha = characters_[popupDesc[6]];
-                        g.ClipRect(0f, maxHeight + 2, cfg.MyConfig.GAMESCREEN_WIDTH, 
+                        g.ClipRect(0f, maxHeight + 2, MyConfig.GAMESCREEN_WIDTH, 
                             18f, true);
                         DrawHuman(g, 228, maxHeight + 20, 0, 0, 
                             cha.id_);
@@ -800,7 +800,7 @@ public partial class AppData
                     else if (type == 4)
                     {
                         data.Character cha = characters_[popupDesc[6]];
-                        g.ClipRect(0 + sx, maxHeight + 2, cfg.MyConfig.GAMESCREEN_WIDTH, 
+                        g.ClipRect(0 + sx, maxHeight + 2, MyConfig.GAMESCREEN_WIDTH, 
                             18f, true);
                         DrawHuman(g, 228 + sx, maxHeight + 20, 0, 0, 
                             cha.id_);

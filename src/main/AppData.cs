@@ -23,53 +23,53 @@ namespace main
 			checkScriptData_ = JTool.MakeArray<BaseData[][]>(new int[]{6, 0});
 			for(int i = 1; i < checkScriptData_.Length; i++)
 			{
-				Vector tmpV = new Vector();
+				Vector timingData = new Vector();
 				for(int j = 0; j < characters_.Length; j++)
 				{
 					if(characters_[j] != null && characters_[j].timing_ == i)
 					{
-						tmpV.AddElement(characters_[j]);
+						timingData.AddElement(characters_[j]);
 					}
 				}
 				for(int j = 0; j < entryData_.Length; j++)
 				{
 					if(entryData_[j] != null && entryData_[j].timing_ == i)
 					{
-						tmpV.AddElement(entryData_[j]);
+						timingData.AddElement(entryData_[j]);
 					}
 				}
 				for(int j = 0; j < eventData_.Length; j++)
 				{
 					if(eventData_[j] != null && eventData_[j].timing_ == i)
 					{
-						tmpV.AddElement(eventData_[j]);
+						timingData.AddElement(eventData_[j]);
 					}
 				}
 				for(int j = 0; j < itemData_.Length; j++)
 				{
 					if(itemData_[j] != null && itemData_[j].timing_ == i)
 					{
-						tmpV.AddElement(itemData_[j]);
+						timingData.AddElement(itemData_[j]);
 					}
 				}
 				for(int j = 0; j < sponsorData_.Length; j++)
 				{
 					if(sponsorData_[j] != null && sponsorData_[j].timing_ == i)
 					{
-						tmpV.AddElement(sponsorData_[j]);
+						timingData.AddElement(sponsorData_[j]);
 					}
 				}
 				for(int j = 0; j < trainingData_.Length; j++)
 				{
 					if(trainingData_[j] != null && trainingData_[j].timing_ == i)
 					{
-						tmpV.AddElement(trainingData_[j]);
+						timingData.AddElement(trainingData_[j]);
 					}
 				}
-				checkScriptData_[i] = new BaseData[tmpV.Size()];
-				for(int j = 0; j < tmpV.Size(); j++)
+				checkScriptData_[i] = new BaseData[timingData.Size()];
+				for(int j = 0; j < timingData.Size(); j++)
 				{
-					checkScriptData_[i][j] = (BaseData)tmpV.ElementAt(j);
+					checkScriptData_[i][j] = (BaseData)timingData.ElementAt(j);
 				}
 				checkScriptIndex_[i] = checkScriptData_[i].Length;
 			}
@@ -165,11 +165,11 @@ namespace main
 				saveLine_ = 2;
 				for(int i = 0; i < popupScriptBuffer_.Size(); i++){
 					saveLine_ = 3;
-					object[] tmp2 = (object[])popupScriptBuffer_.ElementAt(i);
+					object[] buf = (object[])popupScriptBuffer_.ElementAt(i);
 					saveLine_ = 4;
-					int[] charas = (int[])tmp2[0];
-					int popupNo = ((JInteger)tmp2[1]).IntValue();
-					String tmp3 = (String)tmp2[2];
+					int[] charas = (int[])buf[0];
+					int popupNo = ((JInteger)buf[1]).IntValue();
+					String tabArgs = (String)buf[2];
 					saveLine_ = 5;
 					StreamUtil.WriteByte(baos, (sbyte)charas.Length);
 					for(int j = 0; j < charas.Length; j++)
@@ -178,7 +178,7 @@ namespace main
 					}
 					saveLine_ = 6;
 					StreamUtil.WriteInt(baos, popupNo);
-					StreamUtil.WriteString(baos, tmp3);
+					StreamUtil.WriteString(baos, tabArgs);
 					saveLine_ = 7;
 				}
 				saveLine_ = 8;
@@ -206,8 +206,8 @@ namespace main
 				StreamUtil.WriteInt(baos, delayEvents_.Size());
 				for(int i = 0; i < delayEvents_.Size(); i++)
 				{
-					DelayEvent tmp2 = (DelayEvent)delayEvents_.ElementAt(i);
-					tmp2.Serialize(baos);
+					DelayEvent delayEvent = (DelayEvent)delayEvents_.ElementAt(i);
+					delayEvent.Serialize(baos);
 				}
 				save_.bins[0] = baos.ToByteArray();
 				baos.Close();
@@ -265,8 +265,8 @@ namespace main
 				StreamUtil.WriteByte(baos, (sbyte)sponsors_.Size());
 				for(int i = 0; i < sponsors_.Size(); i++)
 				{
-					int tmp2 = ((JInteger)sponsors_.ElementAt(i)).IntValue();
-					StreamUtil.WriteInt(baos, tmp2);
+					int sponsorId = ((JInteger)sponsors_.ElementAt(i)).IntValue();
+					StreamUtil.WriteInt(baos, sponsorId);
 				}
 				save_.bins[20] = baos.ToByteArray();
 				baos.Close();
@@ -369,34 +369,34 @@ namespace main
 				sysSave_.strs[(auto ? 8 : 6)+currentSaveSlot_] = JString.ValueOf(save_.lngs[0]);
 				sysSave_.strs[(auto ? 4 : 2)+currentSaveSlot_] = save_.strs[0];
 				sysSave_.ints[15] = teamData_[0].color_;
-				Vector tmpV = new Vector();
-				Vector tmpV2 = new Vector();
+				Vector cars = new Vector();
+				Vector drivers = new Vector();
 				for(int i = 0; i < groups_.Length; i++)
 				{
 					if(groups_[i].driver_ != -1)
 					{
-						tmpV2.AddElement(new JInteger(groups_[i].driver_));
+						drivers.AddElement(new JInteger(groups_[i].driver_));
 					}
 				}
 				for(int i = 0; i < garage_.Length; i++)
 				{
 					if(garage_[i] != null)
 					{
-						tmpV.AddElement(garage_[i]);
+						cars.AddElement(garage_[i]);
 					}
 				}
 				sysSave_.ints[12] = 0;
 				sysSave_.ints[14] = 0;
-				if(tmpV.Size() > 0)
+				if(cars.Size() > 0)
 				{
-					Car car = (Car)tmpV.ElementAt(Random(tmpV.Size()));
+					Car car = (Car)cars.ElementAt(Random(cars.Size()));
 					sysSave_.ints[12] = car.base_;
 					sysSave_.ints[14] = car.color_;
 				}
 				sysSave_.ints[13] = -1;
-				if(tmpV2.Size() > 0)
+				if(drivers.Size() > 0)
 				{
-					sysSave_.ints[13] = ((JInteger)tmpV2.ElementAt(Random(tmpV2.Size()))).IntValue();
+					sysSave_.ints[13] = ((JInteger)drivers.ElementAt(Random(drivers.Size()))).IntValue();
 				}
 				saveLine_ = 32;
 				SaveSystem();
@@ -459,8 +459,8 @@ namespace main
 						charas[j] = StreamUtil.ReadInt(bais);
 					}
 					int popupNo = StreamUtil.ReadInt(bais);
-					String tmpS = StreamUtil.ReadString(bais);
-					popupScriptBuffer_.AddElement(new object[]{charas, new JInteger(popupNo), tmpS});
+					String tabArgs = StreamUtil.ReadString(bais);
+					popupScriptBuffer_.AddElement(new object[]{charas, new JInteger(popupNo), tabArgs});
 				}
 				bais.Close();
 				tmpMin = 4;
@@ -507,9 +507,9 @@ namespace main
 				len = StreamUtil.ReadInt(bais);
 				for(int i = 0; i < len; i++)
 				{
-					DelayEvent tmp2 = new DelayEvent();
-					tmp2.Deserialize(bais);
-					delayEvents_.AddElement(tmp2);
+					DelayEvent delayEvent = new DelayEvent();
+					delayEvent.Deserialize(bais);
+					delayEvents_.AddElement(delayEvent);
 				}
 				bais.Close();
 				tmpMin = 10;
@@ -581,8 +581,8 @@ namespace main
 				len = StreamUtil.ReadByte(bais);
 				for(int i = 0; i < len; i++)
 				{
-					int tmp2 = StreamUtil.ReadInt(bais);
-					sponsors_.AddElement(new JInteger(tmp2));
+					int sponsorId = StreamUtil.ReadInt(bais);
+					sponsors_.AddElement(new JInteger(sponsorId));
 				}
 				bais.Close();
 				tmpMin = 16;
@@ -678,8 +678,8 @@ namespace main
 				garage_ = new Car[len];
 				for(int i = 0; i < garage_.Length; i++)
 				{
-					bool tmp2 = StreamUtil.ReadBoolean(bais);
-					if(tmp2)
+					bool hasCar = StreamUtil.ReadBoolean(bais);
+					if(hasCar)
 					{
 						garage_[i] = new Car(0);
 						garage_[i].Deserialize(bais);
@@ -797,30 +797,30 @@ namespace main
 				{
 					Log.Info(s, null);
 				}
-				String s2 = Language.TranslateText(s, true);
-				if(s != s2)
+				String translated = Language.TranslateText(s, true);
+				if(s != translated)
 				{
-					T_S = s2 + T_S.Substring(i);
+					T_S = translated + T_S.Substring(i);
 				}
 			}
 			Font f = g.GetFont(null);
 			
-			int x1 = cfg.MyConfig.SCREEN_WIDTH;
-			int y1 = cfg.MyConfig.SCREEN_HEIGHT;
-			int x2 = x1/2-GWidth/2;
-			int y2 = y1/2-GHeight/2+GTop;
+			int screenWidth = cfg.MyConfig.SCREEN_WIDTH;
+			int screenHeight = cfg.MyConfig.SCREEN_HEIGHT;
+			int left = screenWidth/2-GWidth/2;
+			int top = screenHeight/2-GHeight/2+GTop;
 			g.SetColor(Graphics.GetColorOfRGB(28, 28, 28));
-			g.DrawRect(x2-1, y2-2, GWidth+1, GHeight+2);
+			g.DrawRect(left-1, top-2, GWidth+1, GHeight+2);
 			g.SetColor(Graphics.GetColorOfRGB(245, 245, 245));
-			g.FillRect(x2, y2-1, GWidth, GHeight);
+			g.FillRect(left, top-1, GWidth, GHeight);
 			g.SetColor(Graphics.GetColorOfRGB(57, 57, 57));
-			g.DrawRect(x2, y2-1, GWidth-1, 17);
-			DrawSeb(g, x2+1, y2, resCom_.seb[6], resCom_.img, 0/*文字色*/, 1000, 1000, GWidth-2, -1);
+			g.DrawRect(left, top-1, GWidth-1, 17);
+			DrawSeb(g, left+1, top, resCom_.seb[6], resCom_.img, 0/*文字色*/, 1000, 1000, GWidth-2, -1);
 			g.SetColor(Graphics.GetColorOfRGB(222, 222, 222));
-			g.FillRect(x2+1, y2-1+GHeight, GWidth-1, 1);
-			g.FillRect(x2+GWidth-1, y2+18, 1, GHeight-18-1);
+			g.FillRect(left+1, top-1+GHeight, GWidth-1, 1);
+			g.FillRect(left+GWidth-1, top+18, 1, GHeight-18-1);
 			g.SetColor(Graphics.GetColorOfRGB(245, 255, 241));
-			g.DrawString(T_S, center-f.StringWidth(T_S)/2, y1/2-GHeight/2-1+GTop+3);
+			g.DrawString(T_S, center-f.StringWidth(T_S)/2, screenHeight/2-GHeight/2-1+GTop+3);
 		}
 
 		public void DrawBox(Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2)

@@ -138,8 +138,8 @@ public partial class AppData
             if (h1000 > 0) sh1000++;
             g.DrawImage(image, x + sprite[6], y + sprite[7], sprite[2], sprite[3], 
                 sw1000, sh1000);
-            int ret2 = x + sprite[6] + sw * w1000 / 1000;
-            if (ret < ret2) ret = ret2;
+            int spriteRight = x + sprite[6] + sw * w1000 / 1000;
+            if (ret < spriteRight) ret = spriteRight;
         }
         return ret;
     }

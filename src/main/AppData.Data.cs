@@ -812,7 +812,7 @@ namespace main
 			case EventData.TERM_HOUR:// 時間が一致
 				return GetHour() == line[1];
 			case EventData.TERM_FIND_CHARACTER:// キャラが発見済み
-				return characters_[line[1]].state_ != 0;
+				return characters_[line[1]].state_ != Character.STATE_UNFINDED;
 			case EventData.TERM_RESEARCH_DATA:// 研究データが以上
 				return save_.ints[22] >= line[1];
 			case EventData.TERM_ENTRY:// 出場した（第3引数があればその順位以内）
@@ -831,7 +831,7 @@ namespace main
 			case EventData.TERM_PARTS:// ﾊﾟｰﾂを所有
 				return partsData_[line[1]].state_ == PartsData.STATE_POSSESS;
 			case EventData.TERM_CAR:// 車種を所有
-				return carData_[line[1]].state_ != 0;
+				return carData_[line[1]].state_ != CarData.STATE_UNFINDED;
 			case EventData.TERM_RANK:// 前回のﾚｰｽ順位(0が優勝)が以内
 				return save_.ints[17] != -1 && save_.ints[17] <= line[1];
 			case EventData.TERM_SPECIAL:// save_.ints[番号] が以上
@@ -1033,9 +1033,9 @@ namespace main
 						}
 						break;
 					case EventData.SCR_CAR:// 車種 [12,ID]
-						if(carData_[line[1]].state_ == 0)
+						if(carData_[line[1]].state_ == CarData.STATE_UNFINDED)
 						{
-							carData_[line[1]].ChangeState(1);
+							carData_[line[1]].ChangeState(CarData.STATE_FINDED);
 							AddPopupMessage(0, "新しい車種が追加されました");
 						}
 						break;
@@ -1668,9 +1668,9 @@ namespace main
 		// キャラの人物
 		public Human SearchHuman(int chara)
 		{
-			for(int i = 0; i < humans_[0].Size(); i++)
+			for(int i = 0; i < humans_[Human.TYPE_STAFF].Size(); i++)
 			{
-				Human human = (Human)humans_[0].ElementAt(i);
+				Human human = (Human)humans_[Human.TYPE_STAFF].ElementAt(i);
 				if(human.characterIndex_ == chara)
 				{
 					return human;
@@ -1682,9 +1682,9 @@ namespace main
 		// 車の人物
 		public Human SearchCar(Car car)
 		{
-			for(int i = 0; i < humans_[1].Size(); i++)
+			for(int i = 0; i < humans_[Human.TYPE_CAR].Size(); i++)
 			{
-				Human human = (Human)humans_[1].ElementAt(i);
+				Human human = (Human)humans_[Human.TYPE_CAR].ElementAt(i);
 				if(human.car_ == car)
 				{
 					return human;
@@ -1928,11 +1928,11 @@ namespace main
 			for(int i = allHumans_.Size() - 1; i >= 0; i--)
 			{
 				Human human = (Human)allHumans_.ElementAt(i);
-				if(human.type_ == 0 && characters_[human.characterIndex_].GetGroup() == -1)
+				if(human.type_ == Human.TYPE_STAFF && characters_[human.characterIndex_].GetGroup() == -1)
 				{
 					RemoveHuman(human);
 				}
-				else if(human.type_ == 1 && SearchGarage(human.car_) == -1)
+				else if(human.type_ == Human.TYPE_CAR && SearchGarage(human.car_) == -1)
 				{
 					RemoveHuman(human);
 				}
@@ -1959,7 +1959,7 @@ namespace main
 				Human human = SearchCar(car);
 				if(human == null)
 				{
-					human = new Human(1, 1000 + car.base_);
+					human = new Human(Human.TYPE_CAR, 1000 + car.base_);
 					human.car_ = car;
 					human.x_ = 40 + 60 * i;
 					human.y_ = 60;
@@ -1979,7 +1979,7 @@ namespace main
 			Human human = SearchHuman(chara);
 			if(human == null)
 			{
-				human = new Human(0, chara);
+				human = new Human(Human.TYPE_STAFF, chara);
 				AddHuman(human);
 			}
 			human.x_ = 40 + 110 * group + 20 * n;

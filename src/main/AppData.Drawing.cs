@@ -229,7 +229,7 @@ public partial class AppData
     {
         int tire = 1;
         int chara = human.characterIndex_;
-        if (human.type_ == 1)
+        if (human.type_ == Human.TYPE_CAR)
         {
             if (human.car_ != null) tire = human.car_.GetTire();
             if (chara < 1000) chara += 1000;
@@ -358,7 +358,7 @@ public partial class AppData
             return;
         }
         data.Character hchara = characters_[chara]; //human
-        if (hchara.Check(8))
+        if (hchara.Check(data.Character.FLAG_TYPE_MECHANIC))
         {
             if (sebId == 0)
             {
@@ -510,7 +510,7 @@ public partial class AppData
             {
                 g.DrawImage(img, x - toffx - sprite[4], y + toffy, sw, sh, 
                     sprite[4], sprite[5]);
-                if (isBody && hchara.Check(8))
+                if (isBody && hchara.Check(data.Character.FLAG_TYPE_MECHANIC))
                     g.DrawImage(resCaps_.img[color], x - toffx - sprite[4], y + toffy, sw, sh, 
                         sprite[4], sprite[5]);
             }
@@ -522,7 +522,7 @@ public partial class AppData
                     g.SetFlipMode(flip);
                 }
                 g.DrawImage(img, x + toffx, y + toffy, sw, sh, sprite[4], sprite[5]);
-                if (isBody && hchara.Check(8))
+                if (isBody && hchara.Check(data.Character.FLAG_TYPE_MECHANIC))
                     g.DrawImage(resCaps_.img[color], x + toffx, y + toffy, sw, sh, sprite[4
                         ], sprite[5]);
                 if (flip != 0) { g.SetFlipMode(0); }

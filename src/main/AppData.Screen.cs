@@ -672,7 +672,7 @@ namespace main
 				Human human = (Human)updateResourceHumans_.ElementAt(i);
 				int color = Clamp(human.color_, 0, resCaps_.img.Length - 1);
 				int chara = human.characterIndex_;
-				if (human.type_ == 1 && chara < 1000)
+				if (human.type_ == Human.TYPE_CAR && chara < 1000)
 				{
 					chara += 1000;
 				}
@@ -745,7 +745,7 @@ namespace main
 				{
 					continue;
 				}
-				Human human = new Human(1, 1000 + garage_[i].base_);
+				Human human = new Human(Human.TYPE_CAR, 1000 + garage_[i].base_);
 				human.color_ = garage_[i].color_;
 				humans.AddElement(human);
 			}
@@ -754,13 +754,13 @@ namespace main
 				Group group = groups_[i];
 				if (group.driver_ != -1)
 				{
-					Human human = new Human(0, group.driver_);
+					Human human = new Human(Human.TYPE_STAFF, group.driver_);
 					human.color_ = teamColor;
 					humans.AddElement(human);
 				}
 				for (int j = 0; j < group.mechanic_.Size(); j++)
 				{
-					Human human = new Human(0, ((java.lang.JInteger)group.mechanic_.ElementAt(j)).IntValue());
+					Human human = new Human(Human.TYPE_STAFF, ((java.lang.JInteger)group.mechanic_.ElementAt(j)).IntValue());
 					human.color_ = teamColor;
 					humans.AddElement(human);
 				}

@@ -489,7 +489,7 @@ namespace main
 				}
 				for(int i = 0; i < allHumans_.Size(); i++)
 				{
-					game.Human human = (game.Human)allHumans_.ElementAt(i);
+					Human human = (Human)allHumans_.ElementAt(i);
 					humans_[human.type_].AddElement(human);
 				}
 				tmpMin = 8;
@@ -737,11 +737,11 @@ namespace main
 				for(int i = 0; i < groups_.Length; i++)
 				{
 					Group group = groups_[i];
-					if(group.mecWork_ == 2 && group.car_ != null)
+					if(group.mecWork_ == Group.MECWORK_DEVPARTS && group.car_ != null)
 					{
-						if(group.car_.state_ == 1)
+						if(group.car_.state_ == Car.STATE_DEVELOP)
 						{
-							group.car_.ChangeState(2);
+							group.car_.ChangeState(Car.STATE_PARTS);
 						}
 					}
 				}

@@ -239,47 +239,46 @@ namespace game
 					}
 				}
 			}
-			AppData gd = AppData.GetInstance();
-			gd.ResetRoomObjects(id_);
+			ad.ResetRoomObjects(id_);
 		}
 
 		// キャラクタを雇用する
 		public void Emproy(Character chara)
 		{
-			if (chara.team_ == 0)
+			if (chara.team_ == Character.TEAM_GOLD)
 			{
 				chara.contract_ = 12;
 				return;
 			}
-			else if (chara.Check(4))
+			else if (chara.Check(Character.FLAG_TYPE_DRIVER))
 			{
 				chara.contract_ = 12;//契約セットタイム
-				chara.team_ = 0;//チームセット
+				chara.team_ = Character.TEAM_GOLD;//チームセット
 				driver_ = chara.id_;//現在乗ってるドライバー
 				chara.auraLevel_ = -1;//対象
 				chara.auraBuf_ = 0;//オーラバフ
 				chara.useAuraType_ = -1;//使用中オーラ種別
 			}
-			else if (chara.Check(8))
+			else if (chara.Check(Character.FLAG_TYPE_MECHANIC))
 			{
-				chara.team_ = 0;
+				chara.team_ = Character.TEAM_GOLD;
 				mechanic_.AddElement(new JInteger(chara.id_));
 			}
-			chara.stamina_ = chara.status_[12];
+			chara.stamina_ = chara.status_[Character.STATUS_STAMINA];
 		}
 		// キャラクタを解雇する
 		public bool Layoff(Character chara)
 		{
 			bool layoff = false;
 
-			if (chara.Check(4))//ドライバー
+			if (chara.Check(Character.FLAG_TYPE_DRIVER))//ドライバー
 			{
 				if (driver_ != chara.id_)
 				{
 					return false;
 				}
 				chara.contract_ = 0;
-				chara.team_ = -1;
+				chara.team_ = Character.TEAM_NONE;
 				if (driver_ == chara.id_)
 				{
 					driver_ = -1;//現在乗ってるドライバー
@@ -291,9 +290,9 @@ namespace game
 				chara.entryWin_ = 0;
 				layoff = true;
 			}
-			else if (chara.Check(8))//メカニック
+			else if (chara.Check(Character.FLAG_TYPE_MECHANIC))//メカニック
 			{
-				chara.team_ = -1;
+				chara.team_ = Character.TEAM_NONE;
 				for (int i = mechanic_.Size() - 1; i >= 0; i--)
 				{
 					int memberid = ((JInteger)mechanic_.ElementAt(i)).IntValue();
@@ -348,7 +347,7 @@ namespace game
 				{
 					auraLevel = driverChara.useAuraLevel_;
 				}
-				if (status == 8 && auraType != -1 && auraLevel != -1)
+				if (status == Character.STATUS_TECK && auraType != -1 && auraLevel != -1)
 				{
 					int[] tmpStatusParam = Character.AURAPARAM[auraLevel];
 					int mecPlus = 0;
@@ -433,16 +432,16 @@ namespace game
 			{
 				if (driver_ != -1 && ad.characters_[driver_].useAuraType_ == 1)
 				{
-					spec = GetStatus(8, 1);
+					spec = GetStatus(Character.STATUS_TECK, 1);
 				}
 			}
 			else
 			{
-				spec = GetStatus(8, 1);
+				spec = GetStatus(Character.STATUS_TECK, 1);
 			}
 			if (spec == 0)
 			{
-				spec = GetStatus(8);
+				spec = GetStatus(Character.STATUS_TECK);
 			}
 			if (spec < 20)
 			{
@@ -456,7 +455,7 @@ namespace game
 		// パーツ開発のの実時間（フレーム）
 		public int GetPrgTime(PartsData parts)
 		{
-			int spec = GetStatus(8);
+			int spec = GetStatus(Character.STATUS_TECK);
 			if (spec < 20)
 			{
 				spec = 10 + spec / 2;
@@ -469,7 +468,7 @@ namespace game
 		// 車種開発のの実時間（フレーム）
 		public int GetPrgTime(CarData car)
 		{
-			int spec = GetStatus(8);
+			int spec = GetStatus(Character.STATUS_TECK);
 			if (spec < 20)
 			{
 				spec = 10 + spec / 2;
@@ -562,16 +561,16 @@ namespace game
 			{
 				if (driver_ != -1 && ad.characters_[driver_].useAuraType_ == 3)
 				{
-					spec = GetStatus(8, 3);
+					spec = GetStatus(Character.STATUS_TECK, 3);
 				}
 			}
 			else
 			{
-				spec = GetStatus(8, 3);
+				spec = GetStatus(Character.STATUS_TECK, 3);
 			}
 			if (spec == 0)
 			{
-				spec = GetStatus(8);
+				spec = GetStatus(Character.STATUS_TECK);
 			}
 			int plusPercent = -100 * (developRank + 1);
 			for (int i = -1; i < DEVBASE.Length - 1; i++)
@@ -910,7 +909,7 @@ namespace game
 					}
 					int[] logV_pickup = (int[])logV.ElementAt(rnd0);
 					int[] tmp = new int[logV_pickup.Length];
-					java.lang.JSystem.Arraycopy(logV_pickup, 0, tmp, 0, logV_pickup.Length);
+					JSystem.Arraycopy(logV_pickup, 0, tmp, 0, logV_pickup.Length);
 					for (int i = 1; i < logV_pickup.Length; i++)
 					{
 						logV_pickup[i] = pickup[i];
@@ -944,7 +943,7 @@ namespace game
 					if (first1TaskA != null)
 					{
 						int[] tmp = new int[firstTask.Length];
-						java.lang.JSystem.Arraycopy(firstTask, 0, tmp, 0, firstTask.Length);
+						JSystem.Arraycopy(firstTask, 0, tmp, 0, firstTask.Length);
 						for (int i = 1; i < firstTask.Length; i++)
 						{
 							firstTask[i] = first1TaskA[i];
@@ -985,7 +984,7 @@ namespace game
 			int[] partsAryV = new int[devPartsAry.Length];
 			for (int i = 0; i < devPartsAry.Length; i++)
 			{
-				int[] vec = (int[])car_.parts_[devPartsAry[i]];
+				int[] vec = car_.parts_[devPartsAry[i]];
 				int[] ratio = GetDevelopRatio(ad.partsData_[vec[0]].rank_, true);
 				partsAryV[i] = ratio[0] + AppData.Random(AppData.ClampMin(ratio[1] - ratio[0], 1)) - vec[3];
 				if (partsAryV[i] <= 0)
@@ -1090,7 +1089,7 @@ namespace game
 						if (first1TaskA != null)
 						{
 							int[] tmp = new int[firstTask.Length];
-							java.lang.JSystem.Arraycopy(firstTask, 0, tmp, 0, firstTask.Length);
+							JSystem.Arraycopy(firstTask, 0, tmp, 0, firstTask.Length);
 							for (int j = 1; j < firstTask.Length; j++)
 							{
 								firstTask[j] = first1TaskA[j];
@@ -1122,9 +1121,9 @@ namespace game
 			{
 				return;
 			}
-			int num = 20 + (memberV.Size() - 1) * 5;
-			int num2 = 20 + (memberV.Size() - 1) * 10;
-			exp_ += num + AppData.Random(num2);
+			int gainBase = 20 + (memberV.Size() - 1) * 5;
+			int gainRange = 20 + (memberV.Size() - 1) * 10;
+			exp_ += gainBase + AppData.Random(gainRange);
 			if (exp_ >= 1000)
 			{
 				AppData ad = AppData.GetInstance();
@@ -1137,7 +1136,7 @@ namespace game
 					int[] weight = new int[7];
 					for (int i = 0; i < weight.Length; i++)
 					{
-						if (pickupChara.Check(8) && (i == 0 || i == 1 || i == 2))
+						if (pickupChara.Check(Character.FLAG_TYPE_MECHANIC) && (i == 0 || i == 1 || i == 2))
 						{
 							continue;
 						}
@@ -1169,14 +1168,14 @@ namespace game
 					}
 					if (pickup == 6)
 					{
-						int mec = GetStatus(10);
+						int mec = GetStatus(Character.STATUS_ANALYSIS);
 						if (mec > 100)
 						{
 							mec = 100 + (mec - 100) / 2;
 						}
-						num = 2 + mec / 20;
-						num2 = 2 + mec / 20;
-						int value = num + AppData.Random(num2);
+						gainBase = 2 + mec / 20;
+						gainRange = 2 + mec / 20;
+						int value = gainBase + AppData.Random(gainRange);
 						pickupHuman.SetFukidashi(6, 60);//研究値上昇
 						pickupHuman.fukidashiArg_ = value;
 						ad.AddResearch(value);
@@ -1219,18 +1218,18 @@ namespace game
 							who = 10;
 							fukidashiNo = 19;//燃費値上昇
 						}
-						num2 = 2;
+						gainRange = 2;
 						if (mecWork_ != MECWORK_REPAIR && pickupChara.status_[who] < (pickupChara.status_[who + 1] / 2))//整備無し、ポイントがレベル低い時
 						{
-							num2++;
+							gainRange++;
 						}
-						int num4 = 1 + AppData.Random(num2);
+						int gain = 1 + AppData.Random(gainRange);
 						pickupHuman.SetFukidashi(fukidashiNo, 60);
-						pickupHuman.fukidashiArg_ = num4;
-						pickupChara.status_[who] += num4;
+						pickupHuman.fukidashiArg_ = gain;
+						pickupChara.status_[who] += gain;
 						if (!ad.CheckAlreadyEvent(224))
 						{
-							ad.ExecEvent(224, MyFormBase.LT(pickupChara.name_) + "\t" + MyFormBase.LT(Character.STATUSNAME[who]) + "\t" + num4, null);
+							ad.ExecEvent(224, MyFormBase.LT(pickupChara.name_) + "\t" + MyFormBase.LT(Character.STATUSNAME[who]) + "\t" + gain, null);
 						}
 					}
 					exp_ -= 1000;

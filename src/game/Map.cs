@@ -419,7 +419,7 @@ namespace game {
 				{
 					pCp = (CheckPoint)vec.LastElement();
 				}
-				if (this.course_[i].GetTypeA() == 0)
+				if (this.course_[i].GetTypeA() == CourseNode.TYPE_STRAIGHT)
 				{
 					CornerNode pCn = (CornerNode)this.course_[(i - 1 + this.course_.Length) % this.course_.Length];
 					StraightNode cSn = (StraightNode)this.course_[i];
@@ -584,9 +584,9 @@ namespace game {
 				// ライン取得
 				this.courseLines_ = new int[2][][];
 				for (int i = 0; i < this.courseLines_.Length; ++i) {
-					int num	= StreamUtil.ReadByte(si);
-					this.courseLines_[i] = JTool.MakeArray<int[][]>(new int[] { num, 2 });
-					for (int j = 0; j < num; ++j) {
+					int lineCount	= StreamUtil.ReadByte(si);
+					this.courseLines_[i] = JTool.MakeArray<int[][]>(new int[] { lineCount, 2 });
+					for (int j = 0; j < lineCount; ++j) {
 						this.courseLines_[i][j][0]		= StreamUtil.ReadShort(si);
 						this.courseLines_[i][j][1]		= StreamUtil.ReadShort(si);
 					}
@@ -596,10 +596,10 @@ namespace game {
 				wallLines_ = JTool.MakeArray<int[][][]>(new int[] { 2, 0 });
 				wallNorms_ = JTool.MakeArray<float[][][]>(new int[] { 2, 0 });
 				for (int i = 0; i < wallLines_.Length; i++) {
-					int num				= StreamUtil.ReadByte(si);
-					wallLines_[i]		= JTool.MakeArray<int[][]>(new int[] { num, 4 });
-					wallNorms_[i]		= JTool.MakeArray<float[][]>(new int[] { num, 2 });
-					for (int j = 0; j < num; j++) {
+					int wallCount		= StreamUtil.ReadByte(si);
+					wallLines_[i]		= JTool.MakeArray<int[][]>(new int[] { wallCount, 4 });
+					wallNorms_[i]		= JTool.MakeArray<float[][]>(new int[] { wallCount, 2 });
+					for (int j = 0; j < wallCount; j++) {
 						for (int k = 0; k < wallLines_[i][j].Length; k++) {
 							wallLines_[i][j][k]	= StreamUtil.ReadInt(si);
 						}
@@ -632,8 +632,7 @@ namespace game {
 							this.mapchips_[i][j] = new MapChip[size];
 							MapChip[] mArray = this.mapchips_[i][j];
 							for (int k = 0; k < mArray.Length; k++) {
-								int mcId = k;
-								var mc	= this.mapchips_[i][j][k] = new MapChip(mcId, j, i);
+								var mc	= this.mapchips_[i][j][k] = new MapChip(k, j, i);
 								sbyte id	= StreamUtil.ReadByte(si);
 								int frame = 0;
 
@@ -649,8 +648,8 @@ namespace game {
 								if (id == unchecked((sbyte)-1)) {
 									id = 0;
 								}
-								mc.SetModelId((int)id, frame);
-								ChipModel cm = apdat_.chipModels_[(int)id];
+								mc.SetModelId(id, frame);
+								ChipModel cm = apdat_.chipModels_[id];
 								if (cm.id_ == 6 || cm.id_ == 5) {
 									if (towerLine[cm.id_] == null) {
 										towerLine[cm.id_] = new Vector();
@@ -839,12 +838,12 @@ namespace game {
 						continue;
 					}
 					MapChip[] tmpm = new MapChip[this.bspList_[y][x].Length - 1];
-					int i0 = 0;
-					int i1 = 0;
-					for (; i0 < this.bspList_[y][x].Length; ++i0) {
-						if (i0 == index) continue;
-						tmpm[i1] = this.bspList_[y][x][i0];
-						i1++;
+					int src = 0;
+					int dst = 0;
+					for (; src < this.bspList_[y][x].Length; ++src) {
+						if (src == index) continue;
+						tmpm[dst] = this.bspList_[y][x][src];
+						dst++;
 					}
 					this.bspList_[y][x] = tmpm;
 				}
@@ -876,14 +875,14 @@ namespace game {
 			y += mc.GetDrawY();
 			x -= this.viewX_;
 			y -= this.viewY_;
-			int i2 = AppData.Clamp(x / BSP_WIDTH, 0, this.bspList_[0].Length - 1);
-			int j2 = AppData.Clamp(y / BSP_HEIGHT, 0, this.bspList_.Length - 1);
-			int i3 = AppData.Clamp((x + w - 1) / BSP_WIDTH, 0, this.bspList_[0].Length - 1);
-			int j3 = AppData.Clamp((y + h - 1) / BSP_HEIGHT, 0, this.bspList_.Length - 1);
-			getBspRect_tmp1[0] = i2;
-			getBspRect_tmp1[1] = j2;
-			getBspRect_tmp1[2] = AppData.ClampMin(i3 - i2 + 1, 1);
-			getBspRect_tmp1[3] = AppData.ClampMin(j3 - j2 + 1, 1);
+			int left = AppData.Clamp(x / BSP_WIDTH, 0, this.bspList_[0].Length - 1);
+			int top = AppData.Clamp(y / BSP_HEIGHT, 0, this.bspList_.Length - 1);
+			int right = AppData.Clamp((x + w - 1) / BSP_WIDTH, 0, this.bspList_[0].Length - 1);
+			int bottom = AppData.Clamp((y + h - 1) / BSP_HEIGHT, 0, this.bspList_.Length - 1);
+			getBspRect_tmp1[0] = left;
+			getBspRect_tmp1[1] = top;
+			getBspRect_tmp1[2] = AppData.ClampMin(right - left + 1, 1);
+			getBspRect_tmp1[3] = AppData.ClampMin(bottom - top + 1, 1);
 			return getBspRect_tmp1;
 		}
 		
@@ -924,8 +923,7 @@ namespace game {
 			{
 				return null;
 			}
-			var item = mapchips_[cellLoc[1]][cellLoc[0]];
-			return item;
+			return mapchips_[cellLoc[1]][cellLoc[0]];
 		}
 
 		/// <summary>

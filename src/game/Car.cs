@@ -55,9 +55,9 @@ namespace game
             base_ = -1;
             drive_ = 0;
             parts_ = new int[0][];
-            status_ = new int[15];
-            statusRatio_ = new int[15];
-            driveBonus_ = new int[15];
+            status_ = new int[CarData.STATUS_END];
+            statusRatio_ = new int[CarData.STATUS_END];
+            driveBonus_ = new int[CarData.STATUS_END];
             tire_ = -1;
         }
 
@@ -84,9 +84,9 @@ namespace game
             base_ = c.id_;
             drive_ = drive;
             parts_ = new int[0][];
-            status_ = new int[15];
-            statusRatio_ = new int[15];
-            driveBonus_ = new int[15];
+            status_ = new int[CarData.STATUS_END];
+            statusRatio_ = new int[CarData.STATUS_END];
+            driveBonus_ = new int[CarData.STATUS_END];
             analyzeData_ = 0;
             repair_ = 0;
             durability_ = 0;
@@ -131,8 +131,8 @@ namespace game
             drive_ = StreamUtil.ReadInt(_is);
             developTime_ = StreamUtil.ReadInt(_is);
 
-            int i = StreamUtil.ReadByte(_is);
-            parts_ = JTool.MakeArray<int[][]>(i, 5);
+            int count = StreamUtil.ReadByte(_is);
+            parts_ = JTool.MakeArray<int[][]>(count, PARTS_END);
             for (int j = 0; j < parts_.Length; ++j)
             {
                 for (int k = 0; k < parts_[j].Length; k++)
@@ -141,9 +141,9 @@ namespace game
                 }
             }
 
-            i = StreamUtil.ReadByte(_is);
-            status_ = new int[i];
-            statusRatio_ = new int[i];
+            count = StreamUtil.ReadByte(_is);
+            status_ = new int[count];
+            statusRatio_ = new int[count];
             for (int j = 0; j < status_.Length; ++j)
             {
                 status_[j] = StreamUtil.ReadInt(_is);
@@ -306,7 +306,7 @@ namespace game
 
         public void Repair(Group group, int ratio)
         {
-            int repGain = group.GetStatus(8);
+            int repGain = group.GetStatus(Character.STATUS_TECK);
             if (repGain > 150)
             {
                 repGain = 150 + ((repGain - 150) / 2);
@@ -326,7 +326,7 @@ namespace game
             {
                 repGain = repair_ / 1000;
                 repair_ = repair_ % 1000;
-                int maxDur = GetStatus(3);
+                int maxDur = GetStatus(CarData.STATUS_DURABILITY);
                 int preDur = durability_;
                 durability_ = AppData.ClampMax(durability_ + repGain, maxDur);
 
@@ -361,7 +361,7 @@ namespace game
                 }
 
                 PartsData p = apdat_.partsData_[parts_[i][PARTS_ID]];
-                if (p.type_ == 0)
+                if (p.type_ == PartsTypeData.ID_TIRE)
                 {
                     return p.data_[0][0];
                 }
@@ -410,7 +410,7 @@ namespace game
 
                 pd.GetPerformance(user, p[2], p[1], per);
                 pd.GetPerformance(user, per2);
-                int ratio = (int)parts_[i][PARTS_RATIO];
+                int ratio = parts_[i][PARTS_RATIO];
                 for (int j = 0; j < per.Length; ++j)
                 {
                     int diff = per2[j] - per[j];

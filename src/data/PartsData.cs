@@ -136,20 +136,20 @@ namespace data
             num = this.explain_.IndexOf("<po=");
             if (num != -1)
             {
-                int num2 = this.explain_.IndexOf(">", num);
-                int num3 = -1;
-                for (int i = num; i <= num2; i++)
+                int tagEnd = this.explain_.IndexOf(">", num);
+                int cutPos = -1;
+                for (int i = num; i <= tagEnd; i++)
                 {
                     char c = StringEx.CharAt(this.explain_, i);
                     if (c == 'm' || c == 'b')
                     {
-                        num3 = i;
+                        cutPos = i;
                         break;
                     }
                 }
-                if (num3 != -1)
+                if (cutPos != -1)
                 {
-                    this.explain_ = StringEx.SubstringJ(this.explain_, 0, num3) + StringEx.SubstringJ(this.explain_, num3 + 1, StringEx.Length(this.explain_));
+                    this.explain_ = StringEx.SubstringJ(this.explain_, 0, cutPos) + StringEx.SubstringJ(this.explain_, cutPos + 1, StringEx.Length(this.explain_));
                 }
             }
             this.tuneBonus_ = JTool.MakeArray<int[][]>(new int[] { this.tuneMax_, PERID_END });
@@ -250,8 +250,8 @@ namespace data
         public SubForm Find()
         {
             ChangeState(STATE_POSSESS);
-            SubForm subForm = new SubForm(53);
-            subForm.list1_ = new int[] { 2, this.id_ };
+            SubForm subForm = new SubForm(SubForm.TYPE_GETITEM);
+            subForm.list1_ = new int[] { SubForm.GETITEM_PARTS, this.id_ };
             apdat_.Push(subForm);
             return subForm;
         }
@@ -263,8 +263,7 @@ namespace data
 
         public string GetName(int level)
         {
-            string value = this.name_;
-            return value;
+            return this.name_;
         }
 
         public int[] GetPerformance(bool bonus)
@@ -301,15 +300,15 @@ namespace data
             for (int i = 0; i < this.performance_.Length; i++)
             {
                 int[] ps = this.performance_[i];
-                int num = Graph.Easing(0, ps[2], this.tuneMax_, tuneCount, 0) + Graph.Easing(0, ps[3], this.levelMax_, level, 0);
+                int gain = Graph.Easing(0, ps[2], this.tuneMax_, tuneCount, 0) + Graph.Easing(0, ps[3], this.levelMax_, level, 0);
                 if (bonus && tuneCount > 0)
                 {
                     for (int j = 0; j <= tuneCount - 1; j++)
                     {
-                        num += this.tuneBonus_[j][i];
+                        gain += this.tuneBonus_[j][i];
                     }
                 }
-                performance[ps[0]] = ps[1] + num;
+                performance[ps[0]] = ps[1] + gain;
             }
         }
 

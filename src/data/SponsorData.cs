@@ -170,16 +170,16 @@ namespace data
 
         public int GetBasePay()
         {
-            int num = this.fee_ + this.feeUp_ * this.feeUpCount_;
-            num = num / 10 * 10;
-            return num;
+            int pay = this.fee_ + this.feeUp_ * this.feeUpCount_;
+            pay = pay / 10 * 10;
+            return pay;
         }
 
         public int GetBonusPay()
         {
-            int num = this.GetBasePay() * this.attention_ / this.hope_;
-            num = num / 10 * 10;
-            return num;
+            int pay = this.GetBasePay() * this.attention_ / this.hope_;
+            pay = pay / 10 * 10;
+            return pay;
         }
 
         public int GetTotalPay()
@@ -216,8 +216,8 @@ namespace data
         {
             ChangeState(STATE_FINDED);
             apdat_.ExecuteScript(this.findsScript_, true, this.name_ + "\t" + this.post_, null, 0);
-            SubForm subForm = new SubForm(53);
-            subForm.list1_ = new int[] { 3, this.id_ };
+            SubForm subForm = new SubForm(SubForm.TYPE_GETITEM);
+            subForm.list1_ = new int[] { SubForm.GETITEM_SPONSOR, this.id_ };
             apdat_.Push(subForm);
             return subForm;
         }
@@ -229,8 +229,7 @@ namespace data
 
         public int GetSponsorGaugeMax()
         {
-            int num = Graph.Easing(this.satisfaction_ * 200 / 100, this.satisfaction_ * 300 / 100, 15, this.feeUpCount_, 0);
-            return num;
+            return Graph.Easing(this.satisfaction_ * 200 / 100, this.satisfaction_ * 300 / 100, 15, this.feeUpCount_, 0);
         }
     }
 }

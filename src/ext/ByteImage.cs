@@ -28,10 +28,10 @@ namespace ext
             public static ByteImage Load(JarInflater jar, string path)
             {
                 ByteImage byteImage = new ByteImage();
-                string[] array = StringUtil.Split(path, "\t");
-                if (1 < array.Length)
+                string[] fields = StringUtil.Split(path, "\t");
+                if (1 < fields.Length)
                 {
-                    path = array[1];
+                    path = fields[1];
                 }
                 byteImage.imgName_ = path.Trim();
                 if (byteImage.imgName_.EndsWith("gif"))
@@ -39,10 +39,10 @@ namespace ext
                     byteImage.imgName_ = byteImage.imgName_.Substring(0, byteImage.imgName_.Length - 3) + "png";
                 }
                 byteImage.imgDat_ = jar.GetData(byteImage.imgName_);
-                string path2 = byteImage.imgName_.Substring(0, byteImage.imgName_.Length - 3) + "opt";
-                if (jar.GetSize(path2) != -1L)
+                string optPath = byteImage.imgName_.Substring(0, byteImage.imgName_.Length - 3) + "opt";
+                if (jar.GetSize(optPath) != -1L)
                 {
-                    byteImage.imgOptDat_ = jar.GetData(path2);
+                    byteImage.imgOptDat_ = jar.GetData(optPath);
                 }
                 return byteImage;
             }

@@ -319,15 +319,15 @@ namespace data
 
         public static bool IsRoadType(string str)
         {
-            if (PartsData.PERNAMES[PartsData.PERID_ONROAD] == str)
+            if (PERNAMES[PERID_ONROAD] == str)
             {
                 return true;
             }
-            if (PartsData.PERNAMES[PartsData.PERID_OFFROAD] == str)
+            if (PERNAMES[PERID_OFFROAD] == str)
             {
                 return true;
             }
-            if (PartsData.PERNAMES[PartsData.PERID_FROZEN] == str)
+            if (PERNAMES[PERID_FROZEN] == str)
             {
                 return true;
             }

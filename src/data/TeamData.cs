@@ -87,10 +87,10 @@ namespace data
             if (this.id_ == 0) //わたしのチーム
             {
                 this.name_ = StreamUtil.ReadString(var_is);
-                if (Assets.Scripts.data.MonkeyForBanhao.USEBANHAO)
+                if (MonkeyForBanhao.USEBANHAO)
                 {
-                    Assets.Scripts.data.MonkeyForBanhao.TeamNameList.Add(name_);
-                    this.name_ = Assets.Scripts.data.MonkeyGaojiChange.GetChangeToStr(this.name_);
+                    MonkeyForBanhao.TeamNameList.Add(name_);
+                    this.name_ = MonkeyGaojiChange.GetChangeToStr(this.name_);
                 }
             }
             this.color_ = StreamUtil.ReadInt(var_is);

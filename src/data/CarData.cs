@@ -215,8 +215,7 @@ namespace data
 
 		public string GetName (int level)
 		{
-			string value = this.name_;
-			return value;
+			return this.name_;
 		}
 
 		// ﾁｭｰﾆﾝｸﾞに必要な研究ﾃﾞｰﾀ（-1は上限）

@@ -134,49 +134,49 @@ namespace form
 				int num = 0;
 				if (this.select_ == num++)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.apdat_.save_.lngs[0] = AppData.ClampMin(this.apdat_.save_.lngs[0] - 1000L, 0L);
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.apdat_.save_.lngs[0] = this.apdat_.save_.lngs[0] + 1000L;
 					}
 				}
 				if (this.select_ == num++)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.apdat_.save_.ints[22] = AppData.ClampMin(this.apdat_.save_.ints[22] - 10, 0);
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.apdat_.save_.ints[22] = this.apdat_.save_.ints[22] + 10;
 					}
 				}
 				if (this.select_ == num++)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.apdat_.save_.ints[0] = AppData.ClampMin(this.apdat_.save_.ints[0] - 1, 0);
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.apdat_.save_.ints[0] = this.apdat_.save_.ints[0] + 1;
 					}
 				}
 				if (this.select_ == num++)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.apdat_.save_.ints[1] = AppData.ClampMin(this.apdat_.save_.ints[1] - 1, 0);
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.apdat_.save_.ints[1] = AppData.ClampMax(this.apdat_.save_.ints[1] + 1, 11);
 					}
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					int[] array = this.apdat_.save_.ints;
 					int num2 = 6;
@@ -184,7 +184,7 @@ namespace form
 					this.text_ = "フラグALL";
 					this.wait_ = 20;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					for (int i = 0; i < this.apdat_.carData_.Length; i++)
 					{
@@ -196,7 +196,7 @@ namespace form
 					this.text_ = "車種ALL";
 					this.wait_ = 20;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					for (int j = 0; j < this.apdat_.partsData_.Length; j++)
 					{
@@ -208,7 +208,7 @@ namespace form
 					this.text_ = "パーツALL";
 					this.wait_ = 20;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					for (int k = 0; k < this.apdat_.entryData_.Length; k++)
 					{
@@ -221,7 +221,7 @@ namespace form
 					this.wait_ = 20;
 					this.apdat_.save_.ints[6] |= 1;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					for (int l = 0; l < this.apdat_.sponsorData_.Length; l++)
 					{
@@ -234,7 +234,7 @@ namespace form
 					this.wait_ = 20;
 					this.apdat_.save_.ints[6] |= 2;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					if (this.apdat_.save_.ints[16] < this.apdat_.GetRoomLevelMax())
 					{
@@ -255,18 +255,18 @@ namespace form
 						this.wait_ = 20;
 					}
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					this.chara_ = 0;
 					this.state_ = 1;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					this.chara_ = 0;
 					this.driver_ = 0;
 					this.state_ = 3;
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					for (int m = 0; m < this.apdat_.garage_.Length; m++)
 					{
@@ -292,35 +292,35 @@ namespace form
 				}
 				if (this.select_ == num++)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.soundBGM_ = (this.soundBGM_ - 1 + AppData.BGM.Length) % AppData.BGM.Length;
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.soundBGM_ = (this.soundBGM_ + 1) % AppData.BGM.Length;
 					}
-					if (this.canvas_.CheckKeyPulse(1048576))
+					if (this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 					{
 						this.apdat_.PlayBgm(AppData.BGM[this.soundBGM_]);
 					}
 				}
 				if (this.select_ == num++)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.soundSE_ = (this.soundSE_ - 1 + AppData.SE.Length) % AppData.SE.Length;
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.soundSE_ = (this.soundSE_ + 1) % AppData.SE.Length;
 					}
-					if (this.canvas_.CheckKeyPulse(1048576))
+					if (this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 					{
 						this.apdat_.PlaySe(AppData.SE[this.soundSE_]);
 					}
 				}
-				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(1048576))
+				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
 					for (int n = 0; n < AppData.BGM.Length; n++)
 					{
@@ -330,11 +330,11 @@ namespace form
 						}
 					}
 				}
-				if (this.canvas_.CheckKeyRepeat(131072))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_UP))
 				{
 					this.select_ = (this.select_ - 1 + num) % num;
 				}
-				if (this.canvas_.CheckKeyRepeat(524288))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 				{
 					this.select_ = (this.select_ + 1 + num) % num;
 				}
@@ -345,19 +345,19 @@ namespace form
 			}
 			else if (this.state_ == 1)
 			{
-				if (this.canvas_.CheckKeyRepeat(131072))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_UP))
 				{
 					this.color_ = (this.color_ - 1 + 10) % 10;
 				}
-				if (this.canvas_.CheckKeyRepeat(524288))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 				{
 					this.color_ = (this.color_ + 1 + 10) % 10;
 				}
-				if (this.canvas_.CheckKeyRepeat(65536))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 				{
 					this.chara_ = (this.chara_ - 1 + this.charaList_.Length) % this.charaList_.Length;
 				}
-				if (this.canvas_.CheckKeyRepeat(262144))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 				{
 					this.chara_ = (this.chara_ + 1 + this.charaList_.Length) % this.charaList_.Length;
 				}
@@ -368,40 +368,40 @@ namespace form
 			}
 			else if (this.state_ == 2)
 			{
-				if (this.canvas_.CheckKeyRepeat(131072))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_UP))
 				{
 					this.color_ = (this.color_ - 1 + 10) % 10;
 				}
-				if (this.canvas_.CheckKeyRepeat(524288))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 				{
 					this.color_ = (this.color_ + 1 + 10) % 10;
 				}
-				if (this.canvas_.CheckKeyRepeat(131072))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_UP))
 				{
 					this.select2_ = (this.select2_ - 1 + 2) % 2;
 				}
-				if (this.canvas_.CheckKeyRepeat(524288))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 				{
 					this.select2_ = (this.select2_ + 1) % 2;
 				}
 				if (this.select2_ == 0)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.headIndex_ = (this.headIndex_ - 1 + this.headList_.Length) % this.headList_.Length;
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.headIndex_ = (this.headIndex_ + 1 + this.headList_.Length) % this.headList_.Length;
 					}
 				}
 				if (this.select2_ == 1)
 				{
-					if (this.canvas_.CheckKeyRepeat(65536))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 					{
 						this.bodyIndex_ = (this.bodyIndex_ - 1 + this.bodyList_.Length) % this.bodyList_.Length;
 					}
-					if (this.canvas_.CheckKeyRepeat(262144))
+					if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 					{
 						this.bodyIndex_ = (this.bodyIndex_ + 1 + this.bodyList_.Length) % this.bodyList_.Length;
 					}
@@ -413,19 +413,19 @@ namespace form
 			}
 			else if (this.state_ == 3)
 			{
-				if (this.canvas_.CheckKeyRepeat(131072))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_UP))
 				{
 					this.color_ = (this.color_ - 1 + 10) % 10;
 				}
-				if (this.canvas_.CheckKeyRepeat(524288))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_DOWN))
 				{
 					this.color_ = (this.color_ + 1 + 10) % 10;
 				}
-				if (this.canvas_.CheckKeyRepeat(65536))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_LEFT))
 				{
 					this.chara_ = (this.chara_ - 1 + this.carList_.Length) % this.carList_.Length;
 				}
-				if (this.canvas_.CheckKeyRepeat(262144))
+				if (this.canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
 				{
 					this.chara_ = (this.chara_ + 1 + this.carList_.Length) % this.carList_.Length;
 				}
@@ -562,7 +562,7 @@ namespace form
 			else if (this.state_ == 1)
 			{
 				int color = this.color_;
-				this.frame_ = (this.frame_ + 1) % 2147483647;
+				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				int num = this.charaList_[this.chara_];
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 				g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
@@ -606,7 +606,7 @@ namespace form
 			else if (this.state_ == 3)
 			{
 				int color2 = this.color_;
-				this.frame_ = (this.frame_ + 1) % 2147483647;
+				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				int num2 = this.carList_[this.chara_];
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 				g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
@@ -658,7 +658,7 @@ namespace form
 			}
 			else if (this.state_ == 2)
 			{
-				this.frame_ = (this.frame_ + 1) % 2147483647;
+				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 				g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));

@@ -68,7 +68,7 @@ namespace form
 		{
 			AppData instance = AppData.GetInstance();
 			int num = this.tagFps_;
-			if (Config.DEBUG_SLOW && Canvas.GetInstance().CheckKeyState(1024))
+			if (Config.DEBUG_SLOW && Canvas.GetInstance().CheckKeyState(Canvas.KEY_STAR))
 			{
 				num = 1;
 			}
@@ -127,7 +127,7 @@ namespace form
 				Canvas.Vibrator(50L);
 				this.vibeFlag_ = 2;
 			}
-			this.loopCounter_ = (this.loopCounter_ + 1) % 2147483647;
+			this.loopCounter_ = (this.loopCounter_ + 1) % int.MaxValue;
 			base.Updated();
 		}
 

@@ -104,12 +104,12 @@ namespace form
 
             if (state_ == STATE_TOP)
             {
-                if (canvas_.CheckKeyRepeat(65536))
+                if (canvas_.CheckKeyRepeat(KEYBIT_LEFT))
                 {
                     // 上キーを押したとき
                     page_ = (page_ - 1 + 2) % 2;
                 }
-                else if (canvas_.CheckKeyRepeat(262144))
+                else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT))
                 {
                     // 下キーを押したとき
                     page_ = (page_ + 1) % 2;

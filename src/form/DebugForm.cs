@@ -178,9 +178,7 @@ namespace form
 				}
 				if (this.select_ == num++ && this.canvas_.CheckKeyPulse(KEYBIT_SELECT))
 				{
-					int[] array = this.apdat_.save_.ints;
-					int num2 = 6;
-					array[num2] |= 255;
+					this.apdat_.save_.ints[6] |= 255;
 					this.text_ = "フラグALL";
 					this.wait_ = 20;
 				}
@@ -272,18 +270,10 @@ namespace form
 					{
 						if (this.apdat_.garage_[m] != null)
 						{
-							int[] status_ = this.apdat_.garage_[m].status_;
-							int num3 = 0;
-							status_[num3] += 10;
-							int[] status_2 = this.apdat_.garage_[m].status_;
-							int num4 = 1;
-							status_2[num4] += 10;
-							int[] status_3 = this.apdat_.garage_[m].status_;
-							int num5 = 2;
-							status_3[num5] += 10;
-							int[] status_4 = this.apdat_.garage_[m].status_;
-							int num6 = 3;
-							status_4[num6] += 10;
+							this.apdat_.garage_[m].status_[0] += 10;
+							this.apdat_.garage_[m].status_[1] += 10;
+							this.apdat_.garage_[m].status_[2] += 10;
+							this.apdat_.garage_[m].status_[3] += 10;
 							this.apdat_.garage_[m].durability_ += 10;
 						}
 					}
@@ -457,7 +447,7 @@ namespace form
 		{
 			base.Draw(g);
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-			g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
+			g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 			if (this.state_ == 0)
 			{
 				string[][] array = new string[][]
@@ -546,17 +536,17 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				for (int i = 0; i < array.Length; i++)
 				{
-					g.DrawString(array[i][0], 20f, (float)(10 + i * 14));
-					g.DrawString(array[i][1], 120f, (float)(10 + i * 14));
+					g.DrawString(array[i][0], 20f, 10 + i * 14);
+					g.DrawString(array[i][1], 120f, 10 + i * 14);
 					if (this.select_ == i)
 					{
-						g.DrawString("○", 5f, (float)(10 + i * 14));
+						g.DrawString("○", 5f, 10 + i * 14);
 					}
 				}
 				if (this.wait_-- > 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(0, 255, 255));
-					g.DrawString(this.text_, 2f, (float)(MyConfig.SCREEN_HEIGHT - 14));
+					g.DrawString(this.text_, 2f, MyConfig.SCREEN_HEIGHT - 14);
 				}
 			}
 			else if (this.state_ == 1)
@@ -565,7 +555,7 @@ namespace form
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				int num = this.charaList_[this.chara_];
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
-				g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
+				g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString("キャラ  << " + StringUtil.FormatString(java.lang.JString.ValueOf(this.chara_), 2) + " >>", 20f, 10f);
 				data.Character character = this.apdat_.characters_[num];
@@ -609,7 +599,7 @@ namespace form
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				int num2 = this.carList_[this.chara_];
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
-				g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
+				g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString("車  << " + StringUtil.FormatString(java.lang.JString.ValueOf(this.chara_), 2) + " >>", 20f, 10f);
 				g.DrawString("↑" + AppData.TEAMCOLOR_NAME[this.color_] + "↓", 140f, 10f);
@@ -660,7 +650,7 @@ namespace form
 			{
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
-				g.FillRect(0f, 0f, (float)MyConfig.SCREEN_WIDTH, (float)MyConfig.SCREEN_HEIGHT);
+				g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				if (this.select2_ == 0)
 				{
@@ -717,7 +707,7 @@ namespace form
 							num = body;
 						}
 					}
-					g.DrawImage(img[num], (float)(x + array[6]), (float)(y + array[7]), w, h, array[4], array[5]);
+					g.DrawImage(img[num], x + array[6], y + array[7], w, h, array[4], array[5]);
 				}
 			}
 		}

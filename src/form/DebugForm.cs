@@ -62,28 +62,28 @@ namespace form
 			vector = new Vector();
 			for (int j = 0; j < this.apdat_.characters_.Length; j++)
 			{
-				data.Character character2 = this.apdat_.characters_[j];
-				if (character2.Check(4))
+				data.Character character = this.apdat_.characters_[j];
+				if (character.Check(4))
 				{
 					vector.AddElement(new java.lang.JInteger(j));
 				}
 			}
 			this.driverList_ = this.apdat_.IntegerVectorToIntAry(vector);
-			bool[] array = new bool[256];
-			bool[] array2 = new bool[256];
+			bool[] hasBody = new bool[256];
+			bool[] hasHead = new bool[256];
 			vector = new Vector();
-			for (int k = 0; k < array2.Length; k++)
+			for (int k = 0; k < hasHead.Length; k++)
 			{
-				if (array2[k])
+				if (hasHead[k])
 				{
 					vector.AddElement(new java.lang.JInteger(k));
 				}
 			}
 			this.headList_ = this.apdat_.IntegerVectorToIntAry(vector);
 			vector = new Vector();
-			for (int l = 0; l < array.Length; l++)
+			for (int l = 0; l < hasBody.Length; l++)
 			{
-				if (array[l])
+				if (hasBody[l])
 				{
 					vector.AddElement(new java.lang.JInteger(l));
 				}
@@ -95,32 +95,32 @@ namespace form
 				vector.AddElement(new java.lang.JInteger(m));
 			}
 			this.carList_ = this.apdat_.IntegerVectorToIntAry(vector);
-			Vector vector2 = new Vector();
+			Vector humans = new Vector();
 			for (int n = 0; n < this.charaList_.Length; n++)
 			{
-				for (int num = 0; num < 10; num++)
+				for (int color = 0; color < 10; color++)
 				{
 					game.Human human = new game.Human(0, this.charaList_[n]);
 					human.team_ = 0;
-					human.color_ = num;
-					vector2.AddElement(human);
+					human.color_ = color;
+					humans.AddElement(human);
 				}
 			}
-			for (int num2 = 0; num2 < this.carList_.Length; num2++)
+			for (int car = 0; car < this.carList_.Length; car++)
 			{
-				for (int num3 = 0; num3 < 10; num3++)
+				for (int color = 0; color < 10; color++)
 				{
-					game.Human human2 = new game.Human(1, 1000 + this.carList_[num2]);
-					human2.team_ = 0;
-					human2.color_ = num3;
-					vector2.AddElement(human2);
+					game.Human human = new game.Human(1, 1000 + this.carList_[car]);
+					human.team_ = 0;
+					human.color_ = color;
+					humans.AddElement(human);
 				}
 			}
-			for (int num4 = 0; num4 < this.apdat_.updateResourceHumans_.Size(); num4++)
+			for (int i = 0; i < this.apdat_.updateResourceHumans_.Size(); i++)
 			{
-				vector2.AddElement(this.apdat_.updateResourceHumans_.ElementAt(num4));
+				humans.AddElement(this.apdat_.updateResourceHumans_.ElementAt(i));
 			}
-			this.apdat_.UpdateResource(vector2);
+			this.apdat_.UpdateResource(humans);
 			this.soundBGM_ = 0;
 			this.soundSE_ = 0;
 			return true;
@@ -450,7 +450,7 @@ namespace form
 			g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 			if (this.state_ == 0)
 			{
-				string[][] array = new string[][]
+				string[][] rows = new string[][]
 				{
 					new string[]
 					{
@@ -534,10 +534,10 @@ namespace form
 					}
 				};
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < rows.Length; i++)
 				{
-					g.DrawString(array[i][0], 20f, 10 + i * 14);
-					g.DrawString(array[i][1], 120f, 10 + i * 14);
+					g.DrawString(rows[i][0], 20f, 10 + i * 14);
+					g.DrawString(rows[i][1], 120f, 10 + i * 14);
 					if (this.select_ == i)
 					{
 						g.DrawString("○", 5f, 10 + i * 14);
@@ -553,12 +553,12 @@ namespace form
 			{
 				int color = this.color_;
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
-				int num = this.charaList_[this.chara_];
+				int charaIndex = this.charaList_[this.chara_];
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 				g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString("キャラ  << " + StringUtil.FormatString(java.lang.JString.ValueOf(this.chara_), 2) + " >>", 20f, 10f);
-				data.Character character = this.apdat_.characters_[num];
+				data.Character character = this.apdat_.characters_[charaIndex];
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString(character.name_, 20f, 24f);
 				g.DrawString("↑" + AppData.TEAMCOLOR_NAME[this.color_] + "↓", 140f, 10f);
@@ -595,9 +595,9 @@ namespace form
 			}
 			else if (this.state_ == 3)
 			{
-				int color2 = this.color_;
+				int color = this.color_;
 				this.frame_ = (this.frame_ + 1) % int.MaxValue;
-				int num2 = this.carList_[this.chara_];
+				int carIndex = this.carList_[this.chara_];
 				g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 				g.FillRect(0f, 0f, MyConfig.SCREEN_WIDTH, MyConfig.SCREEN_HEIGHT);
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
@@ -621,28 +621,27 @@ namespace form
 					4,
 					"]  8>>"
 				}), 80f, 38f);
-				data.CarData carData = this.apdat_.carData_[num2];
+				data.CarData carData = this.apdat_.carData_[carIndex];
 				g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 				g.DrawString(carData.name_, 20f, 24f);
-				int num3 = this.driverList_[this.driver_];
+				int driverChara = this.driverList_[this.driver_];
 				for (int i = 0; i < 8; i++)
 				{
-					int num4 = 30 + i % 4 * 55;
-					int num5 = 90 + 40 * (i / 4);
-					int num6 = carData.id_ + 1000;
-					int num7 = 2;
-					this.apdat_.DrawHuman(g, num4, num5, 2, i, num6, 0, -1, color2);
-					this.apdat_.DrawHuman(g, num4, num5, 1, i + ((this.frame_ / 2 % 2 == 1) ? 8 : 0), num6, 0, -1, color2, this.tire_);
+					int x = 30 + i % 4 * 55;
+					int y = 90 + 40 * (i / 4);
+					int carChara = carData.id_ + 1000;
+					this.apdat_.DrawHuman(g, x, y, 2, i, carChara, 0, -1, color);
+					this.apdat_.DrawHuman(g, x, y, 1, i + ((this.frame_ / 2 % 2 == 1) ? 8 : 0), carChara, 0, -1, color, this.tire_);
 					if (carData.Check(4) && this.frame_ / 3 % 2 == 1)
 					{
-						num5--;
+						y--;
 					}
-					this.apdat_.DrawHuman(g, num4, num5, 0, i, num6, 0, -1, color2);
+					this.apdat_.DrawHuman(g, x, y, 0, i, carChara, 0, -1, color);
 					int[] driverOffset = carData.GetDriverOffset(i);
-					this.apdat_.DrawHuman(g, num4 + driverOffset[0], num5 + driverOffset[1], num7, i, num3, 0, -1, color2);
+					this.apdat_.DrawHuman(g, x + driverOffset[0], y + driverOffset[1], 2, i, driverChara, 0, -1, color);
 					if (carData.Check(2))
 					{
-						this.apdat_.DrawHuman(g, num4, num5, 3, i, num6, 0, -1, color2);
+						this.apdat_.DrawHuman(g, x, y, 3, i, carChara, 0, -1, color);
 					}
 				}
 			}
@@ -678,36 +677,36 @@ namespace form
 		public void DrawHuman(Graphics g, int x, int y, int sebId, int frame, int body, int head)
 		{
 			ResourceManager resourceManager = this.apdat_.resBody_;
-			foreach (int[] array in resourceManager.seb[sebId].GetSprites(frame))
+			foreach (int[] sprite in resourceManager.seb[sebId].GetSprites(frame))
 			{
 				Image[] img = resourceManager.img;
-				int w = array[2];
-				int h = array[3];
-				int num = array[1];
-				if (num >= 0)
+				int w = sprite[2];
+				int h = sprite[3];
+				int imgIndex = sprite[1];
+				if (imgIndex >= 0)
 				{
-					if (num == 0)
+					if (imgIndex == 0)
 					{
 						img = this.apdat_.resHead_.img;
-						num = head;
+						imgIndex = head;
 					}
 					else
 					{
-						if (num < 10)
+						if (imgIndex < 10)
 						{
 							continue;
 						}
-						num = body;
+						imgIndex = body;
 						if (body < 100)
 						{
-							num = 10 + body;
+							imgIndex = 10 + body;
 						}
 						else
 						{
-							num = body;
+							imgIndex = body;
 						}
 					}
-					g.DrawImage(img[num], x + array[6], y + array[7], w, h, array[4], array[5]);
+					g.DrawImage(img[imgIndex], x + sprite[6], y + sprite[7], w, h, sprite[4], sprite[5]);
 				}
 			}
 		}

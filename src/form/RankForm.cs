@@ -52,38 +52,38 @@ namespace form
         private void InitMyCar(Graphics g)
 		{
             // チーム候補の仲間
-            Vector<java.lang.JInteger> usecars = new Vector<java.lang.JInteger>();
+            Vector<java.lang.JInteger> useCharas = new Vector<java.lang.JInteger>();
 			for(int i=0; i<apdat_.sysSave_.bins[0].Length; i++)
 			{
 				if(apdat_.sysSave_.bins[0][i] > 0) {
 					if (!apdat_.characters_[i].Check(16))
-						usecars.AddElement(new java.lang.JInteger(i));
+						useCharas.AddElement(new java.lang.JInteger(i));
 				}
 			}
             // チーム候補の車を探す
-            Vector<java.lang.JInteger> usetakecars = new Vector<java.lang.JInteger>();
+            Vector<java.lang.JInteger> useCars = new Vector<java.lang.JInteger>();
 			for(int i=0; i<apdat_.carData_.Length; i++)
 			{
 				int[] takecar = apdat_.takeCars_[i];
 				if(takecar[0] != 1) continue;
-				usetakecars.AddElement(new java.lang.JInteger(i));
+				useCars.AddElement(new java.lang.JInteger(i));
 			}
             // チーム候補の車が無ければ、初期値を設定
-            int chara_id = apdat_.sysSave_.ints[12];
-            if (0 < usetakecars.Size())
+            int carId = apdat_.sysSave_.ints[12];
+            if (0 < useCars.Size())
             {
-                chara_id = usetakecars.ElementAt(main.AppData.Random(usetakecars.Size())).IntValue();
+                carId = useCars.ElementAt(main.AppData.Random(useCars.Size())).IntValue();
             }
             // チーム候補の仲間が無ければ、初期値を設定
-            int car = apdat_.sysSave_.ints[13];
-            if( 0 < usecars.Size() ){
-				car = usecars.ElementAt(main.AppData.Random(usecars.Size())).IntValue();
+            int driver = apdat_.sysSave_.ints[13];
+            if( 0 < useCharas.Size() ){
+				driver = useCharas.ElementAt(main.AppData.Random(useCharas.Size())).IntValue();
 			}
 			
 			// 車を出現させる
-			myCar_ = new game.Human( 1, chara_id );
+			myCar_ = new game.Human( 1, carId );
 			myCar_.color_ = apdat_.sysSave_.ints[14];
-			myCar_.driver_ = car;
+			myCar_.driver_ = driver;
 
             if (CALL_FORM != 0)
             {
@@ -92,7 +92,7 @@ namespace form
                 myCar_.driver_ = apdat_.groups_[0].driver_;
                 // チーム一号に仲間が出現してなかったら、初期値を設定
                 if (myCar_.driver_ < 0)
-                    myCar_.driver_ = car;
+                    myCar_.driver_ = driver;
             }
 
         }

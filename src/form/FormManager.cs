@@ -72,14 +72,14 @@ namespace form
 			{
 				num = 1;
 			}
-			int num2 = 1000 / num;
+			int frameMs = 1000 / num;
 			if (!this.fpsUnlimited_)
 			{
 				try
 				{
 					Canvas instance2 = Canvas.GetInstance();
 					kairo.unity.surface.SurfaceManagerBase surfaceManager = instance2.GetSurfaceManager();
-					while (0L <= JSystem.CurrentTimeMillis() - this.oldTime_ && JSystem.CurrentTimeMillis() - this.oldTime_ < (long)num2)
+					while (0L <= JSystem.CurrentTimeMillis() - this.oldTime_ && JSystem.CurrentTimeMillis() - this.oldTime_ < frameMs)
 					{
 						JThread.Sleep(0L);
 						surfaceManager.CheckScreenRotation();
@@ -89,11 +89,11 @@ namespace form
 				{
 				}
 			}
-			long num3 = JSystem.CurrentTimeMillis() - this.oldTime_;
+			long elapsed = JSystem.CurrentTimeMillis() - this.oldTime_;
 			this.oldTime_ = JSystem.CurrentTimeMillis();
-			if (num3 < 0L)
+			if (elapsed < 0L)
 			{
-				num3 = (long)num2;
+				elapsed = frameMs;
 			}
 			if (JSystem.CurrentTimeMillis() - this.fpsTime_ >= 1000L)
 			{
@@ -114,7 +114,7 @@ namespace form
 			{
 				if (num4 == 2)
 				{
-					this.vibeTime_ -= (int)num3;
+					this.vibeTime_ -= (int)elapsed;
 					if (this.vibeTime_ <= 0)
 					{
 						this.vibeFlag_ = 0;

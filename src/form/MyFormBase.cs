@@ -94,7 +94,7 @@ namespace form
 			}
 
 			// ページ矢印 (タッチで左右キー)
-			int anim = form.FormManager.GetInstance().loopCounter_ % 20 / 5;
+			int anim = FormManager.GetInstance().loopCounter_ % 20 / 5;
 			int ay = top + 8;
 			int cx = cfg.MyConfig.SCREEN_WIDTH / 2;
 			if ((flags & WNDFLAG_LEFT_ARW) != 0)

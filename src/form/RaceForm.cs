@@ -749,13 +749,13 @@ namespace form
 				for (int j = 0; j < map.courseLines_[i].Length; j++)
 				{
 					int[] p = map.courseLines_[i][j];
-					minX = System.Math.Min(minX, p[0]);
-					minY = System.Math.Min(minY, p[1]);
-					maxX = System.Math.Max(maxX, p[0]);
-					maxY = System.Math.Max(maxY, p[1]);
+					minX = Math.Min(minX, p[0]);
+					minY = Math.Min(minY, p[1]);
+					maxX = Math.Max(maxX, p[0]);
+					maxY = Math.Max(maxY, p[1]);
 				}
 			}
-			mapScale_ = System.Math.Min(MAP_W * 1000 / System.Math.Max(maxX - minX, 1), MAP_H * 1000 / System.Math.Max(maxY - minY, 1)) / 1000f;
+			mapScale_ = Math.Min(MAP_W * 1000 / Math.Max(maxX - minX, 1), MAP_H * 1000 / Math.Max(maxY - minY, 1)) / 1000f;
 			mapMinX_ = minX;
 			mapMinY_ = minY;
 			mapLeft_ = MAP_X + (MAP_W - (maxX - minX) * mapScale_) / 2;

@@ -696,7 +696,7 @@ namespace form
 				SubForm sf = MakeCircuitInfo(list1_[page_]);
 				if (type_ == TYPE_ENTRY_RACE && imgCircuits_ != null)
 				{
-					sf.imgCircuits_ = new kairo.unity.ui.Image[] {imgCircuits_[page_]};
+					sf.imgCircuits_ = new Image[] {imgCircuits_[page_]};
 					sf.refImgCircuits_ = true;
 				}
 				return Push(sf);

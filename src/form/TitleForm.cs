@@ -98,7 +98,7 @@ namespace form
 			{
 				apdat_.LoadGame(select_, false);
 			}
-			catch (System.Exception e)
+			catch (Exception e)
 			{
 				Log.Info(e);
 				return Push(SubForm.MakeDialog("セーブデータがありません"));
@@ -141,7 +141,7 @@ namespace form
 			{
 				apdat_.SaveSystem();
 			}
-			catch (System.Exception e)
+			catch (Exception e)
 			{
 				Log.Info(e);
 			}
@@ -167,7 +167,7 @@ namespace form
 				}
 				apdat_.SaveSystem();
 			}
-			catch (System.Exception e)
+			catch (Exception e)
 			{
 				Log.Info(e);
 				return Push(SubForm.MakeDialog("削除に失敗しました"));

@@ -999,8 +999,8 @@ namespace form
 				scrollValue_ = 0;
 				select_ = 0;
 			}
-			int slot2 = list1_[page_];
-			Car selected = apdat_.garage_[slot2];
+			int pageSlot = list1_[page_];
+			Car selected = apdat_.garage_[pageSlot];
 			bool command = selected != null && selected.state_ == Car.STATE_NORMAL;
 			int commandMax = 2;
 			if (BitUtil.Check(apdat_.save_.ints[6], 32))
@@ -1046,7 +1046,7 @@ namespace form
 				{
 					// 空きに新車を開発
 					SubForm sf = new SubForm(TYPE_CREATE_CAR);
-					sf.garage_ = slot2;
+					sf.garage_ = pageSlot;
 					return Push(sf);
 				}
 				if (!command)
@@ -1057,7 +1057,7 @@ namespace form
 				if (scrollValue_ == 0)
 				{
 					SubForm sf = new SubForm(TYPE_PARTS_EQUIP);
-					sf.arg1_ = slot2;
+					sf.arg1_ = pageSlot;
 					return Push(sf);
 				}
 				if (select_ == 1)
@@ -1068,7 +1068,7 @@ namespace form
 				else if (select_ == 2)
 				{
 					dialog_ = new SubForm(TYPE_ANALYSIS);
-					dialog_.arg1_ = slot2;
+					dialog_.arg1_ = pageSlot;
 					return Push(dialog_);
 				}
 				else if (select_ == 3)
@@ -1078,7 +1078,7 @@ namespace form
 						return Push(MakeDialog("この車は色を変更できません"));
 					}
 					dialog_ = new SubForm(TYPE_PAINT);
-					dialog_.arg1_ = slot2;
+					dialog_.arg1_ = pageSlot;
 					return Push(dialog_);
 				}
 			}

@@ -25,13 +25,6 @@ namespace main
 		// データテーブルのファイル（res フォルダ）
 		private const string RES_FOLDER = "res";
 
-		// 箱と枠の色（イベント番号と同じ値の定数）
-		public const int EVENT_FIRST_RACE_CHAMP = 238;
-		public const int EVENT_OFFERLIST_EXPL2 = 102;
-		public const int EVENT_DEVCAR_FINISH = 121;
-		public const int EVENT_FIRST_WINNER_SMILE = 231;
-		public const int EVENT_CAR_SALE1 = 130;
-
 		// オーラのseb（resCom_）
 		public const int RESCOM_SEB_AURA = 44;
 

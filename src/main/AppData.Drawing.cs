@@ -17,11 +17,11 @@ public partial class AppData
     {
         int dw = BoxX2 - BoxX1;
         int dh = BoxY2 - BoxY1;
-        g.SetColor(Graphics.GetColorOfRGB(EVENT_FIRST_RACE_CHAMP, EVENT_FIRST_RACE_CHAMP,
-            EVENT_FIRST_RACE_CHAMP));
+        g.SetColor(Graphics.GetColorOfRGB(238, 238,
+            238));
         g.FillRect(BoxX1, BoxY1, dw, dh);
-        g.SetColor(Graphics.GetColorOfRGB(EVENT_OFFERLIST_EXPL2, EVENT_OFFERLIST_EXPL2,
-            EVENT_OFFERLIST_EXPL2));
+        g.SetColor(Graphics.GetColorOfRGB(102, 102,
+            102));
         g.DrawRect(BoxX1, BoxY1, dw - 1, dh - 1);
         g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
         g.DrawRect(BoxX1 + 1, BoxY1 + 1, dw - (2 + 1),
@@ -606,7 +606,7 @@ public partial class AppData
         int maximum, int largeChange)
     {
         if (maximum < largeChange - 1) maximum = largeChange - 1;
-        g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
+        g.SetColor(Graphics.GetColorOfRGB(196, 27, 121));
         g.FillRect(x + 1, y, 1, h - 2);
         g.FillRect(x, y, w, 1);
         g.FillRect(x, y - 1 + h - 2, w, 1);
@@ -616,10 +616,10 @@ public partial class AppData
         int sh = largeChange * h / (maximum + 1);
         if ((sy + sh) > (y + h)) sh = y + h - sy;
         if (sh <= 0) return;
-        g.SetColor(Graphics.GetColorOfRGB(EVENT_FIRST_WINNER_SMILE, 30, 
-            EVENT_CAR_SALE1));
+        g.SetColor(Graphics.GetColorOfRGB(231, 30, 
+            130));
         g.FillRect(x, sy, w, sh);
-        g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
+        g.SetColor(Graphics.GetColorOfRGB(196, 27, 121));
         g.FillRect(x, sy, 1, 1);
         g.FillRect(x + w - 1, sy, 1, 1);
         g.FillRect(x, sy + sh - 1, 1, 1);
@@ -629,7 +629,7 @@ public partial class AppData
     public void DrawHorizontallScroll(Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
     {
         if (maximum < largeChange - 1) maximum = largeChange - 1;
-        g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
+        g.SetColor(Graphics.GetColorOfRGB(196, 27, 121));
         g.FillRect(x, y + 1, w - 2, 1);
         g.FillRect(x, y, 1, h);
         g.FillRect(x - 1 + w - 2, y, 1, h);
@@ -638,10 +638,10 @@ public partial class AppData
         int sw = largeChange * w / (maximum + 1);
         if ((sx + sw) > (x + w)) sw = x + w - sx;
         if (sw <= 0) return;
-        g.SetColor(Graphics.GetColorOfRGB(EVENT_FIRST_WINNER_SMILE, 30, 
-            EVENT_CAR_SALE1));
+        g.SetColor(Graphics.GetColorOfRGB(231, 30, 
+            130));
         g.FillRect(sx, y, sw, h);
-        g.SetColor(Graphics.GetColorOfRGB(196, 27, EVENT_DEVCAR_FINISH));
+        g.SetColor(Graphics.GetColorOfRGB(196, 27, 121));
         g.FillRect(sx, y, 1, 1);
         g.FillRect(sx, y + h - 1, 1, 1);
         g.FillRect(sx + sw - 1, y, 1, 1);

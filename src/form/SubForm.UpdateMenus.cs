@@ -13,17 +13,17 @@ public partial class SubForm : MyFormBase {
 	
 		private bool _update() {
 		
-			if (type_ == 1 || type_ == 16) {
-				if (canvas_.CheckKeyRepeat(262144)) {
+			if (type_ == TYPE_DIALOG || type_ == TYPE_NO_MYMENU) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					select_ = (select_ + 1) % selectButtons_.Length;
 				}
-				else if (canvas_.CheckKeyRepeat(65536)) {
+				else if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					select_ = (select_ + selectButtons_.Length - 1) % selectButtons_.Length;
 				}
-				else if (canvas_.CheckKeyPulse(1048576) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+				else if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
 					result_ = select_;
 					formMan_.Pop();
-					if (type_ == 16 && result_ == 0) {
+					if (type_ == TYPE_NO_MYMENU && result_ == 0) {
 						Canvas.OpenBrowser(GameDefines.URL_SITE);	
 					}
 				}
@@ -33,7 +33,7 @@ public partial class SubForm : MyFormBase {
 					}	
 				}
 			}
-			else if(type_ == 2) {
+			else if(type_ == TYPE_MAIN_MENU) {
 				
 				if (dialog_ != null) {
 					int dialog_result2 = dialog_.result_;
@@ -52,11 +52,11 @@ public partial class SubForm : MyFormBase {
 						return base.Pop();
 					}
 					else if (i2 == 16) {
-						SubForm sf = new SubForm(21);
+						SubForm sf = new SubForm(TYPE_RANK);
 						base.Push(sf);
 					}
 					else if (i2 == 12) {
-						return base.Push(new SubForm(6, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
+						return base.Push(new SubForm(TYPE_OFFICE_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
 					else if (i2 == 18) {
 					
@@ -100,11 +100,11 @@ public partial class SubForm : MyFormBase {
 							Vector list1 = new Vector();
 							for (int i = 0; i < apdat_.entryData_.Length; i++) {
 								data.EntryData ed = apdat_.entryData_[i];
-								if (ed.state_ == 1 && ed.appearWeeksWait_ == 0 && ed.type_ == 0) {
+								if (ed.state_ == data.EntryData.STATE_FINDED && ed.appearWeeksWait_ == 0 && ed.type_ == data.EntryData.TYPE_FREE) {
 									list1.AddElement(new JInteger(i));
 								}
 							}
-							SubForm sf = new SubForm(39);
+							SubForm sf = new SubForm(TYPE_ENTRY_RACE);
 							sf.list1_ = apdat_.IntegerVectorToIntAry(list1);
 							base.Push(sf);
 						}
@@ -117,11 +117,11 @@ public partial class SubForm : MyFormBase {
 						if (v2 == 0) {
 							return base.Push(MakeDialog("研究出来る物がありません"));
 						}
-						SubForm sf = new SubForm(29);
+						SubForm sf = new SubForm(TYPE_LABORATORY);
 						base.Push(sf);
 					}
 					else if (i2 == 41) {	
-						return base.Push(new SubForm(7, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
+						return base.Push(new SubForm(TYPE_TUNE_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
 					else if (i2 == 19) {
 						SubForm sf = new SubForm(TYPE_GARAGE);
@@ -131,17 +131,17 @@ public partial class SubForm : MyFormBase {
 						return base.Push(new SubForm(TYPE_TALENT_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
 					else if (i2 == 0) {
-						return base.Push(new SubForm(4, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
+						return base.Push(new SubForm(TYPE_SYSTEM_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
 					return apdat_.RemoveAllMenuForms();
 				}
 				if (apdat_.IsPushSoftLabel(7)) {
-					base.Push(new SubForm(11));
+					base.Push(new SubForm(TYPE_SAVE));
 					return apdat_.RemoveAllMenuForms();
 				}
 			}
 			
-			else if (type_ == 5) {
+			else if (type_ == TYPE_RACE_MENU) {
 				//「終わらせる」のダイアログの結果確認
 				if (dialog_ != null) {
 					if (dialog_.result_ == 0) {
@@ -156,10 +156,10 @@ public partial class SubForm : MyFormBase {
 					int i2 = result2[0];
 					int v2 = result2[1];
 					if (i2 == 2) {
-						base.Push(new SubForm(9));
+						base.Push(new SubForm(TYPE_CONFIG));
 					}
 					else if (i2 == 3) {
-						base.Push(new SubForm(10));
+						base.Push(new SubForm(TYPE_MANUAL));
 					}
 					else if (i2 == MENU_RETIRE) {
 						dialog_ = MakeDialog("レースを棄権します", BUTTONSTR_HAI_IIE, 1);
@@ -170,13 +170,13 @@ public partial class SubForm : MyFormBase {
 			}
 			
 			
-			else if(type_ == 6) {
+			else if(type_ == TYPE_OFFICE_MENU) {
 			   int[] result2 = FrameMenu();
 				if (result2 != null) {
 					int i2 = result2[0];
 					int v2 = result2[1];
 					if (i2 == 17) {
-						base.Push(new SubForm(26));
+						base.Push(new SubForm(TYPE_SPONSOR_SPACE));
 					}
 					else if (i2 == 38) {
 						SubForm sf = new SubForm(TYPE_MEMBERLIST);
@@ -187,23 +187,23 @@ public partial class SubForm : MyFormBase {
 						base.Push(new SubForm(TYPE_REPORT));
 					}
 					else if (i2 == 32) {
-						base.Push(new SubForm(22));
+						base.Push(new SubForm(TYPE_TEAMINFO));
 					}
 					return apdat_.RemoveAllMenuForms();
 			   }
 			}
 			
-			else if(type_ == 7) {
+			else if(type_ == TYPE_TUNE_MENU) {
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
 					int i2 = result2[0];
 					int v2 = result2[1];
 					if (i2 == 33) {
-						SubForm sf = new SubForm(37);
+						SubForm sf = new SubForm(TYPE_TUNE_MACHINE_LIST);
 						base.Push(sf);
 					}
 					else if (i2 == 23) {
-						SubForm sf = new SubForm(35);
+						SubForm sf = new SubForm(TYPE_TUNE_PARTS_LIST);
 						base.Push(sf);
 					}
 
@@ -211,7 +211,7 @@ public partial class SubForm : MyFormBase {
 			   }
 			}
 			
-			else if (type_ == 4) {
+			else if (type_ == TYPE_SYSTEM_MENU) {
 				if (dialog_ != null) {
 					if (dialog_.result_ == 0) {
 						if (dialog_.dialogId_ == 99) {
@@ -229,13 +229,13 @@ public partial class SubForm : MyFormBase {
 					int i2 = result2[0];
 					int v2 = result2[1];
 					if (i2 == 1) {
-						base.Push(new SubForm(11));
+						base.Push(new SubForm(TYPE_SAVE));
 					}
 					else if (i2 == 2) {
-						base.Push(new SubForm(9));
+						base.Push(new SubForm(TYPE_CONFIG));
 					}
 					else if (i2 == 3) {
-						base.Push(new SubForm(10));
+						base.Push(new SubForm(TYPE_MANUAL));
 					}
 					else if (i2 == 4) {
 						if (Config.TRIAL_VERSION) {
@@ -302,7 +302,7 @@ public partial class SubForm : MyFormBase {
 						if (v2 == 0) {
 							return base.Push(MakeDialog("ガレージに空きがありません"));
 						}
-						SubForm sf = new SubForm(31);
+						SubForm sf = new SubForm(TYPE_CREATE_CAR);
 						sf.garage_ = garage_;					
 						return base.Push(sf);
 					}
@@ -370,36 +370,36 @@ public partial class SubForm : MyFormBase {
 						apdat_.frmRoom_.ProgramMode();
 					}
 					else if (i2 == 16) {
-						SubForm sf = new SubForm(21);
+						SubForm sf = new SubForm(TYPE_RANK);
 						base.Push(sf);
 					}
 					else if (i2 == 39) {
 						if (v2 == 0) {
 							return base.Push(MakeDialog("開催予定のグランプリが\nありません"));
 						}
-						entryType = 1;
+						entryType = data.EntryData.TYPE_GRANDPRIX;
 					}
 					else if (i2 == 40) {
 						if (v2 == 0) {
 							return base.Push(MakeDialog("開催予定の草レースが\nありません"));
 						}
-						entryType = 0;
+						entryType = data.EntryData.TYPE_FREE;
 					}
 					
 					if (entryType != -1) {
 						Vector list1 = new Vector();
 						for (int i = 0; i < apdat_.entryData_.Length; i++) {
 							data.EntryData ed = apdat_.entryData_[i];
-							if (ed.state_ == 1 && ed.appearWeeksWait_ == 0 && ed.type_ == entryType) {
+							if (ed.state_ == data.EntryData.STATE_FINDED && ed.appearWeeksWait_ == 0 && ed.type_ == entryType) {
 								list1.AddElement(new JInteger(i));
 							}
 						}
 						SubForm sf = null;
-						if (entryType == 0) {
-							sf = new SubForm(39);
+						if (entryType == data.EntryData.TYPE_FREE) {
+							sf = new SubForm(TYPE_ENTRY_RACE);
 						}
 						else {
-							sf = new SubForm(40);
+							sf = new SubForm(TYPE_ENTRY_GRANDPRIX);
 						}
 						sf.list1_ = apdat_.IntegerVectorToIntAry(list1);
 						base.Push(sf);
@@ -409,11 +409,11 @@ public partial class SubForm : MyFormBase {
 			}
 			
 			
-			else if (type_ == 22) {
-				if (canvas_.CheckKeyRepeat(65536)) {
+			else if (type_ == TYPE_TEAMINFO) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					page_ = (page_ - 1 + 2) % 2;
 				}
-				if (canvas_.CheckKeyRepeat(262144)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					page_ = (page_ + 1 + 2) % 2;
 				}
 				if (apdat_.IsPushSoftLabel(3)) {
@@ -421,7 +421,7 @@ public partial class SubForm : MyFormBase {
 				}
 			}
 			
-			else if (type_ == 17) {
+			else if (type_ == TYPE_SAVE_MENU) {
 				if (dialog_ != null) {
 					if (dialog_.result_ == 0) {
 						return base.Pop();
@@ -451,13 +451,13 @@ public partial class SubForm : MyFormBase {
 			}
 			
 			else if (type_ == TYPE_TAKECARS) {
-				if (canvas_.CheckKeyRepeat(65536)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					page_ = (page_ - 1 + list1_.Length) % list1_.Length;
 				}
-				else if (canvas_.CheckKeyRepeat(262144)) {
+				else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					page_ = (page_ + 1 + list1_.Length) % list1_.Length;
 				}
-				if (canvas_.CheckKeyPulse(1048576)) {
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 					result_ = list1_[page_];
 					return base.Pop();
 				}
@@ -473,13 +473,13 @@ public partial class SubForm : MyFormBase {
 			
 			
 			
-			else if (type_ == 0) {
+			else if (type_ == TYPE_TALK) {
 				//イベント画面
 				textLay_.Frame();
 				
 				apdat_.resCom_.seb[4].Frame();
 				
-				if (canvas_.CheckKeyPulse(1048576) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
 					if (textLay_.IsEnd()) {
 						textIdx_++;
 						if (textIdx_ < textAry_.Length) {
@@ -518,10 +518,10 @@ public partial class SubForm : MyFormBase {
 			else if (type_ == TYPE_TAKEPARTS) {
 				list3_[page_] = ScrollControl(qlist1_[page_].Length, 5, list3_[page_]);
 				int oldPage = page_;
-				if (canvas_.CheckKeyRepeat(65536)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					page_ = (page_ - 1 + qlist1_.Length) % qlist1_.Length;
 				}
-				else if (canvas_.CheckKeyRepeat(262144)) {
+				else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					page_ = (page_ + 1 + qlist1_.Length) % qlist1_.Length;
 				}
 				if (page_ != oldPage) {
@@ -529,7 +529,7 @@ public partial class SubForm : MyFormBase {
 					scrollValue_ = list4_[page_];
 				}
 				
-				if (canvas_.CheckKeyPulse(1048576)) {
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 					result_ = qlist1_[page_][list3_[page_]];
 					return base.Pop();
 				}
@@ -541,7 +541,7 @@ public partial class SubForm : MyFormBase {
 					return base.Pop();
 				}
 			}
-			else if (type_ == 31) {  
+			else if (type_ == TYPE_CREATE_CAR) {  
 				if (dialog_ != null) {
 					if (dialog_.result_ != -1) {
 						data.CarData carData = apdat_.carData_[list1_[list3_[0]]];
@@ -576,13 +576,13 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 				else if (mode_ == 1) {
-					if (canvas_.CheckKeyRepeat(65536)) {
+					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 						list3_[0] = (list3_[0] - 1 + list1_.Length) % list1_.Length;
 					}
-					else if (canvas_.CheckKeyRepeat(262144)) {
+					else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 						list3_[0] = (list3_[0] + 1 + list1_.Length) % list1_.Length;
 					}
-					if (canvas_.CheckKeyPulse(1048576)) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 						data.CarData carData = apdat_.carData_[list1_[list3_[0]]];
 						int statusMoney = carData.status_[14];
 						if (apdat_.save_.lngs[0] < statusMoney) {
@@ -610,13 +610,13 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 				else if (mode_ == 3) {
-					if (canvas_.CheckKeyRepeat(65536)) {
+					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 						list3_[1] = (list3_[1] - 1 + list2_.Length) % list2_.Length;
 					}
-					else if (canvas_.CheckKeyRepeat(262144)) {
+					else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 						list3_[1] = (list3_[1] + 1 + list2_.Length) % list2_.Length;
 					}
-					if (canvas_.CheckKeyPulse(1048576)) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 						data.CarData carData = apdat_.carData_[list1_[list3_[0]]];
 						data.DriveData driveData = apdat_.driveData_[list2_[list3_[1]]];
 						int val = carData.GetStatus(driveData.id_, 14);
@@ -646,7 +646,7 @@ public partial class SubForm : MyFormBase {
 				}
 			}
 			
-			else if (type_ == 8) {
+			else if (type_ == TYPE_EVENT) {
 				if(Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT)) {
 					frame_ = 17;
 				}
@@ -654,7 +654,7 @@ public partial class SubForm : MyFormBase {
 					
 					apdat_.resCom_.seb[4].Frame();
 					
-					if (canvas_.CheckKeyPulse(1048576) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
 						page_++;
 						if (page_ < eventIds_.Length) {
 							try {
@@ -696,13 +696,13 @@ public partial class SubForm : MyFormBase {
 					}
 					dialog_ = null;
 				}
-				if (canvas_.CheckKeyRepeat(65536)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					page_ = (page_ - 1 + list1_.Length) % list1_.Length;
 				}
-				else if (canvas_.CheckKeyRepeat(262144)) {
+				else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					page_ = (page_ + 1 + list1_.Length) % list1_.Length;
 				}
-				if (canvas_.CheckKeyPulse(1048576)) {
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 					data.Character chara = apdat_.characters_[list1_[page_]];
 					game.Group group = apdat_.groups_[chara.GetGroup()];
 					//開発・試験・研究の場合は別の処理
@@ -739,10 +739,10 @@ public partial class SubForm : MyFormBase {
 			else if (type_ == TYPE_TAKEWINDOW) {  
 				int count = ((Vector)ary1_).Size() - 7 + 1;
 				if (count > 0) {
-					if (canvas_.CheckKeyRepeat(131072)) {
+					if (canvas_.CheckKeyRepeat(KEYBIT_UP)) {
 						scrollValue_ = (scrollValue_ - 1 + count) % count;
 					}
-					else if (canvas_.CheckKeyRepeat(524288)) {
+					else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN)) {
 						scrollValue_ = (scrollValue_ + 1) % count;
 					}
 				}
@@ -755,7 +755,7 @@ public partial class SubForm : MyFormBase {
 				
 				game.Group group = apdat_.groups_[value1_];
 				if (dialog_ != null) {
-					if (dialog_.type_ == 41) {
+					if (dialog_.type_ == TYPE_TRAINING) {
 						if (dialog_.result_ == 0) {
 							return base.Pop();
 						}
@@ -786,11 +786,11 @@ public partial class SubForm : MyFormBase {
 				}
 				int max = 1 + list1_.Length;
 				bool keyp = false;
-				if (canvas_.CheckKeyRepeat(131072)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_UP)) {
 					select_ = (select_ - 1 + max) % max;
 					keyp = true;
 				}
-				else if (canvas_.CheckKeyRepeat(524288)) {
+				else if (canvas_.CheckKeyRepeat(KEYBIT_DOWN)) {
 					select_ = (select_ + 1 + max) % max;
 					keyp = true;
 				}
@@ -803,18 +803,18 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 				if (scrollValue_ == 0) {
-					if (canvas_.CheckKeyRepeat(65536)) {
+					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 						value3_ = (value3_ - 1 + 2) % 2;
 					}
-					if (canvas_.CheckKeyRepeat(262144)) {
+					if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 						value3_ = (value3_ + 1 + 2) % 2;
 					}
-					if (canvas_.CheckKeyPulse(1048576)) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 						if (value3_ == 0) {
 							if (group.driver_ == -1) {
 								return base.Push(MakeDialog("訓練するドライバーがいません"));
 							}
-							dialog_ = new SubForm(41);
+							dialog_ = new SubForm(TYPE_TRAINING);
 							dialog_.value1_ = group.id_;
 							return base.Push(dialog_);
 						}
@@ -838,13 +838,13 @@ public partial class SubForm : MyFormBase {
 					}
 				}
 				else {
-					if (canvas_.CheckKeyRepeat(65536)) {
+					if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 						page_ = (page_ - 1 + list2_.Length) % list2_.Length;
 					}
-					else if (canvas_.CheckKeyRepeat(262144)) {
+					else if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 						page_ = (page_ + 1 + list2_.Length) % list2_.Length;
 					}
-					if (canvas_.CheckKeyPulse(1048576)) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT)) {
 						int index = select_ - 1;
 						int cd = list1_[index];
 						if (cd == -1 || cd == -2) {
@@ -902,7 +902,7 @@ public partial class SubForm : MyFormBase {
 				}
 				if (chara.auraLevel_ != -1) {
 					if (page_ < 3 || (page_ == 3 && frame_ < 10)) {
-						if (apdat_.IsPushSoftLabel(20, 1048576)) {
+						if (apdat_.IsPushSoftLabel(20, KEYBIT_SELECT)) {
 							page_ = 0;
 							frame_ = 13;
 							chara.UseAura(4);
@@ -990,7 +990,7 @@ public partial class SubForm : MyFormBase {
 				if (page_ == 4 && frame_ == 20) {
 					chara.useAuraType_ = -1;
 				}
-				if (page_ == 4 && frame_ > 20 && apdat_.IsPushSoftLabel(20, 1048576)) {
+				if (page_ == 4 && frame_ > 20 && apdat_.IsPushSoftLabel(20, KEYBIT_SELECT)) {
 					for (int i = 0; i < list1_.Length; i++) {
 						if (apdat_.save_.ints[TYPE_LEVELUP + i] < list1_[i]) {
 							apdat_.save_.ints[TYPE_LEVELUP + i] = list1_[i];
@@ -1014,16 +1014,16 @@ public partial class SubForm : MyFormBase {
 					
 					apdat_.resCom_.seb[4].Frame();
 					
-					if (canvas_.CheckKeyPulse(1048576) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
 						return base.Pop();
 					}
 				}
 			}
 			
-			else if (type_ == 9) {
+			else if (type_ == TYPE_CONFIG) {
 				//「オプション」項目
 				frame_ = (frame_ + 1) % 20;
-				if (canvas_.CheckKeyRepeat(131072)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_UP)) {
 					select_ = (select_ - 1 + CONFIG_NAMES.Length) % CONFIG_NAMES.Length;
 					if(Language.GetLanguageCode() != "ja-JP" 
 					&& Language.GetLanguageCode() != "en-US"
@@ -1031,7 +1031,7 @@ public partial class SubForm : MyFormBase {
 						select_--;
 					}
 				}
-				if (canvas_.CheckKeyRepeat(524288)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_DOWN)) {
 					select_ = (select_ + 1) % CONFIG_NAMES.Length;
 					if(Language.GetLanguageCode() != "ja-JP" 
 					&& Language.GetLanguageCode() != "en-US"
@@ -1055,11 +1055,11 @@ public partial class SubForm : MyFormBase {
 				
 				if (select_ != CONFIG_SPEED || apdat_.sysSave_.ints[11] != 0) { 
                       
-				if (canvas_.CheckKeyRepeat(65536)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					value = (value - 1 + CONFIG_VALUE_MAX[select_]) % CONFIG_VALUE_MAX[select_];
 				}
 				
-				if (canvas_.CheckKeyRepeat(262144)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					value = (value + 1) % CONFIG_VALUE_MAX[select_];
 				}
 					
@@ -1089,27 +1089,27 @@ public partial class SubForm : MyFormBase {
 				}
 			}
 			
-			else if (type_ == 10) {
+			else if (type_ == TYPE_MANUAL) {
 				//操作方法項目
 				
 				frame_ = (frame_ + 1) % 20;
 				frame2_ = (frame2_ + 1) % int.MaxValue;
 				int oldpage = page_;
-				if (canvas_.CheckKeyPulse(1048576) || canvas_.CheckKeyRepeat(262144)) {
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || canvas_.CheckKeyRepeat(KEYBIT_RIGHT)) {
 					page_ = (page_ + 1) % apdat_.manualTexts_.Length;
 				}
-				if (canvas_.CheckKeyRepeat(65536)) {
+				if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					page_ = (page_ + apdat_.manualTexts_.Length - 1) % apdat_.manualTexts_.Length;
 				}
 				if (oldpage != page_) {
 					textLay_.SetText(apdat_.manualTexts_[page_]);
 					textLay_.Flush();
 				}
-				if (apdat_.IsPushSoftLabel(3, 1048576)) {
+				if (apdat_.IsPushSoftLabel(3, KEYBIT_SELECT)) {
 					return base.Pop();
 				}
 			}
-			else if (type_ == 11) {
+			else if (type_ == TYPE_SAVE) {
 				if (saveState_ == 0) {
 					saveState_ = 1;
 				}
@@ -1124,7 +1124,7 @@ public partial class SubForm : MyFormBase {
 					}
 					saveState_ = 2;
 				}
-				else if (saveState_ == 2 && apdat_.IsPushSoftLabel(3, 1048576)) {
+				else if (saveState_ == 2 && apdat_.IsPushSoftLabel(3, KEYBIT_SELECT)) {
 					return base.Pop();
 				}
 			}

@@ -14,7 +14,7 @@ namespace form
 	{
 		private void _draw6(Graphics g)
 		{
-			if (this.type_ == 22)
+			if (this.type_ == TYPE_TEAMINFO)
 			{
 				int[] box = this.DrawWindow(g, 218, 186, " ﾁｰﾑ情報", 8, 24, 8, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, 2);
 				data.TeamData teamData = this.apdat_.teamData_[0];
@@ -128,7 +128,7 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 26)
+			else if (this.type_ == TYPE_SPONSOR_SPACE)
 			{
 				int[] box = this.DrawWindow(g, 202, 150 + ((!MyFormBase.En()) ? 0 : 16), MyFormBase.LT("<0> ｽﾎﾟﾝｻｰ", this.apdat_.teamData_[0].name_), 8, 8, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
@@ -188,14 +188,14 @@ namespace form
 					g.DrawString("新しいｽﾎﾟﾝｻｰを探します", 120f, (float)y, 2);
 				}
 			}
-			else if (this.type_ == 27 || this.type_ == 28 || this.type_ == TYPE_SPONSOR_INTRODUCTION)
+			else if (this.type_ == TYPE_SPONSOR_CONTRACT || this.type_ == TYPE_SPONSOR_INFO || this.type_ == TYPE_SPONSOR_INTRODUCTION)
 			{
 				string title = string.Empty;
-				if (this.type_ == 27)
+				if (this.type_ == TYPE_SPONSOR_CONTRACT)
 				{
 					title = "ｽﾎﾟﾝｻｰ候補";
 				}
-				else if (this.type_ == 28)
+				else if (this.type_ == TYPE_SPONSOR_INFO)
 				{
 					title = "現在のｽﾎﾟﾝｻｰ";
 				}
@@ -207,7 +207,7 @@ namespace form
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				data.SponsorData sponsorData = this.apdat_.sponsorData_[this.list1_[this.page_]];
-				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(y - 2), 8, (int)sponsorData.icon_);
+				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(y - 2), 8, sponsorData.icon_);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				Font font = g.GetFont(null);
 				int size = font.GetSize();
@@ -248,7 +248,7 @@ namespace form
 				{
 					Lib.SetFontSize(g, font, 10);
 				}
-				if (this.type_ == 27 || this.type_ == TYPE_SPONSOR_INTRODUCTION)
+				if (this.type_ == TYPE_SPONSOR_CONTRACT || this.type_ == TYPE_SPONSOR_INTRODUCTION)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					g.DrawString("期待効果", (float)left, (float)y);
@@ -263,8 +263,8 @@ namespace form
 					g.DrawString(JString.ValueOf(sponsorData.attention_), 115f, (float)y, 4);
 				}
 				Lib.SetFontSize(g, font, size);
-				int attention = (int)sponsorData.attention_;
-				if (this.type_ == 27)
+				int attention = sponsorData.attention_;
+				if (this.type_ == TYPE_SPONSOR_CONTRACT)
 				{
 					attention = 0;
 				}
@@ -282,7 +282,7 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
 				g.DrawString(MyFormBase.YEN("万", (long)sponsorData.GetBasePay()), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				y = this.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
-				if (this.type_ == 27)
+				if (this.type_ == TYPE_SPONSOR_CONTRACT)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
 					this.DrawCommand(g, "契約を申請する", 120, y, 2, true, 10, true, AppData.GetTouchCommandClick());
@@ -302,12 +302,12 @@ namespace form
 					this.list2_[sponsorData.id_]++;
 				}
 			}
-			else if (this.type_ == 29)
+			else if (this.type_ == TYPE_LABORATORY)
 			{
 				int[] box = this.DrawWindow(g, 218, 186, "新しい技術を研究出来ます", 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
-				this.DrawScroll(g, box, this.list1_.Length, 4, 0, 131072);
+				this.DrawScroll(g, box, this.list1_.Length, 4, 0, KEYBIT_UP);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				g.DrawString("ﾗﾝｸ", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_MEMBER + ((!MyFormBase.En()) ? 0 : -10)), (float)y, 4);
@@ -332,8 +332,8 @@ namespace form
 						g.SetColor(AppData.COLOR_SELECT_BG);
 						g.FillRect((float)(left + 20 - 1), (float)(y - 1), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (left + 20) + 1), 14f);
 					}
-					surface.GameView.AddTouch(g, 11, left + 20 - 1, y - 1, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (left + 20) + 1, 14, 131072 | i, TouchOption.Create(16));
-					this.apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, (int)itemData.GetIcon());
+					surface.GameView.AddTouch(g, 11, left + 20 - 1, y - 1, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (left + 20) + 1, 14, KEYBIT_UP | i, TouchOption.Create(16));
+					this.apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, itemData.GetIcon());
 					int rank = itemData.GetRank();
 					if (rank != -1)
 					{
@@ -472,13 +472,13 @@ namespace form
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				g.DrawString("タッチで研究を開始します", 120f, (float)y, 2);
 			}
-			else if (this.type_ == 41 || this.type_ == TYPE_LEVELUP)
+			else if (this.type_ == TYPE_TRAINING || this.type_ == TYPE_LEVELUP)
 			{
 				data.Character unit = this.chara_;
 				string title = "レベルアップ";
 				int flags = MyFormBase.WNDFLAG_BOX;
 				int extraHeight = 0;
-				if (this.type_ == 41)
+				if (this.type_ == TYPE_TRAINING)
 				{
 					unit = this.apdat_.characters_[this.apdat_.groups_[this.value1_].driver_];
 					title = MyFormBase.LT("訓練 <0>/<1>", this.select_ / 5 + 1 + "\t" + this.pagesNum_);
@@ -495,7 +495,7 @@ namespace form
 				y = box[MyFormBase.WNDRET_BOX_TOP] + 10;
 				int textX = box[MyFormBase.WNDRET_BOX_LEFT] + 10 + 24;
 				bool drivesCar = false;
-				if (this.mode_ != 0 && this.type_ == 41 && this.apdat_.trainingData_[this.list1_[this.select_]].animation_ == 4)
+				if (this.mode_ != 0 && this.type_ == TYPE_TRAINING && this.apdat_.trainingData_[this.list1_[this.select_]].animation_ == 4)
 				{
 					drivesCar = true;
 				}
@@ -504,7 +504,7 @@ namespace form
 				if (this.mode_ == 1)
 				{
 					data.TrainingData training = null;
-					if (this.type_ == 41)
+					if (this.type_ == TYPE_TRAINING)
 					{
 						training = this.apdat_.trainingData_[this.list1_[this.select_]];
 					}
@@ -529,7 +529,7 @@ namespace form
 					{
 						bodyType = 19;
 					}
-					int frameWait = (int)AppData.BODY_PARAMS[bodyType][1];
+					int frameWait = AppData.BODY_PARAMS[bodyType][1];
 					int maxFrame = this.apdat_.resBody_.seb[bodyType].GetMaxFrame();
 					bodyFrame = (1 + this.frame_ / frameWait + 0) % maxFrame;
 					int duration = maxFrame * frameWait;
@@ -554,7 +554,7 @@ namespace form
 				if (this.mode_ == 2)
 				{
 					data.TrainingData training = null;
-					if (this.type_ == 41)
+					if (this.type_ == TYPE_TRAINING)
 					{
 						training = this.apdat_.trainingData_[this.list1_[this.select_]];
 					}
@@ -627,7 +627,7 @@ namespace form
 				else
 				{
 					data.TrainingData training = null;
-					if (this.type_ == 41 && this.mode_ != 0)
+					if (this.type_ == TYPE_TRAINING && this.mode_ != 0)
 					{
 						training = this.apdat_.trainingData_[this.list1_[this.select_]];
 					}
@@ -648,7 +648,7 @@ namespace form
 						this.apdat_.DrawHuman(g, charaX, charaY, bodyType, bodyFrame, unit.id_, flags, -1, this.apdat_.teamData_[0].color_);
 					}
 				}
-				if (this.type_ == 41 && (this.mode_ == 0 || (this.mode_ == 1 && this.frame_ < 40)))
+				if (this.type_ == TYPE_TRAINING && (this.mode_ == 0 || (this.mode_ == 1 && this.frame_ < 40)))
 				{
 					int gaugeY = y + TYPE_REPORT + 5 - TYPE_DEVPARTS_GROUP;
 					int stamina = unit.stamina_;
@@ -669,7 +669,7 @@ namespace form
 					this.apdat_.DrawFukidashi(g, charaX, charaY - 35, 0, this.frame_);
 				}
 				textX = box[MyFormBase.WNDRET_BOX_LEFT] + TYPE_SETUP;
-				if (this.mode_ == 0 && this.type_ == 41)
+				if (this.mode_ == 0 && this.type_ == TYPE_TRAINING)
 				{
 					y++;
 					int first = this.select_ / 5 * 5;
@@ -689,7 +689,7 @@ namespace form
 							g.SetColor(Graphics.GetColorOfRGB(255, 153, 0));
 							g.FillRect((float)(textX - 1), (float)(y - 2), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX + 1), 16f);
 						}
-						surface.GameView.AddTouch(g, 11, textX - 1, y - 2, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX + 1, 16, 131072 | i, (training != null) ? TouchOption.Create(16) : null);
+						surface.GameView.AddTouch(g, 11, textX - 1, y - 2, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX + 1, 16, KEYBIT_UP | i, (training != null) ? TouchOption.Create(16) : null);
 						if (training != null)
 						{
 							bool disabled = (0 < training.cost_ && this.apdat_.save_.lngs[0] < training.cost_) || unit.stamina_ < training.stamina_;
@@ -723,7 +723,7 @@ namespace form
 				{
 					int centerX = textX + (box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX) / 2;
 					string label = string.Empty;
-					if (this.type_ == 41)
+					if (this.type_ == TYPE_TRAINING)
 					{
 						label = MyFormBase.LT("<0>中", this.apdat_.trainingData_[this.list1_[this.select_]].name_);
 					}
@@ -742,7 +742,7 @@ namespace form
 				else if (this.mode_ == 2)
 				{
 					int centerX = textX + (box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX) / 2;
-					if (this.type_ == 41)
+					if (this.type_ == TYPE_TRAINING)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 						g.DrawString(MyFormBase.LT("<0>中", this.apdat_.trainingData_[this.list1_[this.select_]].name_), (float)centerX, (float)(y + 20), 2);
@@ -767,7 +767,7 @@ namespace form
 					}
 					surface.GameView.AddTouch(4);
 				}
-				if (this.type_ == 41)
+				if (this.type_ == TYPE_TRAINING)
 				{
 					if (this.mode_ == 2 || (this.mode_ == 1 && this.frame_ >= TYPE_GROUPINFO))
 					{
@@ -827,14 +827,14 @@ namespace form
 					}
 					g.DrawString(data.Character.STATUSNAME[statusId], (float)evenlyDivisionArea[0], (float)(rowY + labelOffsetY));
 					Lib.SetFontSize(g, font, size);
-					if (this.mode_ == 0 && this.type_ == 41)
+					if (this.mode_ == 0 && this.type_ == TYPE_TRAINING)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
 						this.apdat_.DrawNumImage(g, TYPE_OFFERLIST, (long)unit.status_[statusId], evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2, 0, 4);
 						if (this.list1_[this.select_] != -1)
 						{
 							data.TrainingData training = this.apdat_.trainingData_[this.list1_[this.select_]];
-							int effect = (int)training.effect_[j][0];
+							int effect = training.effect_[j][0];
 							if (effect > 0)
 							{
 								this.apdat_.resCom_.DrawSeb(g, (float)(evenlyDivisionArea[1] - 8 + valueOffsetX), (float)(rowY + 1), 24, 11);
@@ -900,14 +900,14 @@ namespace form
 					}
 				}
 			}
-			else if (this.type_ == 36)
+			else if (this.type_ == TYPE_TUNE_PARTS)
 			{
 				int[] box = this.DrawWindow(g, 218, 134, "パーツの改良", 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				data.PartsData partsData = this.apdat_.partsData_[this.list1_[this.page_]];
-				this.apdat_.resCom_.DrawSeb(g, (float)box[MyFormBase.WNDRET_BOX_LEFT], (float)(y - 2), 8, (int)partsData.GetTypeIcon());
+				this.apdat_.resCom_.DrawSeb(g, (float)box[MyFormBase.WNDRET_BOX_LEFT], (float)(y - 2), 8, partsData.GetTypeIcon());
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 20), (float)y, 34, partsData.rank_);
 				g.DrawString(partsData.GetName(), (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 38), (float)y);
@@ -922,7 +922,7 @@ namespace form
 				g.DrawString("性能", (float)(lineLeft + (gaugeLeft - lineLeft) / 2 + 1), (float)rowY, 2);
 				if (partsData != null)
 				{
-					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, (int)partsData.tuneCount_, (int)partsData.tuneMax_, false);
+					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, partsData.tuneCount_, partsData.tuneMax_, false);
 				}
 				int tuneResearch = partsData.GetTuneResearch();
 				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
@@ -1062,7 +1062,7 @@ namespace form
 					g.DrawString("このパーツは最大まで改良済み", 120f, (float)y, 2);
 				}
 			}
-			else if (this.type_ == 38)
+			else if (this.type_ == TYPE_TUNE_MACHINE)
 			{
 				int[] box = this.DrawWindow(g, 218, 186, "車種の改良", 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
@@ -1088,10 +1088,10 @@ namespace form
 						g.SetColor(AppData.COLOR_SELECT_BG);
 						g.FillRect((float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)(rowY - 3), 51f, 16f);
 					}
-					surface.GameView.AddTouch(g, 3, box[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY - 3, box[MyFormBase.WNDRET_BOX_RIGHT] - 20, 16, 131072 | n);
+					surface.GameView.AddTouch(g, 3, box[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY - 3, box[MyFormBase.WNDRET_BOX_RIGHT] - 20, 16, KEYBIT_UP | n);
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					g.DrawString(data.CarData.STATUSNAME2[status], (float)(lineLeft + (gaugeLeft - lineLeft) / 2 + 1), (float)rowY, 2);
-					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, (int)carData.tuneCount_[n], (int)carData.tuneMax_, n == this.select_);
+					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, carData.tuneCount_[n], carData.tuneMax_, n == this.select_);
 					int tuneResearch = carData.GetTuneResearch(n);
 					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
 					if (tuneResearch == -1)

@@ -128,7 +128,7 @@ namespace form
             g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
             g.DrawRect(menuRight, menuBottom, menuWidth * frame_ / 3, menuHeight * frame_ / 3);
             g.SetColor(Graphics.GetColorOfRGB(174, 175, 177));
-            g.DrawRect(menuRight, menuBottom, (int)((menuWidth - 1) * frame_ / 3), (int)((menuHeight - 1) * frame_ / 3));
+            g.DrawRect(menuRight, menuBottom, ((menuWidth - 1) * frame_ / 3), ((menuHeight - 1) * frame_ / 3));
             g.SetColor(Graphics.GetColorOfRGB(77, 84, 85));
             g.DrawRect(menuRight, menuBottom, ((menuWidth - 1) * frame_ / 3), 0);
             for (int i = 0; i < menus_.Length; i++)
@@ -143,46 +143,46 @@ namespace form
                 int ty = menuBottom + 5 + y * i;
                 int tx = x;
                 int stringy = ty + 3;
-                if (type_ == 2)
+                if (type_ == TYPE_MAIN_MENU)
                 {
 
                     int valueFrame = 0;
 
-                    int textvalue = row[0];
+                    int menuId = row[0];
 
-                    if (textvalue == 11)
+                    if (menuId == MENU_LAB)
                     {
                         valueFrame = 3;
                     }
-                    if (textvalue == 14)
+                    if (menuId == MENU_INFO)
                     {
                         valueFrame = 4;
                     }
-                    if (textvalue == 0)
+                    if (menuId == MENU_SYSTEM)
                     {
                         valueFrame = 5;
                     }
-                    if (textvalue == 18)
+                    if (menuId == MENU_ENTRY)
                     {
                         valueFrame = 0;
                     }
-                    if (textvalue == 19)
+                    if (menuId == MENU_MACHINE)
                     {
                         valueFrame = 2;
                     }
-                    if (textvalue == 11)
+                    if (menuId == MENU_LAB)
                     {
                         valueFrame = 3;
                     }
-                    if (textvalue == 41)
+                    if (menuId == MENU_TUNE)
                     {
                         valueFrame = 33;
                     }
-                    if (textvalue == 20)
+                    if (menuId == MENU_TALENT)
                     {
                         valueFrame = 1;
                     }
-                    if (textvalue == 12)
+                    if (menuId == MENU_OFFICE)
                     {
                         valueFrame = 4;
                     }
@@ -194,7 +194,7 @@ namespace form
                 }
                 else
                 {
-                    if (type_ == 17)
+                    if (type_ == TYPE_SAVE_MENU)
                     {
                         tx = x - 4;
                     }
@@ -218,19 +218,19 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
                 }
 
-                string perchance = MENU_STR[row[0]];
+                string menuLabel = MENU_STR[row[0]];
 
                 Font font = g.GetFont(null);
                 int fontSize = font.GetSize();
 
                 if(Language.GetLanguageCode() == "en-US"){
-                    if(perchance == "研究" || perchance == "改良" || perchance == "ﾒﾝﾊﾞｰﾘｽﾄ" || perchance == "収支情報" ){
+                    if(menuLabel == "研究" || menuLabel == "改良" || menuLabel == "ﾒﾝﾊﾞｰﾘｽﾄ" || menuLabel == "収支情報" ){
 
                         Lib.SetFontSize(g, font, 11);   
                     }
                 }
 
-                if (type_ == 2)
+                if (type_ == TYPE_MAIN_MENU)
                 {
                     g.DrawString(MENU_STR[row[0]], tx, stringy, 2);
                 }
@@ -244,7 +244,7 @@ namespace form
                 //値チェック
                 int menuIndex = row[0];
                 bool new_ = false;
-                if (menuIndex == 11)
+                if (menuIndex == MENU_LAB)
                 {
                     for (int j = 0; j < apdat_.itemData_.Length && !new_; j++)
                     {
@@ -254,7 +254,7 @@ namespace form
                         }
                     }
                 }
-                if (menuIndex == 20 || menuIndex == 25)
+                if (menuIndex == MENU_TALENT || menuIndex == MENU_RECRUIT)
                 {
                     for (int j = 0; j < apdat_.characters_.Length && !new_; j++)
                     {
@@ -270,17 +270,17 @@ namespace form
                         new_ = character.new_;
                     }
                 }
-                if (menuIndex == 18 || menuIndex == 39 || menuIndex == 40)
+                if (menuIndex == MENU_ENTRY || menuIndex == MENU_GRANDPRIX || menuIndex == MENU_GRASSRACE)
                 {
                     bool newTypeOne = false;
                     bool newOtherType = false;
                     for (int j = 0; j < apdat_.entryData_.Length && !new_; j++)
                     {
                         EntryData entry = apdat_.entryData_[j];
-                        if (entry != null && entry.state_ == 1 && entry.appearWeeksWait_ == 0
+                        if (entry != null && entry.state_ == EntryData.STATE_FINDED && entry.appearWeeksWait_ == 0
                             && entry.new_)
                         {
-                            if (entry.type_ == 1)
+                            if (entry.type_ == EntryData.TYPE_GRANDPRIX)
                             {
                                 newTypeOne = true;
                             }
@@ -302,20 +302,20 @@ namespace form
                     {
                         newOtherType = false;
                     }
-                    if (menuIndex == 18)
+                    if (menuIndex == MENU_ENTRY)
                     {
                         new_ = newTypeOne || newOtherType;
                     }
-                    if (menuIndex == 39)
+                    if (menuIndex == MENU_GRANDPRIX)
                     {
                         new_ = newTypeOne;
                     }
-                    if (menuIndex == 40)
+                    if (menuIndex == MENU_GRASSRACE)
                     {
                         new_ = newOtherType;
                     }
                 }
-                if (menuIndex == 12 || menuIndex == 17)
+                if (menuIndex == MENU_OFFICE || menuIndex == MENU_SPONSOR)
                 {
                     if (BitUtil.Check(apdat_.save_.ints[6], 2))
                     {
@@ -375,7 +375,7 @@ namespace form
                 select_ = (select_ + 1) % menus_.Length;
             }
             bool sub = false;
-            if (type_ == 2)
+            if (type_ == TYPE_MAIN_MENU)
             {
                 sub = true;
             }
@@ -385,7 +385,7 @@ namespace form
                 if (index > 0)
                 {
                     FormBase form = formMan_.GetForm(index - 1);
-                    if (form.GetId() == 5 && ((SubForm)form).type_ == 2)
+                    if (form.GetId() == 5 && ((SubForm)form).type_ == TYPE_MAIN_MENU)
                     {
                         sub = true;
                     }
@@ -429,7 +429,7 @@ namespace form
                         eventAnim_[j] = 0;
                     }
                 }
-                if (type_ == 8)
+                if (type_ == TYPE_EVENT)
                 {
                     if (id_index == 0)
                     {
@@ -1036,7 +1036,7 @@ namespace form
                     mode1 = 16;
                 }
             }
-            if (type_ == 41)
+            if (type_ == TYPE_TRAINING)
             {
                 if (mode_ != 0)
                 {

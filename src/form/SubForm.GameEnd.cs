@@ -19,7 +19,7 @@ namespace form
 		 */
 		private void DrawClearPoint(Graphics g)
 		{
-			int[] box = DrawWindow(g, 218, 186, "ｸﾘｱﾎﾟｲﾝﾄ", 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, POINT_PAGE.Length);
+			int[] box = DrawWindow(g, 218, 186, "ｸﾘｱﾎﾟｲﾝﾄ", 8, 8, 21, 80, WNDFLAG_BOX, page_, POINT_PAGE.Length);
 			int left = box[WNDRET_BOX_LEFT] + 8;
 			int right = box[WNDRET_BOX_RIGHT] - 8;
 			int y = box[WNDRET_BOX_TOP] + 6;
@@ -98,7 +98,7 @@ namespace form
 		 */
 		private void DrawMakeTeam(Graphics g)
 		{
-			int[] box = DrawWindow(g, 218, 150, "ﾁｰﾑ結成", 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+			int[] box = DrawWindow(g, 218, 150, "ﾁｰﾑ結成", 8, 8, 21, 80, WNDFLAG_BOX);
 			int left = box[WNDRET_BOX_LEFT] + 10;
 			int right = box[WNDRET_BOX_RIGHT] - 10;
 			int y = box[WNDRET_BOX_TOP] + 8;

@@ -179,7 +179,7 @@ namespace form
 		{
 			EntryData ed = apdat_.entryData_[apdat_.save_.ints[25]];
 			CircuitData cd = ed.GetCircuit();
-			int[] wnd = DrawWindow(g, 218, 200, "レース準備", 8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+			int[] wnd = DrawWindow(g, 218, 200, "レース準備", 8, 24, 21, 80, WNDFLAG_BOX);
 			int left = wnd[WNDRET_BOX_LEFT] + 10;
 			int right = wnd[WNDRET_BOX_RIGHT] - 10;
 			int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);

@@ -265,10 +265,10 @@ namespace form
 			int id = eventIds_[page_];
 			ResourceManager res = resEvents_[id];
 
-			int[] wnd = DrawWindow(g, 203, 186, EVENT_TITLE[id], 8, 8, 8, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+			int[] wnd = DrawWindow(g, 203, 186, EVENT_TITLE[id], 8, 8, 8, 80, WNDFLAG_BOX);
 			int px = wnd[WNDRET_BOX_LEFT] + 4;
 			int py = wnd[WNDRET_BOX_TOP] + 4;
-			int pcy = py + TYPE_TAKEPARTS;
+			int pcy = py + 79;
 
 			if (id == EVENT_SPECIAL)
 			{
@@ -276,7 +276,7 @@ namespace form
 				eventAnim_[2] = eventAnim_[0] / 4 % res.seb[RESSPECIAL_SEB_MINI_SAD].GetMaxFrame();
 				res.seb[RESSPECIAL_SEB_BG].DrawFrame(g, px, py, res.img, 0, -1);
 				// 窓が下りてくる
-				int wy = pcy - 39 - Graph.Easing(40, 0, 16, frame_, TYPE_TAKEWINDOW);
+				int wy = pcy - 39 - Graph.Easing(40, 0, 16, frame_, 80);
 				res.DrawSeb(g, 120, pcy - 2, RESSPECIAL_SEB_SHADOW);
 				res.DrawSeb(g, 120, wy, RESSPECIAL_SEB_WINDOW);
 				res.DrawSeb(g, 60, pcy - 1, RESSPECIAL_SEB_MINI_HAPPY, eventAnim_[1]);
@@ -288,7 +288,7 @@ namespace form
 				eventAnim_[2] = eventAnim_[0] / 6 % res.seb[RESHAPPY_SEB_MINI].GetMaxFrame();
 				res.seb[RESHAPPY_SEB_BG].DrawFrame(g, px, py, res.img, 0, -1);
 				// 話者が跳ねて出てくる
-				int cy = pcy - 1 + Graph.Easing(24, 0, 16, frame_, TYPE_TAKEWINDOW);
+				int cy = pcy - 1 + Graph.Easing(24, 0, 16, frame_, 80);
 				res.DrawSeb(g, 120, cy, RESHAPPY_SEB_CHARA, eventAnim_[1]);
 				res.DrawSeb(g, 60, pcy - 1, RESHAPPY_SEB_MINI, eventAnim_[2]);
 				res.DrawSeb(g, 180, pcy - 1, RESHAPPY_SEB_MINI, eventAnim_[2], 1);
@@ -316,15 +316,15 @@ namespace form
 			int imageId = eventIds_[0];
 			ResourceManager res = resEvents_[imageId];
 
-			int[] wnd = DrawWindow(g, 203, 186, GETITEM_TITLE[kind], 8, 8, 8, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+			int[] wnd = DrawWindow(g, 203, 186, GETITEM_TITLE[kind], 8, 8, 8, 80, WNDFLAG_BOX);
 
 			// イベント絵
 			res.seb[0].DrawFrame(g, wnd[WNDRET_BOX_LEFT] + 4, wnd[WNDRET_BOX_TOP] + 4, res.img, 0, -1);
-			int pcy = wnd[WNDRET_BOX_TOP] + 4 + TYPE_TAKEPARTS;
+			int pcy = wnd[WNDRET_BOX_TOP] + 4 + 79;
 			res.DrawSeb(g, 120, pcy - 39, 1);	// 机の背景
 
 			// 机の上に出てくる
-			int iy = pcy - 39 + 24 - Graph.Easing(16, 0, 16, frame_, TYPE_TAKEWINDOW);
+			int iy = pcy - 39 + 24 - Graph.Easing(16, 0, 16, frame_, 80);
 			string name = string.Empty;
 			string message = string.Empty;
 			if (kind == GETITEM_CAR)
@@ -380,7 +380,7 @@ namespace form
 		 */
 		private void DrawManual(Graphics g)
 		{
-			int[] wnd = DrawWindow(g, 218, 186, "遊び方", 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, apdat_.manualTexts_.Length);
+			int[] wnd = DrawWindow(g, 218, 186, "遊び方", 8, 8, 21, 80, WNDFLAG_BOX, page_, apdat_.manualTexts_.Length);
 			int textW = 146;
 			if (!Jp())
 			{
@@ -440,7 +440,7 @@ namespace form
 			int[] circuit = ed.circuits_[race];
 			CircuitData cd = apdat_.circuitData_[circuit[EntryData.CIRCUIT_ID]];
 
-			int[] wnd = DrawWindow(g, 218, 186, "レース情報", 8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, list1_.Length);
+			int[] wnd = DrawWindow(g, 218, 186, "レース情報", 8, 24, 21, 80, WNDFLAG_BOX, page_, list1_.Length);
 			int xx = wnd[WNDRET_BOX_LEFT] + 10;
 			int yy = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);
 
@@ -483,8 +483,8 @@ namespace form
 			// コース図
 			if (imgCircuits_ != null && page_ < imgCircuits_.Length)
 			{
-				int W = TYPE_SCRAP;
-				int H = TYPE_TUNEUP_GROUP;
+				int W = 55;
+				int H = 48;
 				int xxx = x3 + (wnd[WNDRET_BOX_RIGHT] - x3) / 2 - W / 2;
 				int yyy = wnd[WNDRET_BOX_TOP] + 19;
 				int[] mm = apdat_.mapInfo_[cd.course_];
@@ -520,7 +520,7 @@ namespace form
 			{
 				title = "レース成績";
 			}
-			int[] wnd = DrawWindow(g, 218, 186, title, 8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, 2);
+			int[] wnd = DrawWindow(g, 218, 186, title, 8, 24, 21, 80, WNDFLAG_BOX, page_, 2);
 			int left = wnd[WNDRET_BOX_LEFT] + 10;
 			int right = wnd[WNDRET_BOX_RIGHT] - 10;
 			int y = GetBoxHeaderY(wnd[WNDRET_BOX_TOP]);

@@ -594,7 +594,7 @@ namespace form
                             if (qlist1_[i][0] == 0)
                             {
                                 qlist2_[i][0]++;
-                                if (qlist2_[i][0] < MENU_RETIRE)
+                                if (qlist2_[i][0] < 30)
                                 {
                                     fin = false;
                                 }

@@ -497,7 +497,7 @@ namespace form
 							apdat_.ExecEvent (170, LT (car.name_));
 							
 							apdat_.StartDevelopParts (arg1_, value1_);
-							apdat_.save_.ints [TYPE_TALENT_MENU] = value1_;
+							apdat_.save_.ints [45] = value1_;
 
 							result_ = 0;
 							return Pop ();

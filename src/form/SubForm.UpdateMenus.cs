@@ -20,7 +20,7 @@ public partial class SubForm : MyFormBase {
 				else if (canvas_.CheckKeyRepeat(KEYBIT_LEFT)) {
 					select_ = (select_ + selectButtons_.Length - 1) % selectButtons_.Length;
 				}
-				else if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+				else if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 					result_ = select_;
 					formMan_.Pop();
 					if (type_ == TYPE_NO_MYMENU && result_ == 0) {
@@ -479,7 +479,7 @@ public partial class SubForm : MyFormBase {
 				
 				apdat_.resCom_.seb[4].Frame();
 				
-				if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+				if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 					if (textLay_.IsEnd()) {
 						textIdx_++;
 						if (textIdx_ < textAry_.Length) {
@@ -647,14 +647,14 @@ public partial class SubForm : MyFormBase {
 			}
 			
 			else if (type_ == TYPE_EVENT) {
-				if(Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT)) {
+				if(Config.DEBUG_CMD && canvas_.CheckKeyState(64)) {
 					frame_ = 17;
 				}
 				if(frame_ >= 17) {
 					
 					apdat_.resCom_.seb[4].Frame();
 					
-					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 						page_++;
 						if (page_ < eventIds_.Length) {
 							try {
@@ -913,10 +913,10 @@ public partial class SubForm : MyFormBase {
 							int[] status = new int[] {0, 2, 4};
 							int addvalue = data.Character.AURAPARAM[chara2.useAuraLevel_][6];
 							int[][] auraParams = new int[][] {
-								new int[] {100, TYPE_SCRAP, 25},
-								new int[] {100, TYPE_OFFERLIST, MENU_RETIRE},
-								new int[] {100, TYPE_SETUP, 35},
-								new int[] {100, TYPE_TUNEUPD_PARTS, 40}
+								new int[] {100, 55, 25},
+								new int[] {100, 60, 30},
+								new int[] {100, 65, 35},
+								new int[] {100, 70, 40}
 							};
 							int[] base_ = new int[list1_.Length];
 							for (int i = 0; i < base_.Length; i++) {
@@ -928,13 +928,13 @@ public partial class SubForm : MyFormBase {
 							}
 							for (int i = 0; i < list1_.Length; i++) {
 								int v = chara.status_[status[i]] / 2;
-								if (v > MENU_RETIRE) {
-									v = MENU_RETIRE + (v - MENU_RETIRE) / 2;
+								if (v > 30) {
+									v = 30 + (v - 30) / 2;
 								}
-								if (v > TYPE_OFFERLIST) {
-									v = TYPE_OFFERLIST + (v - TYPE_OFFERLIST) / 2;
+								if (v > 60) {
+									v = 60 + (v - 60) / 2;
 								}
-								qlist1_[i][0] = v * (TYPE_TAKEWINDOW + value) / 100;
+								qlist1_[i][0] = v * (80 + value) / 100;
 								qlist1_[i][1] = v * 120 / 100;
 								if (qlist1_[i][0] >= qlist1_[i][1]) {
 									qlist1_[i][0] = qlist1_[i][1] - 1;
@@ -952,10 +952,10 @@ public partial class SubForm : MyFormBase {
 									jumpValue += (list1_[i] - qlist1_[i][0]) * 100 / (qlist1_[i][1] - qlist1_[i][0]);	
 								}
 								jumpValue /= qlist1_.Length;
-								if (jumpValue < MENU_RETIRE) {
+								if (jumpValue < 30) {
 									mode_ = 0;
 								}
-								else if (jumpValue < TYPE_SETUP) {
+								else if (jumpValue < 65) {
 									mode_ = 1;
 								}
 								else if (jumpValue < 95) {
@@ -992,8 +992,8 @@ public partial class SubForm : MyFormBase {
 				}
 				if (page_ == 4 && frame_ > 20 && apdat_.IsPushSoftLabel(20, KEYBIT_SELECT)) {
 					for (int i = 0; i < list1_.Length; i++) {
-						if (apdat_.save_.ints[TYPE_LEVELUP + i] < list1_[i]) {
-							apdat_.save_.ints[TYPE_LEVELUP + i] = list1_[i];
+						if (apdat_.save_.ints[42 + i] < list1_[i]) {
+							apdat_.save_.ints[42 + i] = list1_[i];
 						}
 					}
 					human_.ResetCornerSpeed();
@@ -1007,14 +1007,14 @@ public partial class SubForm : MyFormBase {
 			}
 			
 			else if (type_ == TYPE_GETITEM) {
-				if(Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT)) {
+				if(Config.DEBUG_CMD && canvas_.CheckKeyState(64)) {
 					frame_ = 17;
 				}
 				if(frame_ >= 17) {
 					
 					apdat_.resCom_.seb[4].Frame();
 					
-					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_REPORT))) {
+					if (canvas_.CheckKeyPulse(KEYBIT_SELECT) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 						return base.Pop();
 					}
 				}

@@ -16,19 +16,19 @@ namespace form
 		{
 			if (this.type_ == TYPE_TEAMINFO)
 			{
-				int[] box = this.DrawWindow(g, 218, 186, " ﾁｰﾑ情報", 8, 24, 8, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, 2);
+				int[] box = this.DrawWindow(g, 218, 186, " ﾁｰﾑ情報", 8, 24, 8, 80, MyFormBase.WNDFLAG_BOX, this.page_, 2);
 				data.TeamData teamData = this.apdat_.teamData_[0];
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				if (this.page_ == 0)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(teamData.name_, 120f, (float)y, 2);
 					y = box[MyFormBase.WNDRET_BOX_TOP] + 12;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("所属ｶﾃｺﾞﾘ", (float)left, (float)y);
 					data.EntryData entryData = this.apdat_.entryData_[this.apdat_.save_.ints[37]];
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					if (entryData.state_ == 0)
 					{
 						g.DrawString("--------", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
@@ -37,7 +37,7 @@ namespace form
 					{
 						g.DrawString(entryData.name_, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					}
-					y += MENU_RETIRE;
+					y += 30;
 					int originX = 120 - (this.list1_[1] - this.list1_[0]) / 2;
 					for (int i = 0; i < this.ary1_.Size(); i++)
 					{
@@ -48,7 +48,7 @@ namespace form
 						{
 							height = 3;
 						}
-						this.apdat_.DrawHuman(g, originX + member[1], y + MENU_RETIRE + member[2], height, 0, charaId, 0, -1, this.apdat_.teamData_[0].color_);
+						this.apdat_.DrawHuman(g, originX + member[1], y + 30 + member[2], height, 0, charaId, 0, -1, this.apdat_.teamData_[0].color_);
 					}
 					y += 37;
 					Font font = g.GetFont(null);
@@ -57,7 +57,7 @@ namespace form
 					{
 						Lib.SetFontSize(g, font, 10);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("総勢", (float)left, (float)y);
 					int count = 0;
 					int salary = 0;
@@ -66,23 +66,23 @@ namespace form
 						count += this.apdat_.groups_[j].GetMemberNum();
 						salary += this.apdat_.groups_[j].GetMechanicCost();
 					}
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(MyFormBase.LT("<0>人", (long)count), 120f, (float)y, 4);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("月給", 125f, (float)y);
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(MyFormBase.YEN("万", (long)salary), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					y += 22;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("賞金", (float)left, (float)y);
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(MyFormBase.YEN("万", this.apdat_.save_.lngs[2]), 120f, (float)y, 4);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("成績", 125f, (float)y);
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
-					g.DrawString(MyFormBase.LT("<0>戦<1>勝", this.apdat_.save_.ints[TYPE_RACE_GROUP] + "\t" + this.apdat_.save_.ints[TYPE_RACE_MACHINE]), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+					g.DrawString(MyFormBase.LT("<0>戦<1>勝", this.apdat_.save_.ints[51] + "\t" + this.apdat_.save_.ints[52]), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					y += 16;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("車種", (float)left, (float)y);
 					count = 0;
 					for (int k = 0; k < this.apdat_.carData_.Length; k++)
@@ -92,9 +92,9 @@ namespace form
 							count++;
 						}
 					}
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(MyFormBase.LT("<0>種", (long)count), 120f, (float)y, 4);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("ﾊﾟｰﾂ", 125f, (float)y);
 					count = 0;
 					for (int l = 0; l < this.apdat_.partsData_.Length; l++)
@@ -104,19 +104,19 @@ namespace form
 							count++;
 						}
 					}
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(MyFormBase.LT("<0>種", (long)count), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					Lib.SetFontSize(g, font, size);
 				}
 				else
 				{
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString("手に入れた車種の一覧", 120f, (float)y, 2);
 					y = box[MyFormBase.WNDRET_BOX_TOP] + 12;
 					for (int m = 0; m < this.apdat_.carData_.Length; m++)
 					{
 						int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(box[MyFormBase.WNDRET_BOX_LEFT] + 10, box[MyFormBase.WNDRET_BOX_RIGHT] - 10, 0, m % 5, 5);
-						int carY = y + MENU_RETIRE + m / 5 * 40;
+						int carY = y + 30 + m / 5 * 40;
 						if (this.apdat_.carData_[m].state_ == 0)
 						{
 							this.apdat_.DrawHuman(g, evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2, carY, 2, 4, 1000 + m, 0, -1, this.apdat_.teamData_[0].color_);
@@ -130,10 +130,10 @@ namespace form
 			}
 			else if (this.type_ == TYPE_SPONSOR_SPACE)
 			{
-				int[] box = this.DrawWindow(g, 202, 150 + ((!MyFormBase.En()) ? 0 : 16), MyFormBase.LT("<0> ｽﾎﾟﾝｻｰ", this.apdat_.teamData_[0].name_), 8, 8, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX);
+				int[] box = this.DrawWindow(g, 202, 150 + ((!MyFormBase.En()) ? 0 : 16), MyFormBase.LT("<0> ｽﾎﾟﾝｻｰ", this.apdat_.teamData_[0].name_), 8, 8, 21, 80, MyFormBase.WNDFLAG_BOX);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
-				y = box[MyFormBase.WNDRET_BOX_BOTTOM] - TYPE_DEVPARTS_GROUP;
+				y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 50;
 				int offsetY = 0;
 				if (MyFormBase.En())
 				{
@@ -153,15 +153,15 @@ namespace form
 					int sponsorId = ((JInteger)this.apdat_.sponsors_.ElementAt(i)).IntValue();
 					totalPay += this.apdat_.sponsorData_[sponsorId].GetBasePay();
 				}
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString(MyFormBase.LT("契約 <0>社", (long)sponsorCount), (float)left, (float)(y + ((!MyFormBase.En()) ? 0 : -26)));
-				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				AppData.AddTouchCommandMargin(20, 0, 20, 0);
 				this.DrawCommand(g, MyFormBase.YEN("万", (long)totalPay), box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y + ((!MyFormBase.En()) ? 0 : -10), 4, this.select_ == 0, this.select_ == 0, AppData.GetTouchCommandDLGSelect(0));
 				y += 17;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("残りｽﾎﾟﾝｻｰ枠", (float)left, (float)(y + ((!MyFormBase.En()) ? 0 : -14)));
-				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				AppData.AddTouchCommandMargin(0, 20, 20, 0);
 				this.DrawCommand(g, MyFormBase.LT("<0>社", (long)freeSlots), box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 4, this.select_ == 1, this.select_ == 1, AppData.GetTouchCommandDLGSelect(1));
 				bool hasNew = false;
@@ -175,10 +175,10 @@ namespace form
 				}
 				if (hasNew)
 				{
-					this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_RACE_MACHINE + ((!MyFormBase.En()) ? 0 : -52)), (float)(y + 2), 16);
+					this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 52 + ((!MyFormBase.En()) ? 0 : -52)), (float)(y + 2), 16);
 				}
 				y = this.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (this.select_ == 0)
 				{
 					g.DrawString("現在のｽﾎﾟﾝｻｰが見れます", 120f, (float)y, 2);
@@ -203,12 +203,12 @@ namespace form
 				{
 					title = "ｽﾎﾟﾝｻｰの紹介";
 				}
-				int[] box = this.DrawWindow(g, 198, 166, title, 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
+				int[] box = this.DrawWindow(g, 198, 166, title, 8, 24, 21, 80, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				data.SponsorData sponsorData = this.apdat_.sponsorData_[this.list1_[this.page_]];
 				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(y - 2), 8, sponsorData.icon_);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				Font font = g.GetFont(null);
 				int size = font.GetSize();
 				bool smallFont = false;
@@ -227,20 +227,20 @@ namespace form
 						Lib.SetFontSize(g, font, 10);
 					}
 				}
-				g.DrawString(data.SponsorData.BUSINESS_CATEGORY[sponsorData.business_], (float)(box[MyFormBase.WNDRET_BOX_LEFT] + MENU_RETIRE), (float)(y + ((!smallFont) ? 0 : 1)));
+				g.DrawString(data.SponsorData.BUSINESS_CATEGORY[sponsorData.business_], (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)(y + ((!smallFont) ? 0 : 1)));
 				Lib.SetFontSize(g, font, size);
 				int nameOffset = 0;
 				if (Language.GetLanguageCode() == "ko")
 				{
 					nameOffset = 10;
 				}
-				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(sponsorData.name_, (float)(150 + nameOffset), (float)y, 2);
 				if (sponsorData.new_)
 				{
 					this.apdat_.resCom_.DrawSeb(g, (float)box[MyFormBase.WNDRET_BOX_LEFT], (float)(box[MyFormBase.WNDRET_BOX_TOP] - 1), 16);
 				}
-				TextLayout.Draw(g, sponsorData.explain_, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)(box[MyFormBase.WNDRET_BOX_TOP] + 20), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - box[MyFormBase.WNDRET_BOX_LEFT] - 20), 32f, Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE), 6, 0);
+				TextLayout.Draw(g, sponsorData.explain_, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)(box[MyFormBase.WNDRET_BOX_TOP] + 20), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - box[MyFormBase.WNDRET_BOX_LEFT] - 20), 32f, Graphics.GetColorOfRGB(30, 30, 30), 6, 0);
 				y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 36;
 				font = g.GetFont(null);
 				size = font.GetSize();
@@ -250,16 +250,16 @@ namespace form
 				}
 				if (this.type_ == TYPE_SPONSOR_CONTRACT || this.type_ == TYPE_SPONSOR_INTRODUCTION)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("期待効果", (float)left, (float)y);
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(JString.ValueOf(sponsorData.hope_), 115f, (float)y, 4);
 				}
 				else
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("宣伝効果", (float)left, (float)y);
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(JString.ValueOf(sponsorData.attention_), 115f, (float)y, 4);
 				}
 				Lib.SetFontSize(g, font, size);
@@ -268,8 +268,8 @@ namespace form
 				{
 					attention = 0;
 				}
-				this.apdat_.resCom_.DrawSeb(g, 125f, (float)(y + 1), TYPE_SPONSOR_PAY, 2);
-				this.apdat_.DrawSeb(g, 125, y + 1, this.apdat_.resCom_.seb[TYPE_SPONSOR_PAY], this.apdat_.resCom_.img, 3, attention * 1000 / sponsorData.hope_, 1000);
+				this.apdat_.resCom_.DrawSeb(g, 125f, (float)(y + 1), 66, 2);
+				this.apdat_.DrawSeb(g, 125, y + 1, this.apdat_.resCom_.seb[66], this.apdat_.resCom_.img, 3, attention * 1000 / sponsorData.hope_, 1000);
 				int bonusFrame = 0;
 				if (sponsorData.bonusGet_)
 				{
@@ -277,14 +277,14 @@ namespace form
 				}
 				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 12 - 2), (float)(y - 2), 39, bonusFrame);
 				y += 16;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("ｽﾎﾟﾝｻｰ料", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y);
-				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(MyFormBase.YEN("万", (long)sponsorData.GetBasePay()), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				y = this.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
 				if (this.type_ == TYPE_SPONSOR_CONTRACT)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					this.DrawCommand(g, "契約を申請する", 120, y, 2, true, 10, true, AppData.GetTouchCommandClick());
 				}
 				else if (this.type_ == TYPE_SPONSOR_INTRODUCTION)
@@ -304,13 +304,13 @@ namespace form
 			}
 			else if (this.type_ == TYPE_LABORATORY)
 			{
-				int[] box = this.DrawWindow(g, 218, 186, "新しい技術を研究出来ます", 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX);
+				int[] box = this.DrawWindow(g, 218, 186, "新しい技術を研究出来ます", 8, 24, 21, 80, MyFormBase.WNDFLAG_BOX);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, box, this.list1_.Length, 4, 0, KEYBIT_UP);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				g.DrawString("ﾗﾝｸ", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_MEMBER + ((!MyFormBase.En()) ? 0 : -10)), (float)y, 4);
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+				g.DrawString("ﾗﾝｸ", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 58 + ((!MyFormBase.En()) ? 0 : -10)), (float)y, 4);
 				Font font = g.GetFont(null);
 				int size = font.GetSize();
 				if (MyFormBase.En())
@@ -337,14 +337,14 @@ namespace form
 					int rank = itemData.GetRank();
 					if (rank != -1)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS + ((!MyFormBase.En()) ? 0 : -10)), (float)y, 34, rank);
+						this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 70 + ((!MyFormBase.En()) ? 0 : -10)), (float)y, 34, rank);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(itemData.name_, (float)(left + 20), (float)y);
-					int numImage = TYPE_MACINE_MENU;
+					int numImage = 44;
 					if (itemData.researchData_ > 0 && this.apdat_.save_.ints[22] < itemData.researchData_)
 					{
-						numImage = TYPE_ENTRY_MENU;
+						numImage = 63;
 					}
 					this.apdat_.DrawNumImage(g, numImage, (long)itemData.researchData_, box[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 					if (itemData.new_)
@@ -416,7 +416,7 @@ namespace form
 							int rowY = y + k / columns * 16;
 							if (param == -1)
 							{
-								g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+								g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 								g.DrawString(partsData.GetPartsType().name_, (float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2), (float)rowY, 2);
 							}
 							else
@@ -430,7 +430,7 @@ namespace form
 									smallFont = true;
 									Lib.SetFontSize(g, font, 10);
 								}
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+								g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 								g.DrawString(paramName, evenlyDivisionArea[0], (float)(rowY + ((!smallFont) ? 0 : 1)));
 								int width = g.GetFont(null).StringWidth(paramName) + StringEx.Length(JString.ValueOf(value)) * 6;
 								if (value > 0)
@@ -442,12 +442,12 @@ namespace form
 									evenlyDivisionArea[1] = evenlyDivisionArea[0] + width;
 								}
 								Lib.SetFontSize(g, font, size);
-								g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+								g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 								if (value != 0)
 								{
 									if (value > 0)
 									{
-										g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+										g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 									}
 									else
 									{
@@ -459,17 +459,17 @@ namespace form
 						}
 						if (StringEx.Length(partsData.explain_) > 0 && vector.Size() <= 3)
 						{
-							g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString2(partsData.explain_, 120f, (float)(y + 16), 2);
 						}
 					}
 					else
 					{
-						TextLayout.Draw(g, selectedItem.explain_, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 5 - (box[MyFormBase.WNDRET_BOX_LEFT] + 5)), 32f, Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE), 4, 0);
+						TextLayout.Draw(g, selectedItem.explain_, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 5 - (box[MyFormBase.WNDRET_BOX_LEFT] + 5)), 32f, Graphics.GetColorOfRGB(30, 30, 30), 4, 0);
 					}
 				}
 				y = this.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("タッチで研究を開始します", 120f, (float)y, 2);
 			}
 			else if (this.type_ == TYPE_TRAINING || this.type_ == TYPE_LEVELUP)
@@ -488,7 +488,7 @@ namespace form
 						flags |= (MyFormBase.WNDFLAG_LEFT_ARW | MyFormBase.WNDFLAG_RIGHT_ARW);
 					}
 				}
-				int[] box = this.DrawWindow(g, 218, 142 + extraHeight, title, 8, 8, 21 + extraHeight, TYPE_TAKEWINDOW, flags);
+				int[] box = this.DrawWindow(g, 218, 142 + extraHeight, title, 8, 8, 21 + extraHeight, 80, flags);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
@@ -535,7 +535,7 @@ namespace form
 					int duration = maxFrame * frameWait;
 					if (duration > 40)
 					{
-						duration = TYPE_DEVPARTS_GROUP / duration * duration;
+						duration = 50 / duration * duration;
 					}
 					else
 					{
@@ -592,7 +592,7 @@ namespace form
 					}
 				}
 				int charaX = textX;
-				int charaY = y + TYPE_REPORT + 5;
+				int charaY = y + 64 + 5;
 				this.apdat_.resRoom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 11, 0);
 				if (drivesCar && bodyType != 4)
 				{
@@ -650,17 +650,17 @@ namespace form
 				}
 				if (this.type_ == TYPE_TRAINING && (this.mode_ == 0 || (this.mode_ == 1 && this.frame_ < 40)))
 				{
-					int gaugeY = y + TYPE_REPORT + 5 - TYPE_DEVPARTS_GROUP;
+					int gaugeY = y + 64 + 5 - 50;
 					int stamina = unit.stamina_;
 					if (this.mode_ == 1)
 					{
 						data.TrainingData training = this.apdat_.trainingData_[this.list1_[this.select_]];
-						stamina = Graph.Easing(unit.stamina_, unit.stamina_ - training.stamina_, MENU_RETIRE, this.frame_, 0);
+						stamina = Graph.Easing(unit.stamina_, unit.stamina_ - training.stamina_, 30, this.frame_, 0);
 					}
 					this.apdat_.resRoom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10 + 24 - 12), (float)gaugeY, 6, 2);
 					this.apdat_.DrawSeb(g, box[MyFormBase.WNDRET_BOX_LEFT] + 10 + 24 - 12, gaugeY, this.apdat_.resRoom_.seb[6], this.apdat_.resRoom_.img, 3, stamina * 1000 / unit.status_[12], 1000);
 				}
-				if (this.mode_ == 1 && unit.useAuraType_ == 0 && this.frame_ < MENU_RETIRE)
+				if (this.mode_ == 1 && unit.useAuraType_ == 0 && this.frame_ < 30)
 				{
 					this.apdat_.DrawFukidashi(g, charaX, charaY - 35, 22, this.frame_);
 				}
@@ -668,7 +668,7 @@ namespace form
 				{
 					this.apdat_.DrawFukidashi(g, charaX, charaY - 35, 0, this.frame_);
 				}
-				textX = box[MyFormBase.WNDRET_BOX_LEFT] + TYPE_SETUP;
+				textX = box[MyFormBase.WNDRET_BOX_LEFT] + 65;
 				if (this.mode_ == 0 && this.type_ == TYPE_TRAINING)
 				{
 					y++;
@@ -693,7 +693,7 @@ namespace form
 						if (training != null)
 						{
 							bool disabled = (0 < training.cost_ && this.apdat_.save_.lngs[0] < training.cost_) || unit.stamina_ < training.stamina_;
-							g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							if (disabled)
 							{
 								g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
@@ -731,12 +731,12 @@ namespace form
 					{
 						label = "レベルアップ中";
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(label, (float)centerX, (float)(y + 20), 2);
 					if (this.frame_ < 40)
 					{
-						this.apdat_.resRoom_.DrawSeb(g, (float)(centerX - 40), (float)(y + TYPE_DEVPARTS_GROUP), 6, 0);
-						this.apdat_.DrawSeb(g, centerX - 40, y + TYPE_DEVPARTS_GROUP, this.apdat_.resRoom_.seb[6], this.apdat_.resRoom_.img, 1, this.frame_ * 1000 / MENU_RETIRE, 1000);
+						this.apdat_.resRoom_.DrawSeb(g, (float)(centerX - 40), (float)(y + 50), 6, 0);
+						this.apdat_.DrawSeb(g, centerX - 40, y + 50, this.apdat_.resRoom_.seb[6], this.apdat_.resRoom_.img, 1, this.frame_ * 1000 / 30, 1000);
 					}
 				}
 				else if (this.mode_ == 2)
@@ -744,45 +744,45 @@ namespace form
 					int centerX = textX + (box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX) / 2;
 					if (this.type_ == TYPE_TRAINING)
 					{
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(MyFormBase.LT("<0>中", this.apdat_.trainingData_[this.list1_[this.select_]].name_), (float)centerX, (float)(y + 20), 2);
 					}
 					else if (this.type_ == TYPE_LEVELUP)
 					{
 						if (this.frame_ < 40)
 						{
-							g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString("レベルアップ中", (float)centerX, (float)(y + 20), 2);
-							g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-							g.DrawString("完了", (float)centerX, (float)(y + TYPE_DEVPARTS_GROUP), 2);
+							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+							g.DrawString("完了", (float)centerX, (float)(y + 50), 2);
 						}
-						else if (this.frame_ >= TYPE_RACE_MACHINE)
+						else if (this.frame_ >= 52)
 						{
 							int lineY = y + 20 + 6;
-							g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString2(MyFormBase.LT("ﾚﾍﾞﾙが Lv.<0>にｱｯﾌﾟ!!", (long)(unit.level_ + 1)), (float)centerX, (float)lineY, 2);
 							g.DrawString2(MyFormBase.LT("月給 <0> → <1>", MyFormBase.YEN("万", (long)unit.cost_) + "\t" + MyFormBase.YEN("万", (long)this.value3_)), centerX, (float)(lineY + 18 + ((!MyFormBase.En()) ? 0 : 5)), 2);
 						}
-						this.apdat_.resCom_.DrawSeb(g, (float)charaX, (float)(charaY - MENU_RETIRE - Graph.Easing(0, 20, 10, this.frame_, TYPE_DEVPARTS_GROUP)), TYPE_SALE_CAR);
+						this.apdat_.resCom_.DrawSeb(g, (float)charaX, (float)(charaY - 30 - Graph.Easing(0, 20, 10, this.frame_, 50)), 56);
 					}
 					surface.GameView.AddTouch(4);
 				}
 				if (this.type_ == TYPE_TRAINING)
 				{
-					if (this.mode_ == 2 || (this.mode_ == 1 && this.frame_ >= TYPE_GROUPINFO))
+					if (this.mode_ == 2 || (this.mode_ == 1 && this.frame_ >= 43))
 					{
 						data.TrainingData training = this.apdat_.trainingData_[this.list1_[this.select_]];
-						int resultY = y + TYPE_DEVPARTS_GROUP;
+						int resultY = y + 50;
 						if (this.mode_ == 1)
 						{
-							int elapsed = this.frame_ - TYPE_RESEARCH_GROUP;
+							int elapsed = this.frame_ - 46;
 							resultY = resultY + 12 - AppData.ClampMax(elapsed, 12);
 						}
-						g.SetClip(0f, (float)(y + TYPE_DEVPARTS_GROUP), 240f, 12f);
+						g.SetClip(0f, (float)(y + 50), 240f, 12f);
 						int centerX = textX + (box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX) / 2;
 						if (training.cost_ < 0)
 						{
-							g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString(MyFormBase.LT("報酬 <0>", MyFormBase.YEN("万円", (long)this.value3_)), (float)centerX, (float)resultY, 2);
 						}
 						else if (this.trainingBigBonus_)
@@ -792,12 +792,12 @@ namespace form
 						}
 						else if (this.value2_ <= 0 && training.cost_ >= 0 && training.researchData_ <= 0)
 						{
-							g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString("失敗…", (float)centerX, (float)resultY, 2);
 						}
 						else
 						{
-							g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString("完了", (float)centerX, (float)resultY, 2);
 						}
 						g.ClearClip();
@@ -814,7 +814,7 @@ namespace form
 					int statusId = data.TrainingData.TRAINING_TO_STATUS[j];
 					int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(box[MyFormBase.WNDRET_BOX_LEFT] + 2, box[MyFormBase.WNDRET_BOX_RIGHT], 5, j % 3, 3);
 					int rowY = y + j / 3 * 16;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					Font font = g.GetFont(null);
 					int size = font.GetSize();
 					int labelOffsetY = 0;
@@ -829,8 +829,8 @@ namespace form
 					Lib.SetFontSize(g, font, size);
 					if (this.mode_ == 0 && this.type_ == TYPE_TRAINING)
 					{
-						g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
-						this.apdat_.DrawNumImage(g, TYPE_OFFERLIST, (long)unit.status_[statusId], evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2, 0, 4);
+						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+						this.apdat_.DrawNumImage(g, 60, (long)unit.status_[statusId], evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2, 0, 4);
 						if (this.list1_[this.select_] != -1)
 						{
 							data.TrainingData training = this.apdat_.trainingData_[this.list1_[this.select_]];
@@ -868,32 +868,32 @@ namespace form
 							{
 								if (39 < elapsed)
 								{
-									this.apdat_.DrawNumImage(g, TYPE_OFFERLIST, (long)(unit.status_[statusId] + diff), evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2, 0, 4);
+									this.apdat_.DrawNumImage(g, 60, (long)(unit.status_[statusId] + diff), evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2, 0, 4);
 								}
 							}
-							else if (TYPE_MACINE_MENU < elapsed)
+							else if (44 < elapsed)
 							{
 								g.ClipRect(0f, (float)rowY, 240f, 12f, true);
-								g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
-								bodyType = TYPE_OFFERLIST;
+								g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+								bodyType = 60;
 								if (diff > 0)
 								{
-									bodyType = TYPE_LAYOFF;
+									bodyType = 62;
 								}
 								else if (diff < 0)
 								{
 									bodyType = 25;
 								}
-								this.apdat_.DrawNumImage(g, bodyType, (long)(unit.status_[statusId] + diff), evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2 + Graph.Easing(12, 0, 12, elapsed - TYPE_MACINE_MENU, 0), 0, 4);
+								this.apdat_.DrawNumImage(g, bodyType, (long)(unit.status_[statusId] + diff), evenlyDivisionArea[1] - 10 + valueOffsetX, rowY + 2 + Graph.Easing(12, 0, 12, elapsed - 44, 0), 0, 4);
 								g.PopClip();
 							}
 						}
 					}
 				}
 				y += 16;
-				if (this.mode_ == 2 && TYPE_DEVELOPED_PARTS < this.frame_)
+				if (this.mode_ == 2 && 69 < this.frame_)
 				{
-					int blink = this.frame_ - TYPE_SALE_CAR;
+					int blink = this.frame_ - 56;
 					if (blink / 12 % 2 == 0)
 					{
 						this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_RIGHT] - 12), (float)(box[MyFormBase.WNDRET_BOTTOM] - 8), 5, 2);
@@ -902,40 +902,40 @@ namespace form
 			}
 			else if (this.type_ == TYPE_TUNE_PARTS)
 			{
-				int[] box = this.DrawWindow(g, 218, 134, "パーツの改良", 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
+				int[] box = this.DrawWindow(g, 218, 134, "パーツの改良", 8, 24, 21, 80, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				data.PartsData partsData = this.apdat_.partsData_[this.list1_[this.page_]];
 				this.apdat_.resCom_.DrawSeb(g, (float)box[MyFormBase.WNDRET_BOX_LEFT], (float)(y - 2), 8, partsData.GetTypeIcon());
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 20), (float)y, 34, partsData.rank_);
 				g.DrawString(partsData.GetName(), (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 38), (float)y);
 				g.DrawString("研究ﾃﾞｰﾀ", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				y = box[MyFormBase.WNDRET_BOX_TOP] + 13;
 				int lineLeft = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int gaugeLeft = box[MyFormBase.WNDRET_BOX_LEFT] + TYPE_OFFERLIST;
+				int gaugeLeft = box[MyFormBase.WNDRET_BOX_LEFT] + 60;
 				int gaugeRight = box[MyFormBase.WNDRET_BOX_RIGHT] - 40;
 				int lineRight = box[MyFormBase.WNDRET_BOX_RIGHT] - 10;
 				int rowY = y;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("性能", (float)(lineLeft + (gaugeLeft - lineLeft) / 2 + 1), (float)rowY, 2);
 				if (partsData != null)
 				{
 					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, partsData.tuneCount_, partsData.tuneMax_, false);
 				}
 				int tuneResearch = partsData.GetTuneResearch();
-				g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				if (tuneResearch == -1)
 				{
-					this.apdat_.resCom_.DrawSeb(g, (float)(lineRight - 5 - 23), (float)(rowY + 2), TYPE_MEMBER);
+					this.apdat_.resCom_.DrawSeb(g, (float)(lineRight - 5 - 23), (float)(rowY + 2), 58);
 				}
 				else
 				{
-					int numImage = TYPE_MACINE_MENU;
+					int numImage = 44;
 					if (tuneResearch > 0 && this.apdat_.save_.ints[22] < tuneResearch)
 					{
-						numImage = TYPE_ENTRY_MENU;
+						numImage = 63;
 					}
 					this.apdat_.DrawNumImage(g, numImage, (long)tuneResearch, lineRight - 5, rowY, 0, 4);
 				}
@@ -950,7 +950,7 @@ namespace form
 				g.DrawLine((float)gaugeRight, (float)(y - 3), (float)gaugeRight, (float)(y + 16 - 3), 1f);
 				g.DrawLine((float)lineRight, (float)(y - 3), (float)lineRight, (float)(y + 16 - 3), 1f);
 				y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 20 - 17;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (partsData != null)
 				{
 					int[] performance = partsData.GetPerformance(true);
@@ -1000,7 +1000,7 @@ namespace form
 						}
 						string paramName = data.PartsData.PERNAMES[param];
 						int value = performance[param];
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						Font font = g.GetFont(null);
 						int size = font.GetSize();
 						int offsetY = 0;
@@ -1020,12 +1020,12 @@ namespace form
 							evenlyDivisionArea[1] = evenlyDivisionArea[0] + width;
 						}
 						Lib.SetFontSize(g, font, size);
-						g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						if (value != 0)
 						{
 							if (value > 0)
 							{
-								g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+								g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							}
 							else
 							{
@@ -1036,7 +1036,7 @@ namespace form
 					}
 					if (StringEx.Length(partsData.explain_) > 0 && vector.Size() <= 3)
 					{
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString2(partsData.explain_, 120f, (float)(y + 17), 2);
 					}
 				}
@@ -1048,35 +1048,35 @@ namespace form
 				}
 				else if (partsData.tuneCount_ < partsData.tuneMax_)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					this.DrawCommand(g, "改良スタート", 120, y, 2, true, 10, true, AppData.GetTouchCommandClick());
 				}
 				else if (partsData.tuneMax_ <= 0)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("このパーツは改良出来ません", 120f, (float)y, 2);
 				}
 				else
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("このパーツは最大まで改良済み", 120f, (float)y, 2);
 				}
 			}
 			else if (this.type_ == TYPE_TUNE_MACHINE)
 			{
-				int[] box = this.DrawWindow(g, 218, 186, "車種の改良", 8, 24, 21, TYPE_TAKEWINDOW, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
+				int[] box = this.DrawWindow(g, 218, 186, "車種の改良", 8, 24, 21, 80, MyFormBase.WNDFLAG_BOX, this.page_, this.list1_.Length);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				data.CarData carData = this.apdat_.carData_[this.list1_[this.page_]];
 				this.apdat_.resCom_.DrawSeb(g, (float)box[MyFormBase.WNDRET_BOX_LEFT], (float)(y - 2), 8, 31);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				this.apdat_.resCom_.DrawSeb(g, (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 20), (float)y, 34, carData.rank_);
 				g.DrawString(carData.GetName(), (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 38), (float)y);
 				g.DrawString("研究ﾃﾞｰﾀ", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 				y = box[MyFormBase.WNDRET_BOX_TOP] + 13;
 				int lineLeft = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int gaugeLeft = box[MyFormBase.WNDRET_BOX_LEFT] + TYPE_OFFERLIST;
+				int gaugeLeft = box[MyFormBase.WNDRET_BOX_LEFT] + 60;
 				int gaugeRight = box[MyFormBase.WNDRET_BOX_RIGHT] - 40;
 				int lineRight = box[MyFormBase.WNDRET_BOX_RIGHT] - 10;
 				for (int n = 0; n < 4; n++)
@@ -1089,21 +1089,21 @@ namespace form
 						g.FillRect((float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)(rowY - 3), 51f, 16f);
 					}
 					surface.GameView.AddTouch(g, 3, box[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY - 3, box[MyFormBase.WNDRET_BOX_RIGHT] - 20, 16, KEYBIT_UP | n);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(data.CarData.STATUSNAME2[status], (float)(lineLeft + (gaugeLeft - lineLeft) / 2 + 1), (float)rowY, 2);
 					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, carData.tuneCount_[n], carData.tuneMax_, n == this.select_);
 					int tuneResearch = carData.GetTuneResearch(n);
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					if (tuneResearch == -1)
 					{
-						this.apdat_.resCom_.DrawSeb(g, (float)(lineRight - 5 - 23), (float)(rowY + 2), TYPE_MEMBER);
+						this.apdat_.resCom_.DrawSeb(g, (float)(lineRight - 5 - 23), (float)(rowY + 2), 58);
 					}
 					else
 					{
-						int numImage = TYPE_MACINE_MENU;
+						int numImage = 44;
 						if (tuneResearch > 0 && this.apdat_.save_.ints[22] < tuneResearch)
 						{
-							numImage = TYPE_ENTRY_MENU;
+							numImage = 63;
 						}
 						this.apdat_.DrawNumImage(g, numImage, (long)tuneResearch, lineRight - 5, rowY, 0, 4);
 					}
@@ -1114,25 +1114,25 @@ namespace form
 					int lineY = y + 16 * k - 3;
 					g.DrawLine((float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)lineY, (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)lineY, 1f);
 				}
-				g.DrawLine((float)lineLeft, (float)(y - 3), (float)lineLeft, (float)(y + TYPE_REPORT - 3), 1f);
-				g.DrawLine((float)gaugeLeft, (float)(y - 3), (float)gaugeLeft, (float)(y + TYPE_REPORT - 3), 1f);
-				g.DrawLine((float)gaugeRight, (float)(y - 3), (float)gaugeRight, (float)(y + TYPE_REPORT - 3), 1f);
-				g.DrawLine((float)lineRight, (float)(y - 3), (float)lineRight, (float)(y + TYPE_REPORT - 3), 1f);
+				g.DrawLine((float)lineLeft, (float)(y - 3), (float)lineLeft, (float)(y + 64 - 3), 1f);
+				g.DrawLine((float)gaugeLeft, (float)(y - 3), (float)gaugeLeft, (float)(y + 64 - 3), 1f);
+				g.DrawLine((float)gaugeRight, (float)(y - 3), (float)gaugeRight, (float)(y + 64 - 3), 1f);
+				g.DrawLine((float)lineRight, (float)(y - 3), (float)lineRight, (float)(y + 64 - 3), 1f);
 				this.apdat_.resCom_.seb[1].Draw(g, (float)(lineLeft - 6), (float)(y + 16 * this.select_ + 6), this.apdat_.resCom_.img, -1);
 				y = box[MyFormBase.WNDRET_BOX_BOTTOM] - 22 - 17;
 				for (int m = 0; m < 4; m++)
 				{
-					int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(box[MyFormBase.WNDRET_BOX_LEFT] + TYPE_OFFERLIST, box[MyFormBase.WNDRET_BOX_RIGHT] - 10, 10, m % 2, 2);
+					int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(box[MyFormBase.WNDRET_BOX_LEFT] + 60, box[MyFormBase.WNDRET_BOX_RIGHT] - 10, 10, m % 2, 2);
 					int rowY = y + m / 2 * 17;
 					int status = data.CarData.TUNESTATUS[m];
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(data.CarData.STATUSNAME2[status], (float)evenlyDivisionArea[0], (float)rowY);
 					int offsetX = 0;
 					if (MyFormBase.En())
 					{
 						offsetX = 8;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(JString.ValueOf(carData.status_[status]), (float)(evenlyDivisionArea[1] - 12 + offsetX), (float)rowY, 4);
 					if (m == this.select_)
 					{
@@ -1148,17 +1148,17 @@ namespace form
 				}
 				else if (carData.tuneCount_[this.select_] < carData.tuneMax_)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString("タッチで改良を始めます", 120f, (float)y, 2);
 				}
 				else if (carData.tuneMax_ == 0)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(MENU_RETIRE, MENU_RETIRE, MENU_RETIRE));
+					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString("この車種は改良出来ません", 120f, (float)y, 2);
 				}
 				else
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(MyFormBase.LT("<0>は最大まで改良済み", MyFormBase.LT(data.CarData.STATUSNAME2[data.CarData.TUNESTATUS[this.select_]])), 120f, (float)y, 2);
 				}
 			}

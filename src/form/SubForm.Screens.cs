@@ -17,27 +17,6 @@ namespace form
 	 */
 	public partial class SubForm : MyFormBase
 	{
-		// SubForm.UpdateMembersAndGroups.csでの画面の呼び名
-		public const int TYPE_SENTO = TYPE_TRAINING;
-		public const int TYPE_RESEARCH = TYPE_LABORATORY;
-		public const int TYPE_PARTS_LIST = TYPE_PARTS_CHANGE;
-		public const int TYPE_TEAM_LIST = TYPE_TUNE_PARTS_LIST;
-		public const int TYPE_TEAM_CLEAR = TYPE_TUNE_PARTS;
-		public const int TYPE_TEAM_ONLY = TYPE_TUNE_MACHINE_LIST;
-		public const int TYPE_TEAM_CLEAR_ONLY = TYPE_TUNE_MACHINE;
-		public const int TYPE_SPONSOR = TYPE_SPONSOR_SPACE;
-		public const int TYPE_SPONSORLIST = TYPE_SPONSOR_CONTRACT;
-		public const int TYPE_SPONSORBREAK = TYPE_SPONSOR_INFO;
-		public const int TYPE_ENTRYDATA = TYPE_RANK;
-		public const int TYPE_GOALBONUS = TYPE_CIRCUIT_INFO;
-
-		// 車のパーツ情報 (Car.parts_[i])
-		public const int CARPARTS_ID = Car.PARTS_ID;
-		public const int CARPARTS_TUNECOUNT = Car.PARTS_TUNE;
-		public const int CARPARTS_LEVEL = Car.PARTS_LEVEL;
-		public const int CARPARTS_TEMPQUALITY = Car.PARTS_RATIO;
-		public const int CARPARTS_BAD = Car.PARTS_COMPLETE;
-
 		// メンバー一覧の「新規候補」(-1 ドライバー, -2 メカニック)と見出し(-10以下)
 		public const int COLLECTION_DRIVER_NEW = 1;
 		public const int COLLECTION_MECHANIC_NEW = 2;

@@ -187,7 +187,7 @@ namespace form
 					data.Character chara = apdat_.characters_ [list1_ [page_]];
 			
 					if (chara.Check (data.Character.FLAG_TYPE_DRIVER)) {
-						SubForm sub = new SubForm (TYPE_SENTO);
+						SubForm sub = new SubForm (TYPE_TRAINING);
 						sub.value1_ = chara.GetGroup ();
 						Push (sub);
 						return Pop ();
@@ -373,7 +373,7 @@ namespace form
 					dialog_ = MakeDialog (LT ("<0>を\n紹介してもらいます", spn.name_), BUTTONSTR_HAI_IIE);
 					return Push (dialog_);
 				}
-			} else if (type_ == TYPE_SPONSORLIST) {//商談から
+			} else if (type_ == TYPE_SPONSOR_CONTRACT) {//商談から
 				if (null != dialog_) {
 					if (dialog_.result_ == 0) {
 						data.SponsorData spn = apdat_.sponsorData_ [list1_ [page_]];
@@ -414,7 +414,7 @@ namespace form
 					}
 					return Pop ();
 				}
-			} else if (type_ == TYPE_SPONSOR) {//ｽﾎﾟﾝｻｰから
+			} else if (type_ == TYPE_SPONSOR_SPACE) {//ｽﾎﾟﾝｻｰから
 				if (canvas_.CheckKeyRepeat (canvas.BUTTONSTATE_LEFT)) {
 					select_ = (select_ - 1 + 2) % 2;
 				} else if (canvas_.CheckKeyRepeat (canvas.BUTTONSTATE_RIGHT)) {
@@ -435,7 +435,7 @@ namespace form
 							return true;
 						} else {
 							apdat_.ExecEvent (116, "" + vx.Size ());
-							dialog_ = new SubForm (TYPE_SPONSORLIST);
+							dialog_ = new SubForm (TYPE_SPONSOR_CONTRACT);
 							dialog_.list1_ = apdat_.IntegerVectorToIntAry (vx);
 							return Push (dialog_);
 						}
@@ -443,7 +443,7 @@ namespace form
 						if (apdat_.sponsors_.Size () == 0) {
 							return Push (MakeDialog ("契約しているｽﾎﾟﾝｻｰ\nが一社もありません"));
 						} else {
-							dialog_ = new SubForm (TYPE_SPONSORBREAK);
+							dialog_ = new SubForm (TYPE_SPONSOR_INFO);
 							dialog_.list1_ = apdat_.IntegerVectorToIntAry (apdat_.sponsors_);
 							return Push (dialog_);
 						}
@@ -466,7 +466,7 @@ namespace form
 							value1_ = dialog_.result_;
 							select_++;
 						}
-					} else if (dialog_.type_ == TYPE_PARTS_LIST) {
+					} else if (dialog_.type_ == TYPE_PARTS_CHANGE) {
 						if (dialog_.result_ != -CANCELCODE_PRESSEDBUTTON) {
 							qlist1_ [select_] [0] = dialog_.result_;
 							if (qlist1_ [select_] [0] != -1 && !apdat_.CheckAlreadyEvent (229)) {
@@ -484,10 +484,10 @@ namespace form
 									continue;
 								}
 								data.PartsData pa = apdat_.partsData_ [qlist1_ [i] [0]];
-								car.parts_ [i] [CARPARTS_ID] = pa.id_;
-								car.parts_ [i] [CARPARTS_LEVEL] = pa.level_;
-								car.parts_ [i] [CARPARTS_TUNECOUNT] = pa.tuneCount_;
-								car.parts_ [i] [CARPARTS_TEMPQUALITY] = 0;
+								car.parts_ [i] [game.Car.PARTS_ID] = pa.id_;
+								car.parts_ [i] [game.Car.PARTS_LEVEL] = pa.level_;
+								car.parts_ [i] [game.Car.PARTS_TUNE] = pa.tuneCount_;
+								car.parts_ [i] [game.Car.PARTS_RATIO] = 0;
 								pc++;
 								cost += pa.cost_;
 							}
@@ -504,11 +504,11 @@ namespace form
 						}
 						if (dialog_.dialogId_ == 101) {
 							game.Car car = apdat_.garage_ [arg1_];
-							car.parts_ [select_] [CARPARTS_ID] = -1;
-							car.parts_ [select_] [CARPARTS_LEVEL] = 0;
-							car.parts_ [select_] [CARPARTS_TUNECOUNT] = 0;
-							car.parts_ [select_] [CARPARTS_TEMPQUALITY] = 0;
-							car.parts_ [select_] [CARPARTS_BAD] = 0;
+							car.parts_ [select_] [game.Car.PARTS_ID] = -1;
+							car.parts_ [select_] [game.Car.PARTS_LEVEL] = 0;
+							car.parts_ [select_] [game.Car.PARTS_TUNE] = 0;
+							car.parts_ [select_] [game.Car.PARTS_RATIO] = 0;
+							car.parts_ [select_] [game.Car.PARTS_COMPLETE] = 0;
 							qlist1_ [select_] [0] = -1;
 							qlist1_ [select_] [1] = 1;
 							
@@ -535,7 +535,7 @@ namespace form
 						if (select_ < qlist1_.Length) {
 							if (qlist1_ [select_] [1] == SELSTATE_ON) {//組み込み済み
 								int[] par = car.parts_ [select_];
-								data.PartsData pa = apdat_.partsData_ [par [CARPARTS_ID]];
+								data.PartsData pa = apdat_.partsData_ [par [game.Car.PARTS_ID]];
 								
 								dialog_ = MakeDialog (LT ("<co=3c64c8><0></co>を\nマシンから取り外します", pa.name_), BUTTONSTR_HAI_IIE);
 								dialog_.dialogId_ = 101;
@@ -573,7 +573,7 @@ namespace form
 								return Push (MakeDialog ("組み込み可能な\nﾊﾟｰﾂがありません"));
 							} else {
 								list4_ = null;
-								dialog_ = new SubForm (TYPE_PARTS_LIST);
+								dialog_ = new SubForm (TYPE_PARTS_CHANGE);
 								dialog_.list1_ = apdat_.IntegerVectorToIntAry (lst);
 								dialog_.arg1_ = qlist1_ [select_] [0];
 								return Push (dialog_);
@@ -611,7 +611,7 @@ namespace form
 							if (qlist1_ [select_] [1] == SELSTATE_ON) {//組み込み済み
 								//除外→取り外し
 								int[] par = car.parts_ [select_];
-								data.PartsData pa = apdat_.partsData_ [par [CARPARTS_ID]];
+								data.PartsData pa = apdat_.partsData_ [par [game.Car.PARTS_ID]];
 								
 								dialog_ = MakeDialog (LT ("<co=3c64c8><0></co>を\nマシンから取り外します", pa.name_), BUTTONSTR_HAI_IIE);
 								dialog_.dialogId_ = 101;
@@ -624,7 +624,7 @@ namespace form
 						return Pop ();
 					}
 				}
-			} else if (type_ == TYPE_SPONSORBREAK) {//ｽﾎﾟﾝｻｰから
+			} else if (type_ == TYPE_SPONSOR_INFO) {//ｽﾎﾟﾝｻｰから
 				if (null != dialog_) {
 					if (dialog_.result_ == 0) {
 						data.SponsorData spn = apdat_.sponsorData_ [list1_ [page_]];
@@ -647,7 +647,7 @@ namespace form
 				} else if (apdat_.IsPushSoftLabel (SceneData.BUTTONSTATE_L1)) {
 					return Pop ();
 				}
-			} else if (type_ == TYPE_GOALBONUS) {
+			} else if (type_ == TYPE_CIRCUIT_INFO) {
 				if (canvas_.CheckKeyRepeat (canvas.BUTTONSTATE_UP)) {
 					page_ = (page_ - 1 + list1_.Length) % list1_.Length;
 				} else if (canvas_.CheckKeyRepeat (canvas.BUTTONSTATE_DOWN)) {
@@ -656,7 +656,7 @@ namespace form
 				if (canvas_.CheckKeyPulse (canvas.BUTTONSTATE_CIRCLE) || apdat_.IsPushSoftLabel (SceneData.BUTTONSTATE_L1)) {
 					return Pop ();
 				}
-			} else if (type_ == TYPE_ENTRYDATA) {
+			} else if (type_ == TYPE_RANK) {
 				data.EntryData entr = apdat_.entryData_ [apdat_.save_.ints [SceneData.INT_TODAYENTRYDATA]];
 				
 				if (canvas_.CheckKeyRepeat (canvas.BUTTONSTATE_UP)) {
@@ -670,7 +670,7 @@ namespace form
 				} else if (apdat_.IsPushSoftLabel (SceneData.BUTTONSTATE_L1)) {
 					return Pop ();
 				}
-			} else if (type_ == TYPE_RESEARCH) {
+			} else if (type_ == TYPE_LABORATORY) {
 				if (null != dialog_) {
 					if (dialog_.result_ != -1) {
 						int gindx = dialog_.result_;
@@ -723,7 +723,7 @@ namespace form
 					}
 					return Pop ();
 				}
-			} else if (type_ == TYPE_PARTS_LIST) {
+			} else if (type_ == TYPE_PARTS_CHANGE) {
 				list3_ [page_] = ScrollControl (qlist1_ [page_].Length, 5, list3_ [page_]);
 		
 				int oldp = page_;
@@ -744,7 +744,7 @@ namespace form
 					result_ = -CANCELCODE_PRESSEDBUTTON;
 					return Pop ();
 				}
-			} else if (type_ == TYPE_TEAM_LIST) {
+			} else if (type_ == TYPE_TUNE_PARTS_LIST) {
 				if (null != dialog_) {
 					if (dialog_.result_ == -1) {
 						result_ = 0;
@@ -776,7 +776,7 @@ namespace form
 				}
 				if (canvas_.CheckKeyPulse (canvas.BUTTONSTATE_CIRCLE)) {
 					if (qlist1_ [page_].Length > 0) {
-						dialog_ = new SubForm (TYPE_TEAM_CLEAR);
+						dialog_ = new SubForm (TYPE_TUNE_PARTS);
 						dialog_.list1_ = qlist1_ [page_];
 						dialog_.page_ = list3_ [page_];
 						dialog_.value1_ = value1_;
@@ -786,7 +786,7 @@ namespace form
 					result_ = -CANCELCODE_PRESSEDBUTTON;
 					return Pop ();
 				}
-			} else if (type_ == TYPE_TEAM_ONLY) {
+			} else if (type_ == TYPE_TUNE_MACHINE_LIST) {
 				if (null != dialog_) {
 					if (dialog_.result_ == -1) {
 						result_ = 0;
@@ -801,7 +801,7 @@ namespace form
 		
 				if (canvas_.CheckKeyPulse (canvas.BUTTONSTATE_CIRCLE)) {
 					if (list1_.Length > 0) {
-						dialog_ = new SubForm (TYPE_TEAM_CLEAR_ONLY);
+						dialog_ = new SubForm (TYPE_TUNE_MACHINE);
 						dialog_.list1_ = list1_;
 						dialog_.page_ = select_;
 						dialog_.value1_ = value1_;
@@ -811,7 +811,7 @@ namespace form
 					result_ = -CANCELCODE_PRESSEDBUTTON;
 					return Pop ();
 				}
-			} else if (type_ == TYPE_TEAM_CLEAR) {
+			} else if (type_ == TYPE_TUNE_PARTS) {
 				if (null != dialog_) {
 					if (dialog_.result_ != -1) {
 						game.Group group = apdat_.groups_ [dialog_.result_];
@@ -865,7 +865,7 @@ namespace form
 					result_ = list1_ [page_];
 					return Pop ();
 				}
-			} else if (type_ == TYPE_TEAM_CLEAR_ONLY) {
+			} else if (type_ == TYPE_TUNE_MACHINE) {
 				if (null != dialog_) {
 					if (dialog_.result_ != -1) {
 						game.Group group = apdat_.groups_ [dialog_.result_];

@@ -181,23 +181,23 @@ namespace data
             StreamUtil.WriteInt(os, this.exp_);
         }
 
-        public void Deserialize(InputStream var_is)
+        public void Deserialize(InputStream iss)
         {
-            this.state_ = StreamUtil.ReadShort(var_is);
-            this.new_ = StreamUtil.ReadBoolean(var_is);
-            this.level_ = StreamUtil.ReadByte(var_is);
-            this.tuneCount_ = StreamUtil.ReadByte(var_is);
-            this.highRecord_ = StreamUtil.ReadShort(var_is);
+            this.state_ = StreamUtil.ReadShort(iss);
+            this.new_ = StreamUtil.ReadBoolean(iss);
+            this.level_ = StreamUtil.ReadByte(iss);
+            this.tuneCount_ = StreamUtil.ReadByte(iss);
+            this.highRecord_ = StreamUtil.ReadShort(iss);
             for (int i = 0; i < this.tuneBonus_.Length; i++)
             {
                 for (int j = 0; j < this.tuneBonus_[i].Length; j++)
                 {
-                    this.tuneBonus_[i][j] = StreamUtil.ReadShort(var_is);
+                    this.tuneBonus_[i][j] = StreamUtil.ReadShort(iss);
                 }
             }
             if (apdat_.save_.ints[PERID_OFFROAD] >= 1)
             {
-                this.exp_ = StreamUtil.ReadInt(var_is);
+                this.exp_ = StreamUtil.ReadInt(iss);
             }
         }
         public bool CheckType(int bits)
@@ -271,9 +271,9 @@ namespace data
             return GetPerformance(bonus, this.level_, this.tuneCount_);
         }
 
-        public void GetPerformance(bool bonus, int[] var_out)
+        public void GetPerformance(bool bonus, int[] performance)
         {
-            GetPerformance(bonus, this.level_, this.tuneCount_, var_out);
+            GetPerformance(bonus, this.level_, this.tuneCount_, performance);
         }
 
         public int[] GetPerformance(bool bonus, int level, int tuneCount)
@@ -286,13 +286,13 @@ namespace data
             return performance_tmp;
         }
 
-        public void GetPerformance(bool bonus, int level, int tuneCount, int[] var_out)
+        public void GetPerformance(bool bonus, int level, int tuneCount, int[] performance)
         {
-            for (int i = 0; i < var_out.Length; i++)
+            for (int i = 0; i < performance.Length; i++)
             {
-                var_out[i] = 0;
+                performance[i] = 0;
             }
-            AddPerformance(bonus, level, tuneCount, var_out);
+            AddPerformance(bonus, level, tuneCount, performance);
         }
 
         private void AddPerformance(bool bonus, int level, int tuneCount, int[] performance)

@@ -97,12 +97,12 @@ namespace data
             }
         }
 
-        public void Deserialize(InputStream var_is)
+        public void Deserialize(InputStream iss)
         {
-            this.tecLevel_ = StreamUtil.ReadInt(var_is);
-            this.tecPoint_ = StreamUtil.ReadInt(var_is);
-            this.state_ = StreamUtil.ReadByte(var_is);
-            this.new_ = StreamUtil.ReadBoolean(var_is);
+            this.tecLevel_ = StreamUtil.ReadInt(iss);
+            this.tecPoint_ = StreamUtil.ReadInt(iss);
+            this.state_ = StreamUtil.ReadByte(iss);
+            this.new_ = StreamUtil.ReadBoolean(iss);
         }
 
         public void Serialize(OutputStream os)

@@ -148,19 +148,19 @@ namespace data
             StreamUtil.WriteInt(os, this.feeUpGauge_);
         }
 
-        public void Deserialize(InputStream var_is)
+        public void Deserialize(InputStream iss)
         {
-            this.state_ = StreamUtil.ReadShort(var_is);
-            this.new_ = StreamUtil.ReadBoolean(var_is);
-            this.month_ = StreamUtil.ReadInt(var_is);
-            this.attention_ = StreamUtil.ReadInt(var_is);
-            this.bonusGet_ = StreamUtil.ReadBoolean(var_is);
-            this.disableWeeks_ = StreamUtil.ReadShort(var_is);
-            this.fee_ = StreamUtil.ReadInt(var_is);
-            this.satisfaction_ = StreamUtil.ReadInt(var_is);
-            this.feeUpCount_ = StreamUtil.ReadInt(var_is);
-            this.feeUpCountMax_ = StreamUtil.ReadInt(var_is);
-            this.feeUpGauge_ = StreamUtil.ReadInt(var_is);
+            this.state_ = StreamUtil.ReadShort(iss);
+            this.new_ = StreamUtil.ReadBoolean(iss);
+            this.month_ = StreamUtil.ReadInt(iss);
+            this.attention_ = StreamUtil.ReadInt(iss);
+            this.bonusGet_ = StreamUtil.ReadBoolean(iss);
+            this.disableWeeks_ = StreamUtil.ReadShort(iss);
+            this.fee_ = StreamUtil.ReadInt(iss);
+            this.satisfaction_ = StreamUtil.ReadInt(iss);
+            this.feeUpCount_ = StreamUtil.ReadInt(iss);
+            this.feeUpCountMax_ = StreamUtil.ReadInt(iss);
+            this.feeUpGauge_ = StreamUtil.ReadInt(iss);
         }
 
         public string GetBusinessName()

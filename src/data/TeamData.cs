@@ -82,21 +82,21 @@ namespace data
             StreamUtil.WriteBoolean(os, this.new_);
         }
 
-        public void Deserialize(InputStream var_is)
+        public void Deserialize(InputStream iss)
         {
             if (this.id_ == 0) //わたしのチーム
             {
-                this.name_ = StreamUtil.ReadString(var_is);
+                this.name_ = StreamUtil.ReadString(iss);
                 if (MonkeyForBanhao.USEBANHAO)
                 {
                     MonkeyForBanhao.TeamNameList.Add(name_);
                     this.name_ = MonkeyGaojiChange.GetChangeToStr(this.name_);
                 }
             }
-            this.color_ = StreamUtil.ReadInt(var_is);
-            this.victoryTotal_ = StreamUtil.ReadInt(var_is);
-            this.state_ = StreamUtil.ReadShort(var_is);
-            this.new_ = StreamUtil.ReadBoolean(var_is);
+            this.color_ = StreamUtil.ReadInt(iss);
+            this.victoryTotal_ = StreamUtil.ReadInt(iss);
+            this.state_ = StreamUtil.ReadShort(iss);
+            this.new_ = StreamUtil.ReadBoolean(iss);
         }
     }
 }

@@ -107,10 +107,10 @@ namespace data
             StreamUtil.WriteBoolean(os, this.new_);
         }
 
-        public void Deserialize(InputStream var_is)
+        public void Deserialize(InputStream iss)
         {
-            this.state_ = StreamUtil.ReadShort(var_is);
-            this.new_ = StreamUtil.ReadBoolean(var_is);
+            this.state_ = StreamUtil.ReadShort(iss);
+            this.new_ = StreamUtil.ReadBoolean(iss);
         }
 
         public override int GetTiming()

@@ -123,37 +123,37 @@ namespace game
             StreamUtil.WriteInt(os, color_);
         }
 
-        public void Deserialize(InputStream _is)
+        public void Deserialize(InputStream iss)
         {
-            id_ = StreamUtil.ReadInt(_is);
-            name_ = StreamUtil.ReadString(_is);
-            base_ = StreamUtil.ReadInt(_is);
-            drive_ = StreamUtil.ReadInt(_is);
-            developTime_ = StreamUtil.ReadInt(_is);
+            id_ = StreamUtil.ReadInt(iss);
+            name_ = StreamUtil.ReadString(iss);
+            base_ = StreamUtil.ReadInt(iss);
+            drive_ = StreamUtil.ReadInt(iss);
+            developTime_ = StreamUtil.ReadInt(iss);
 
-            int count = StreamUtil.ReadByte(_is);
+            int count = StreamUtil.ReadByte(iss);
             parts_ = JTool.MakeArray<int[][]>(count, PARTS_END);
             for (int j = 0; j < parts_.Length; ++j)
             {
                 for (int k = 0; k < parts_[j].Length; k++)
                 {
-                    parts_[j][k] = StreamUtil.ReadInt(_is);
+                    parts_[j][k] = StreamUtil.ReadInt(iss);
                 }
             }
 
-            count = StreamUtil.ReadByte(_is);
+            count = StreamUtil.ReadByte(iss);
             status_ = new int[count];
             statusRatio_ = new int[count];
             for (int j = 0; j < status_.Length; ++j)
             {
-                status_[j] = StreamUtil.ReadInt(_is);
-                statusRatio_[j] = StreamUtil.ReadInt(_is);
+                status_[j] = StreamUtil.ReadInt(iss);
+                statusRatio_[j] = StreamUtil.ReadInt(iss);
             }
-            state_ = StreamUtil.ReadInt(_is);
-            analyzeData_ = StreamUtil.ReadInt(_is);
-            repair_ = StreamUtil.ReadInt(_is);
-            durability_ = StreamUtil.ReadInt(_is);
-            color_ = StreamUtil.ReadInt(_is);
+            state_ = StreamUtil.ReadInt(iss);
+            analyzeData_ = StreamUtil.ReadInt(iss);
+            repair_ = StreamUtil.ReadInt(iss);
+            durability_ = StreamUtil.ReadInt(iss);
+            color_ = StreamUtil.ReadInt(iss);
 
             if( Assets.Scripts.data.MonkeyForBanhao.USEBANHAO ){
                 Assets.Scripts.data.MonkeyForBanhao.GarageNameList.Add( name_ );

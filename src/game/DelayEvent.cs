@@ -63,18 +63,18 @@ namespace game
             }
         }
 
-        public void Deserialize(InputStream _is)
+        public void Deserialize(InputStream iss)
         {
-            delayId_ = StreamUtil.ReadInt(_is);
-            line_ = StreamUtil.ReadInt(_is);
-            wait_ = StreamUtil.ReadInt(_is);
-            hour_ = StreamUtil.ReadInt(_is);
-            rideChara_ = StreamUtil.ReadInt(_is);
-            args_ = StreamUtil.ReadString(_is);
-            argi_ = new int[StreamUtil.ReadInt(_is)];
+            delayId_ = StreamUtil.ReadInt(iss);
+            line_ = StreamUtil.ReadInt(iss);
+            wait_ = StreamUtil.ReadInt(iss);
+            hour_ = StreamUtil.ReadInt(iss);
+            rideChara_ = StreamUtil.ReadInt(iss);
+            args_ = StreamUtil.ReadString(iss);
+            argi_ = new int[StreamUtil.ReadInt(iss)];
             for (int i = 0; i < argi_.Length; ++i)
             {
-                argi_[i] = StreamUtil.ReadInt(_is);
+                argi_[i] = StreamUtil.ReadInt(iss);
             }
         }
     }

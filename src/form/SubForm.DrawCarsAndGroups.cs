@@ -16,11 +16,11 @@ namespace form {
 	public partial class SubForm : MyFormBase {
 		private void _draw3(Graphics g)
 		{
-			if (type_ == 31 || this.type_ == TYPE_TAKECARS)
+			if (type_ == TYPE_CREATE_CAR || this.type_ == TYPE_TAKECARS)
 			{
 				CarData carData_ = null;
 				DriveData driveData_ = null;
-				if (this.type_ == 31)
+				if (this.type_ == TYPE_CREATE_CAR)
 				{
 					carData_ = apdat_.carData_[list1_[list3_[0]]];
 					driveData_ = apdat_.driveData_[list2_[list3_[1]]];
@@ -98,7 +98,7 @@ namespace form {
 				y = box[WNDRET_BOX_TOP] + 4;
 				if (step == 0)
 				{
-					if (this.type_ == 31)
+					if (this.type_ == TYPE_CREATE_CAR)
 					{
 						apdat_.DrawCar(g, left + (columnWidth - 10) / 2, y + 32, carData_, 3, apdat_.teamData_[0].color_, -1, loopCounter_);
 					}
@@ -236,7 +236,7 @@ namespace form {
 				g.DrawString("開発費", (float)(x + 10), (float)y);
 				int cost = carData_.GetStatus(driveId, 14);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				if (this.type_ == 31 && apdat_.save_.lngs[0] < (long)cost)
+				if (this.type_ == TYPE_CREATE_CAR && apdat_.save_.lngs[0] < (long)cost)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 				}
@@ -252,10 +252,10 @@ namespace form {
 					DrawCommand(g, "次へ進む", 120, y, 2, true, 10, true, AppData.GetTouchCommandClick());
 				}
 			}
-			else if (type_ == 32 || this.type_ == TYPE_TAKEPARTS)
+			else if (type_ == TYPE_PARTS_CHANGE || this.type_ == TYPE_TAKEPARTS)
 			{
 				string title = string.Empty;
-				if (this.type_ == 32)
+				if (this.type_ == TYPE_PARTS_CHANGE)
 				{
 					title = "パーツの設定";
 				}
@@ -298,7 +298,7 @@ namespace form {
 						parts = apdat_.partsData_[partsList[row]];
 					}
 					int rowX = left + 20;
-					if (this.type_ == 32)
+					if (this.type_ == TYPE_PARTS_CHANGE)
 					{
 						if (equipped != null && parts != null && parts.id_ == equipped.id_)
 						{
@@ -470,16 +470,16 @@ namespace form {
 					g.DrawString("タッチでパーツを装着します", 120f, (float)y, 2);
 				}
 			}
-			else if (type_ == 35 || this.type_ == 37)
+			else if (type_ == TYPE_TUNE_PARTS_LIST || this.type_ == TYPE_TUNE_MACHINE_LIST)
 			{
 				int flags = WNDFLAG_BOX;
 				string title = string.Empty;
-				if (this.type_ == 35)
+				if (this.type_ == TYPE_TUNE_PARTS_LIST)
 				{
 					title = "パーツの改良 " + (page_ + 1) + "/" + qlist1_.Length;
 					flags |= WNDFLAG_LEFT_ARW | WNDFLAG_RIGHT_ARW;
 				}
-				else if (this.type_ == 37)
+				else if (this.type_ == TYPE_TUNE_MACHINE_LIST)
 				{
 					title = "車種の改良";
 				}
@@ -487,12 +487,12 @@ namespace form {
 				int left = box[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				int[] items = list1_;
-				if (this.type_ == 35)
+				if (this.type_ == TYPE_TUNE_PARTS_LIST)
 				{
 					items = qlist1_[page_];
 					select_ = list3_[page_];
 				}
-				if (this.type_ == 35)
+				if (this.type_ == TYPE_TUNE_PARTS_LIST)
 				{
 					DrawScroll(g, box, items.Length, 6, 0, 1114112 | select_);
 				}
@@ -502,7 +502,7 @@ namespace form {
 				}
 				y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				if (this.type_ == 37)
+				if (this.type_ == TYPE_TUNE_MACHINE_LIST)
 				{
 					g.DrawString("車種の一覧", (float)(box[WNDRET_BOX_LEFT] + 5), (float)y);
 				}
@@ -542,7 +542,7 @@ namespace form {
 						g.SetColor(Graphics.GetColorOfRGB(255, 153, 0));
 						g.FillRect((float)(left - 1), (float)(y - 2), (float)(box[WNDRET_BOX_RIGHT] - 10 - left + 1), 16f);
 					}
-					if (this.type_ == 35)
+					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{
 						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, 1114112 | row, kairo.unity.surface.TouchOption.Create(16));
 					}
@@ -550,7 +550,7 @@ namespace form {
 					{
 						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, 131072 | row, kairo.unity.surface.TouchOption.Create(16));
 					}
-					if (this.type_ == 35)
+					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{
 						PartsData parts = apdat_.partsData_[items[row]];
 						apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, apdat_.partsTypeData_[parts.type_].icon_);
@@ -598,11 +598,11 @@ namespace form {
 				}
 				y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				if (this.type_ == 35)
+				if (this.type_ == TYPE_TUNE_PARTS_LIST)
 				{
 					g.DrawString("改良すると性能が向上します", 120f, (float)y, 2);
 				}
-				else if (this.type_ == 37)
+				else if (this.type_ == TYPE_TUNE_MACHINE_LIST)
 				{
 					g.DrawString("どの車種を改良しましょう", 120f, (float)y, 2);
 				}

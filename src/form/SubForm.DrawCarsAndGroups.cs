@@ -498,7 +498,7 @@ namespace form {
 				}
 				else
 				{
-					DrawScroll(g, box, items.Length, 6, 0, 131072);
+					DrawScroll(g, box, items.Length, 6, 0, TOUCH_MASK_USER);
 				}
 				y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
@@ -548,7 +548,7 @@ namespace form {
 					}
 					else
 					{
-						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, 131072 | row, kairo.unity.surface.TouchOption.Create(16));
+						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, TOUCH_MASK_USER | row, kairo.unity.surface.TouchOption.Create(16));
 					}
 					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{
@@ -672,7 +672,7 @@ namespace form {
 				int[] box = DrawWindow(g, 218, height, title, 8, 8, footer, TYPE_TAKEWINDOW, flags);
 				if (type_ == TYPE_GROUPINFO)
 				{
-					DrawScroll(g, box, 2, 1, 0, 131072);
+					DrawScroll(g, box, 2, 1, 0, TOUCH_MASK_USER);
 				}
 				int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
@@ -1032,7 +1032,7 @@ namespace form {
 				}
 				if (this.type_ == TYPE_GARAGE && car != null && car.state_ == 0)
 				{
-					DrawScroll(g, box, 2, 1, 0, scrollValue_, 131072);
+					DrawScroll(g, box, 2, 1, 0, scrollValue_, TOUCH_MASK_USER);
 				}
 				int scroll = scrollValue_;
 				if (car == null || car.state_ != 0)

@@ -52,7 +52,7 @@ namespace form
 				
 				if (type_ == TYPE_GROUPINFO)
 				{
-					DrawScroll(g, win, 2, 1, 0, 131072);
+					DrawScroll(g, win, 2, 1, 0, TOUCH_MASK_USER);
 				}
 				else
 				{
@@ -62,7 +62,7 @@ namespace form
 						count--;
 					}
 					
-					DrawScroll(g, win, count, maxc, 0, 131072);
+					DrawScroll(g, win, count, maxc, 0, TOUCH_MASK_USER);
 				}
 				
 				y = GetBoxHeaderY(win[WNDRET_BOX_TOP]);

@@ -316,7 +316,7 @@ namespace form {
 						g.SetColor(Graphics.GetColorOfRGB(255, 153, 0));
 						g.FillRect((float)rowX, (float)(y - 1), (float)(box[WNDRET_BOX_RIGHT] - 10 - rowX + 1), 14f);
 					}
-					GameView.AddTouch(g, 11, rowX, y - 1, box[WNDRET_BOX_RIGHT] - 10 - rowX + 1, 14, 1114112 | row, kairo.unity.surface.TouchOption.Create(16));
+					GameView.AddTouch(g, 11, rowX, y - 1, box[WNDRET_BOX_RIGHT] - 10 - rowX + 1, 14, 1114112 | row, TouchOption.Create(16));
 					if (parts == null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -544,11 +544,11 @@ namespace form {
 					}
 					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{
-						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, 1114112 | row, kairo.unity.surface.TouchOption.Create(16));
+						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, 1114112 | row, TouchOption.Create(16));
 					}
 					else
 					{
-						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, TOUCH_MASK_USER | row, kairo.unity.surface.TouchOption.Create(16));
+						GameView.AddTouch(g, 11, left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16, TOUCH_MASK_USER | row, TouchOption.Create(16));
 					}
 					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{

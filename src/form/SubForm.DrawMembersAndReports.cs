@@ -1037,8 +1037,8 @@ namespace form
 				
 				for (int i = 0; i < apdat_.sponsors_.Size(); ++i)
 				{
-					int sni = ((java.lang.JInteger)apdat_.sponsors_.ElementAt(i)).IntValue();
-					data.SponsorData sp = apdat_.sponsorData_[sni];
+					int sni = ((JInteger)apdat_.sponsors_.ElementAt(i)).IntValue();
+					SponsorData sp = apdat_.sponsorData_[sni];
 					
 					if(page_ == 1 || qlist1_[i][0] >= 0)
 					{
@@ -1167,7 +1167,7 @@ namespace form
 			}
 			else if (type_ == TYPE_PARTS_EQUIP)
 			{	//パーツの開発
-				game.Car car = apdat_.garage_[arg1_];
+				Car car = apdat_.garage_[arg1_];
 				
 				int[] win = DrawWindow(g, 218, 186, LT("<0> パーツ", car.name_), 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
 				
@@ -1223,7 +1223,7 @@ namespace form
 					}
 					else
 					{
-						data.PartsData d = apdat_.partsData_[qlist1_[i][0]];
+						PartsData d = apdat_.partsData_[qlist1_[i][0]];
 						apdat_.resCom_.DrawSeb(g, bx, y - 2, 8, d.GetTypeIcon());
 						
 						if (qlist1_[i][1] == 1)

@@ -7,7 +7,7 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		private void _draw5(kairo.unity.ui.Graphics g)
+		private void _draw5(Graphics g)
 		{
 			// 開発完了
 			if (type_ == TYPE_DEVELOPED_MACHINE || type_ == TYPE_DEVELOPED_PARTS) {
@@ -85,7 +85,7 @@ namespace form
 						if (select_ >= list1_.Length && list3_[0] < list3_[1]) {
 							seb = 4;
 						}
-						pbody_frame = frame_ + (main.AppData.BODY_PARAMS[seb][1] - 4);
+						pbody_frame = frame_ + (AppData.BODY_PARAMS[seb][1] - 4);
 						apdat_.DrawHuman(g, 120 + px[n], py, seb, apdat_.GetBodyFrame(seb, pbody_frame), chara, 0, -1, apdat_.teamData_[0].color_);
 					}
 				}
@@ -158,7 +158,7 @@ namespace form
 					}
 				}
 				else {
-					for (int j = -1; j < main.AppData.ClampMin(3, list4_.Length); j++, liney += 13) {
+					for (int j = -1; j < AppData.ClampMin(3, list4_.Length); j++, liney += 13) {
 						g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
 						if (j != -1) {
 							g.DrawRect(32, liney, 79, 16);
@@ -289,7 +289,7 @@ namespace form
 				int seb = 14;
 
 				if (frame_ < TYPE_REPORT) {
-					pbody_frame = 6 + frame_ / main.AppData.BODY_PARAMS[14][1] % 2;
+					pbody_frame = 6 + frame_ / AppData.BODY_PARAMS[14][1] % 2;
 				}
 				else if (frame_ > TYPE_REPORT) {
 					seb = 10;
@@ -317,7 +317,7 @@ namespace form
 				if (data_list != null) {
 					int yloop = 2;
 					if (base_partsdata != null) {
-						yloop = main.AppData.ClampMax(data_list.Length, 3);
+						yloop = AppData.ClampMax(data_list.Length, 3);
 						if (data_list.Length == 4) {
 							yloop = 2;
 						}
@@ -512,7 +512,7 @@ namespace form
 
 				liney = pcy + 14;
 
-				int mx = main.AppData.ClampMax((frame_ - TYPE_SPONSOR_INTRODUCTION) * 3, 32);
+				int mx = AppData.ClampMax((frame_ - TYPE_SPONSOR_INTRODUCTION) * 3, 32);
 				if (mx > 0) {
 					g.SetClip(0, liney, 240, mx);
 					TextLayout.Draw(g, LT("研究ﾃﾞｰﾀを<0>手に入れました", value1_), wnd1[WNDRET_BOX_LEFT] + 5, liney, wnd1[WNDRET_BOX_RIGHT] - wnd1[WNDRET_BOX_LEFT] - 10, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 2);
@@ -542,12 +542,12 @@ namespace form
 
 				liney = wnd1[WNDRET_BOX_BOTTOM] - 18 - 16;
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(main.AppData.TEAMCOLOR_NAME[list1_[page_]], 120, liney, 2);
+				g.DrawString(AppData.TEAMCOLOR_NAME[list1_[page_]], 120, liney, 2);
 				liney += 16;
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("費用", 115, liney, 4);
 
-				int cost = main.AppData.TEAMCOLOR_COST[list1_[page_]];
+				int cost = AppData.TEAMCOLOR_COST[list1_[page_]];
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				if (car.color_ == list1_[page_]) {
 					g.DrawString("----", 125, liney);

@@ -18,16 +18,16 @@ namespace form {
 		{
 			if (type_ == TYPE_CREATE_CAR || this.type_ == TYPE_TAKECARS)
 			{
-				CarData carData_ = null;
-				DriveData driveData_ = null;
+				CarData carData = null;
+				DriveData driveData = null;
 				if (this.type_ == TYPE_CREATE_CAR)
 				{
-					carData_ = apdat_.carData_[list1_[list3_[0]]];
-					driveData_ = apdat_.driveData_[list2_[list3_[1]]];
+					carData = apdat_.carData_[list1_[list3_[0]]];
+					driveData = apdat_.driveData_[list2_[list3_[1]]];
 				}
 				else if (this.type_ == TYPE_TAKECARS)
 				{
-					carData_ = apdat_.carData_[list1_[page_]];
+					carData = apdat_.carData_[list1_[page_]];
 				}
 				int step = mode_ / 2;
 				int[] items = null;
@@ -38,8 +38,8 @@ namespace form {
 				if (step == 0)
 				{
 					title = "車種の選択";
-					name = carData_.GetName();
-					explain = carData_.explain_;
+					name = carData.GetName();
+					explain = carData.explain_;
 					items = list1_;
 					if (this.type_ == TYPE_TAKECARS)
 					{
@@ -49,10 +49,10 @@ namespace form {
 				else if (step == 1)
 				{
 					title = "駆動方式の選択";
-					name = driveData_.name_;
-					explain = driveData_.explain_;
+					name = driveData.name_;
+					explain = driveData.explain_;
 					items = list2_;
-					driveId = driveData_.id_;
+					driveId = driveData.id_;
 				}
 				int flags = WNDFLAG_BOX;
 				if (items != null)
@@ -91,25 +91,25 @@ namespace form {
 					offsetX = -8;
 				}
 				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS + offsetX), (float)y, TYPE_DEVPARTS_GROUP);
-				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_DEVPARTS_GROUP + offsetX), (float)y, 35, carData_.level_);
+				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_DEVPARTS_GROUP + offsetX), (float)y, 35, carData.level_);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				g.DrawString("ﾗﾝｸ", (float)(box[WNDRET_BOX_RIGHT] - 17), (float)y, 4);
-				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - 13), (float)y, 34, carData_.rank_);
+				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - 13), (float)y, 34, carData.rank_);
 				y = box[WNDRET_BOX_TOP] + 4;
 				if (step == 0)
 				{
 					if (this.type_ == TYPE_CREATE_CAR)
 					{
-						apdat_.DrawCar(g, left + (columnWidth - 10) / 2, y + 32, carData_, 3, apdat_.teamData_[0].color_, -1, loopCounter_);
+						apdat_.DrawCar(g, left + (columnWidth - 10) / 2, y + 32, carData, 3, apdat_.teamData_[0].color_, -1, loopCounter_);
 					}
 					else
 					{
-						apdat_.DrawCar(g, left + (columnWidth - 10) / 2, y + 32, carData_, 3, arg1_, -1, loopCounter_);
+						apdat_.DrawCar(g, left + (columnWidth - 10) / 2, y + 32, carData, 3, arg1_, -1, loopCounter_);
 					}
 				}
 				else if (step == 1)
 				{
-					apdat_.resRoom_.DrawSeb(g, (float)(left + 8), (float)(y + 2), 18, driveData_.id_);
+					apdat_.resRoom_.DrawSeb(g, (float)(left + 8), (float)(y + 2), 18, driveData.id_);
 				}
 				int x = left + columnWidth + 10 - 5;
 				int lineY = y;
@@ -142,8 +142,8 @@ namespace form {
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					g.DrawString(CarData.STATUSNAME2[statusId], (float)(box[WNDRET_BOX_LEFT] + 10 + labelOffset), (float)lineY);
 					Lib.SetFontSize(g, g.GetFont(null), size);
-					int baseStatus = carData_.GetStatus(-1, statusId);
-					int newStatus = carData_.GetStatus(driveId, statusId);
+					int baseStatus = carData.GetStatus(-1, statusId);
+					int newStatus = carData.GetStatus(driveId, statusId);
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					if (baseStatus < newStatus)
 					{
@@ -187,8 +187,8 @@ namespace form {
 					int statusId = subStatus[j];
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					g.DrawString(CarData.STATUSNAME2[statusId], (float)area[0], (float)lineY);
-					int baseStatus = carData_.GetStatus(-1, statusId);
-					int newStatus = carData_.GetStatus(driveId, statusId);
+					int baseStatus = carData.GetStatus(-1, statusId);
+					int newStatus = carData.GetStatus(driveId, statusId);
 					if (step == 1)
 					{
 						if (baseStatus < newStatus)
@@ -234,7 +234,7 @@ namespace form {
 				y += 4;
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				g.DrawString("開発費", (float)(x + 10), (float)y);
-				int cost = carData_.GetStatus(driveId, 14);
+				int cost = carData.GetStatus(driveId, 14);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				if (this.type_ == TYPE_CREATE_CAR && apdat_.save_.lngs[0] < (long)cost)
 				{

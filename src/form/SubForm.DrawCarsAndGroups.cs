@@ -77,24 +77,24 @@ namespace form {
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				if (step == 0)
 				{
-					g.DrawString("車種", (float)(left - 5), (float)y);
+					g.DrawString("車種", left - 5, y);
 				}
 				else
 				{
-					g.DrawString("駆動", (float)(left - 5), (float)y);
+					g.DrawString("駆動", left - 5, y);
 				}
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(name, 100f, (float)y, 2);
+				g.DrawString(name, 100f, y, 2);
 				int offsetX = 0;
 				if (MyFormBase.En())
 				{
 					offsetX = -8;
 				}
-				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS + offsetX), (float)y, TYPE_DEVPARTS_GROUP);
-				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_DEVPARTS_GROUP + offsetX), (float)y, 35, carData.level_);
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS + offsetX, y, TYPE_DEVPARTS_GROUP);
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_DEVPARTS_GROUP + offsetX, y, 35, carData.level_);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				g.DrawString("ﾗﾝｸ", (float)(box[WNDRET_BOX_RIGHT] - 17), (float)y, 4);
-				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - 13), (float)y, 34, carData.rank_);
+				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - 17, y, 4);
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 13, y, 34, carData.rank_);
 				y = box[WNDRET_BOX_TOP] + 4;
 				if (step == 0)
 				{
@@ -109,16 +109,16 @@ namespace form {
 				}
 				else if (step == 1)
 				{
-					apdat_.resRoom_.DrawSeb(g, (float)(left + 8), (float)(y + 2), 18, driveData.id_);
+					apdat_.resRoom_.DrawSeb(g, left + 8, y + 2, 18, driveData.id_);
 				}
 				int x = left + columnWidth + 10 - 5;
 				int lineY = y;
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				TextLayout.Draw(g, explain, (float)x, (float)lineY, (float)(box[WNDRET_BOX_RIGHT] - 5 - x), 44f, Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200), 4, 0);
+				TextLayout.Draw(g, explain, x, lineY, box[WNDRET_BOX_RIGHT] - 5 - x, 44f, Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200), 4, 0);
 				y += TYPE_TALENT_MENU;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
-				g.DrawLine((float)(box[WNDRET_BOX_LEFT] + 2), (float)y, (float)(box[WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
-				g.DrawLine((float)(left + columnWidth), (float)(box[WNDRET_BOX_TOP] + 2), (float)(left + columnWidth), (float)(box[WNDRET_BOX_BOTTOM] - 3), 1f);
+				g.DrawLine(box[WNDRET_BOX_LEFT] + 2, y, box[WNDRET_BOX_RIGHT] - 3, y, 1f);
+				g.DrawLine(left + columnWidth, box[WNDRET_BOX_TOP] + 2, left + columnWidth, box[WNDRET_BOX_BOTTOM] - 3, 1f);
 				y += 5;
 				x = left + columnWidth;
 				int[] mainStatus = new int[4]
@@ -140,7 +140,7 @@ namespace form {
 						Lib.SetFontSize(g, g.GetFont(null), 10);
 					}
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-					g.DrawString(CarData.STATUSNAME2[statusId], (float)(box[WNDRET_BOX_LEFT] + 10 + labelOffset), (float)lineY);
+					g.DrawString(CarData.STATUSNAME2[statusId], box[WNDRET_BOX_LEFT] + 10 + labelOffset, lineY);
 					Lib.SetFontSize(g, g.GetFont(null), size);
 					int baseStatus = carData.GetStatus(-1, statusId);
 					int newStatus = carData.GetStatus(driveId, statusId);
@@ -153,14 +153,14 @@ namespace form {
 					{
 						g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
 					}
-					g.DrawString(JString.ValueOf(newStatus), (float)(x - 4), (float)lineY, 4);
+					g.DrawString(JString.ValueOf(newStatus), x - 4, lineY, 4);
 					if (baseStatus < newStatus)
 					{
-						apdat_.resCom_.DrawSeb(g, (float)(x - 3), (float)lineY, 24, 11);
+						apdat_.resCom_.DrawSeb(g, x - 3, lineY, 24, 11);
 					}
 					else if (baseStatus > newStatus)
 					{
-						apdat_.resCom_.DrawSeb(g, (float)(x - 3), (float)lineY, 25, 11);
+						apdat_.resCom_.DrawSeb(g, x - 3, lineY, 25, 11);
 					}
 				}
 				int[] subStatus = new int[6]
@@ -186,18 +186,18 @@ namespace form {
 					lineY = y + j % 3 * 17;
 					int statusId = subStatus[j];
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-					g.DrawString(CarData.STATUSNAME2[statusId], (float)area[0], (float)lineY);
+					g.DrawString(CarData.STATUSNAME2[statusId], area[0], lineY);
 					int baseStatus = carData.GetStatus(-1, statusId);
 					int newStatus = carData.GetStatus(driveId, statusId);
 					if (step == 1)
 					{
 						if (baseStatus < newStatus)
 						{
-							apdat_.resCom_.DrawSeb(g, (float)(area[1] - 10), (float)lineY, 24, 11);
+							apdat_.resCom_.DrawSeb(g, area[1] - 10, lineY, 24, 11);
 						}
 						else if (baseStatus > newStatus)
 						{
-							apdat_.resCom_.DrawSeb(g, (float)(area[1] - 10), (float)lineY, 25, 11);
+							apdat_.resCom_.DrawSeb(g, area[1] - 10, lineY, 25, 11);
 						}
 					}
 					else if (statusId == 4)
@@ -211,7 +211,7 @@ namespace form {
 						{
 							g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 						}
-						g.DrawString(JString.ValueOf(newStatus), (float)area[1], (float)lineY, 4);
+						g.DrawString(JString.ValueOf(newStatus), area[1], lineY, 4);
 					}
 					else
 					{
@@ -224,23 +224,23 @@ namespace form {
 						{
 							g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 						}
-						g.DrawString(AppData.RANKS[apdat_.GetCompatiRank(newStatus)], (float)area[1], (float)lineY, 4);
+						g.DrawString(AppData.RANKS[apdat_.GetCompatiRank(newStatus)], area[1], lineY, 4);
 					}
 				}
 				y += TYPE_RACE_GROUP;
 				y -= 2;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
-				g.DrawLine((float)x, (float)y, (float)(box[WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				g.DrawLine(x, y, box[WNDRET_BOX_RIGHT] - 3, y, 1f);
 				y += 4;
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				g.DrawString("開発費", (float)(x + 10), (float)y);
+				g.DrawString("開発費", x + 10, y);
 				int cost = carData.GetStatus(driveId, 14);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				if (this.type_ == TYPE_CREATE_CAR && apdat_.save_.lngs[0] < (long)cost)
+				if (this.type_ == TYPE_CREATE_CAR && apdat_.save_.lngs[0] < cost)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 				}
-				g.DrawString(YEN("万", cost), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				g.DrawString(YEN("万", cost), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 				y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				if (this.type_ == TYPE_TAKECARS)
@@ -279,12 +279,12 @@ namespace form {
 				if (list1_[page_] != -1)
 				{
 					PartsTypeData partsType = apdat_.partsTypeData_[list1_[page_]];
-					apdat_.resCom_.DrawSeb(g, (float)box[WNDRET_BOX_LEFT], (float)(y - 2), 8, partsType.icon_);
-					g.DrawString(partsType.name_, (float)(box[WNDRET_BOX_LEFT] + 20), (float)y);
+					apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_LEFT], y - 2, 8, partsType.icon_);
+					g.DrawString(partsType.name_, box[WNDRET_BOX_LEFT] + 20, y);
 				}
-				apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_MEMBER - 36), (float)y, TYPE_DEVPARTS_GROUP);
-				g.DrawString("ﾗﾝｸ", (float)(box[WNDRET_BOX_RIGHT] - TYPE_SCRAP + (MyFormBase.En() ? 8 : 0)), (float)y, 4);
-				g.DrawString("費用", (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_MEMBER - 36, y, TYPE_DEVPARTS_GROUP);
+				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - TYPE_SCRAP + (MyFormBase.En() ? 8 : 0), y, 4);
+				g.DrawString("費用", box[WNDRET_BOX_RIGHT] - 10, y, 4);
 				y = box[WNDRET_BOX_TOP] + 7;
 				for (int row = scrollValue_; row < scrollValue_ + 5; row++)
 				{
@@ -303,58 +303,58 @@ namespace form {
 						if (equipped != null && parts != null && parts.id_ == equipped.id_)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(200, 255, 255));
-							g.FillRect((float)rowX, (float)(y - 1), (float)(box[WNDRET_BOX_RIGHT] - 10 - rowX + 1), 14f);
+							g.FillRect(rowX, y - 1, box[WNDRET_BOX_RIGHT] - 10 - rowX + 1, 14f);
 						}
 						if (equipped != null && parts != null && parts.type_ == equipped.type_ && parts.CheckType(2))
 						{
 							g.SetColor(Graphics.GetColorOfRGB(200, 255, 200));
-							g.FillRect((float)rowX, (float)(y - 1), (float)(box[WNDRET_BOX_RIGHT] - 10 - rowX + 1), 14f);
+							g.FillRect(rowX, y - 1, box[WNDRET_BOX_RIGHT] - 10 - rowX + 1, 14f);
 						}
 					}
 					if (select_ == row)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(255, 153, 0));
-						g.FillRect((float)rowX, (float)(y - 1), (float)(box[WNDRET_BOX_RIGHT] - 10 - rowX + 1), 14f);
+						g.FillRect(rowX, y - 1, box[WNDRET_BOX_RIGHT] - 10 - rowX + 1, 14f);
 					}
 					GameView.AddTouch(g, 11, rowX, y - 1, box[WNDRET_BOX_RIGHT] - 10 - rowX + 1, 14, 1114112 | row, TouchOption.Create(16));
 					if (parts == null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString("パーツを外す", (float)(box[WNDRET_BOX_LEFT] + (box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT]) / 2), (float)y, 2);
+						g.DrawString("パーツを外す", box[WNDRET_BOX_LEFT] + (box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT]) / 2, y, 2);
 					}
 					else
 					{
-						apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, apdat_.partsTypeData_[parts.type_].icon_);
+						apdat_.resCom_.DrawSeb(g, left, y - 2, 8, apdat_.partsTypeData_[parts.type_].icon_);
 						if (parts.levelMax_ == 0)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString("－", (float)(box[WNDRET_BOX_RIGHT] - 90), (float)y);
+							g.DrawString("－", box[WNDRET_BOX_RIGHT] - 90, y);
 						}
 						else
 						{
-							apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - 90), (float)y, 35, parts.level_);
+							apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 90, y, 35, parts.level_);
 						}
-						apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_DEVELOPED_MACHINE), (float)y, 34, parts.rank_);
+						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_DEVELOPED_MACHINE, y, 34, parts.rank_);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(parts.GetName(), (float)(left + 25), (float)y);
+						g.DrawString(parts.GetName(), left + 25, y);
 						Font font = g.GetFont(null);
 						int size = font.GetSize();
 						if (MyFormBase.En())
 						{
 							Lib.SetFontSize(g, font, 10);
 						}
-						g.DrawString(YEN("万", parts.cost_), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString(YEN("万", parts.cost_), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 						Lib.SetFontSize(g, font, size);
 					}
 					if (select_ == row)
 					{
-						apdat_.resCom_.seb[1].Draw(g, (float)(left - 10), (float)(y + 6), apdat_.resCom_.img, -1);
+						apdat_.resCom_.seb[1].Draw(g, left - 10, y + 6, apdat_.resCom_.img, -1);
 					}
 					y += 16;
 				}
 				y = box[WNDRET_BOX_BOTTOM] - 36;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
-				g.DrawLine((float)(box[WNDRET_BOX_LEFT] + 2), (float)y, (float)(box[WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				g.DrawLine(box[WNDRET_BOX_LEFT] + 2, y, box[WNDRET_BOX_RIGHT] - 3, y, 1f);
 				y += 4;
 				PartsData selected = null;
 				if (qlist1_[page_][select_] != -1)
@@ -402,7 +402,7 @@ namespace form {
 						if (entry == -1)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString(selected.GetPartsType().name_, (float)(area[0] + (area[1] - area[0]) / 2), (float)lineY, 2);
+							g.DrawString(selected.GetPartsType().name_, area[0] + (area[1] - area[0]) / 2, lineY, 2);
 							continue;
 						}
 						string label = PartsData.PERNAMES[entry];
@@ -416,7 +416,7 @@ namespace form {
 							offsetY = 1;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-						g.DrawString(label, (float)area[0], (float)(lineY + offsetY));
+						g.DrawString(label, area[0], lineY + offsetY);
 						int width = g.GetFont(null).StringWidth(label) + StringEx.Length(JString.ValueOf(value)) * 6;
 						if (value > 0)
 						{
@@ -439,35 +439,35 @@ namespace form {
 								g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 							}
 						}
-						g.DrawString(JString.ValueOf(value), (float)area[1], (float)lineY, 4);
+						g.DrawString(JString.ValueOf(value), area[1], lineY, 4);
 					}
 					if (StringEx.Length(selected.explain_) > 0 && entries.Size() <= 3)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-						g.DrawString2(selected.explain_, 120f, (float)(y + 16), 2);
+						g.DrawString2(selected.explain_, 120f, y + 16, 2);
 					}
 				}
 				y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				if (this.type_ == TYPE_TAKEPARTS)
 				{
-					g.DrawString("タッチで引き継ぎ設定します", 120f, (float)y, 2);
+					g.DrawString("タッチで引き継ぎ設定します", 120f, y, 2);
 				}
 				else if (selected == null)
 				{
-					g.DrawString("タッチでパーツを外します", 120f, (float)y, 2);
+					g.DrawString("タッチでパーツを外します", 120f, y, 2);
 				}
 				else if (selected.level_ < selected.levelMax_)
 				{
-					g.DrawString2(LT("次のレベルまで <co=30,30,30><0></co> の経験値", selected.GetLevelExp() - selected.exp_), 120f, (float)y, 2);
+					g.DrawString2(LT("次のレベルまで <co=30,30,30><0></co> の経験値", selected.GetLevelExp() - selected.exp_), 120f, y, 2);
 				}
 				else if (selected.levelMax_ > 0)
 				{
-					g.DrawString("このパーツは最大レベルです", 120f, (float)y, 2);
+					g.DrawString("このパーツは最大レベルです", 120f, y, 2);
 				}
 				else
 				{
-					g.DrawString("タッチでパーツを装着します", 120f, (float)y, 2);
+					g.DrawString("タッチでパーツを装着します", 120f, y, 2);
 				}
 			}
 			else if (type_ == TYPE_TUNE_PARTS_LIST || this.type_ == TYPE_TUNE_MACHINE_LIST)
@@ -504,32 +504,32 @@ namespace form {
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				if (this.type_ == TYPE_TUNE_MACHINE_LIST)
 				{
-					g.DrawString("車種の一覧", (float)(box[WNDRET_BOX_LEFT] + 5), (float)y);
+					g.DrawString("車種の一覧", box[WNDRET_BOX_LEFT] + 5, y);
 				}
 				else if (list1_[page_] == -1)
 				{
-					g.DrawString("パーツの一覧", (float)(box[WNDRET_BOX_LEFT] + 5), (float)y);
+					g.DrawString("パーツの一覧", box[WNDRET_BOX_LEFT] + 5, y);
 				}
 				else
 				{
 					PartsTypeData partsType = apdat_.partsTypeData_[list1_[page_]];
-					apdat_.resCom_.DrawSeb(g, (float)box[WNDRET_BOX_LEFT], (float)(y - 2), 8, partsType.icon_);
-					g.DrawString(partsType.name_, (float)(box[WNDRET_BOX_LEFT] + 20), (float)y);
+					apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_LEFT], y - 2, 8, partsType.icon_);
+					g.DrawString(partsType.name_, box[WNDRET_BOX_LEFT] + 20, y);
 				}
-				g.DrawString("ﾗﾝｸ", (float)(box[WNDRET_BOX_RIGHT] - TYPE_MEMBER), (float)y, 4);
+				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - TYPE_MEMBER, y, 4);
 				Font font = g.GetFont(null);
 				int size = font.GetSize();
 				if (MyFormBase.En())
 				{
 					Lib.SetFontSize(g, font, 10);
 				}
-				g.DrawString("改良率", box[WNDRET_BOX_RIGHT] - 10, (float)(y + (MyFormBase.En() ? 1 : 0)), 4);
+				g.DrawString("改良率", box[WNDRET_BOX_RIGHT] - 10, y + (MyFormBase.En() ? 1 : 0), 4);
 				Lib.SetFontSize(g, font, size);
 				y = box[WNDRET_BOX_TOP] + 9;
 				if (items.Length == 0)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-					g.DrawString("パーツを持っていません", 120f, (float)y, 2);
+					g.DrawString("パーツを持っていません", 120f, y, 2);
 				}
 				for (int row = scrollValue_; row < scrollValue_ + 6; row++)
 				{
@@ -540,7 +540,7 @@ namespace form {
 					if (select_ == row)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(255, 153, 0));
-						g.FillRect((float)(left - 1), (float)(y - 2), (float)(box[WNDRET_BOX_RIGHT] - 10 - left + 1), 16f);
+						g.FillRect(left - 1, y - 2, box[WNDRET_BOX_RIGHT] - 10 - left + 1, 16f);
 					}
 					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{
@@ -553,46 +553,46 @@ namespace form {
 					if (this.type_ == TYPE_TUNE_PARTS_LIST)
 					{
 						PartsData parts = apdat_.partsData_[items[row]];
-						apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, apdat_.partsTypeData_[parts.type_].icon_);
+						apdat_.resCom_.DrawSeb(g, left, y - 2, 8, apdat_.partsTypeData_[parts.type_].icon_);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						if (apdat_.GetTunePartsGroup(parts.id_) != -1)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 						}
-						g.DrawString(parts.GetName(), (float)(left + 25), (float)y);
-						apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS), (float)y, 34, parts.rank_);
+						g.DrawString(parts.GetName(), left + 25, y);
+						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS, y, 34, parts.rank_);
 						if (apdat_.GetTunePartsGroup(parts.id_) == -1)
 						{
-							g.DrawString(parts.GetTuneRatio() + "%", (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString(parts.GetTuneRatio() + "%", box[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 						else
 						{
-							g.DrawString("改良中", (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString("改良中", box[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 					}
 					else
 					{
 						CarData carData = apdat_.carData_[items[row]];
-						apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, 31);
+						apdat_.resCom_.DrawSeb(g, left, y - 2, 8, 31);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						if (apdat_.GetTuneCarGroup(carData.id_) != -1)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 						}
-						g.DrawString(carData.GetName(), (float)(left + 25), (float)y);
-						apdat_.resCom_.DrawSeb(g, (float)(box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS), (float)y, 34, carData.rank_);
+						g.DrawString(carData.GetName(), left + 25, y);
+						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS, y, 34, carData.rank_);
 						if (apdat_.GetTuneCarGroup(carData.id_) == -1)
 						{
-							g.DrawString(carData.GetTuneRatio() + "%", (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString(carData.GetTuneRatio() + "%", box[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 						else
 						{
-							g.DrawString("改良中", (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+							g.DrawString("改良中", box[WNDRET_BOX_RIGHT] - 10, y, 4);
 						}
 					}
 					if (select_ == row)
 					{
-						apdat_.resCom_.seb[1].Draw(g, (float)(left - 10), (float)(y + 6), apdat_.resCom_.img, -1);
+						apdat_.resCom_.seb[1].Draw(g, left - 10, y + 6, apdat_.resCom_.img, -1);
 					}
 					y += 19;
 				}
@@ -600,11 +600,11 @@ namespace form {
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 				if (this.type_ == TYPE_TUNE_PARTS_LIST)
 				{
-					g.DrawString("改良すると性能が向上します", 120f, (float)y, 2);
+					g.DrawString("改良すると性能が向上します", 120f, y, 2);
 				}
 				else if (this.type_ == TYPE_TUNE_MACHINE_LIST)
 				{
-					g.DrawString("どの車種を改良しましょう", 120f, (float)y, 2);
+					g.DrawString("どの車種を改良しましょう", 120f, y, 2);
 				}
 			}
 			else if (type_ == TYPE_GROUPINFO && scrollValue_ == 0 || this.type_ == TYPE_RESEARCH_GROUP || this.type_ == TYPE_DEVCAR_GROUP || this.type_ == TYPE_TUNEUP_GROUP || this.type_ == TYPE_RACE_GROUP || this.type_ == TYPE_EMPROY_GROUP || this.type_ == TYPE_DEVPARTS_GROUP)
@@ -689,7 +689,7 @@ namespace form {
 				{
 					int x = 120 - (slots - 1) * 27 / 2 + slot * 27;
 					int baseY = y + 30;
-					apdat_.resRoom_.DrawSeb(g, (float)(x + 4), (float)baseY, 19, (slot == 0) ? 1 : 0);
+					apdat_.resRoom_.DrawSeb(g, x + 4, baseY, 19, (slot == 0) ? 1 : 0);
 					if (slot == 0)
 					{
 						int driver = group.driver_;
@@ -706,7 +706,7 @@ namespace form {
 				}
 				y += 33;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
-				g.DrawLine((float)(box[WNDRET_BOX_LEFT] + 2), (float)y, (float)(box[WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
+				g.DrawLine(box[WNDRET_BOX_LEFT] + 2, y, box[WNDRET_BOX_RIGHT] - 3, y, 1f);
 				y += 6;
 				if (this.type_ != TYPE_DEVCAR_GROUP)
 				{
@@ -722,40 +722,40 @@ namespace form {
 						character = apdat_.characters_[group.driver_];
 					}
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-					g.DrawString("成績", (float)(box[WNDRET_BOX_LEFT] + 10), (float)y);
+					g.DrawString("成績", box[WNDRET_BOX_LEFT] + 10, y);
 					if (character != null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(LT("<0>戦<1>勝", character.entryCount_ + ("\t" + character.entryWin_)), 115f, (float)y, 4);
+						g.DrawString(LT("<0>戦<1>勝", character.entryCount_ + ("\t" + character.entryWin_)), 115f, y, 4);
 					}
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-					g.DrawString("ｽﾎﾟﾝｻｰ獲得", 125f, (float)y);
+					g.DrawString("ｽﾎﾟﾝｻｰ獲得", 125f, y);
 					if (character != null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(JString.ValueOf(character.sponsorPoint_), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString(JString.ValueOf(character.sponsorPoint_), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 					}
 					y += 18;
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
 					if (character != null && character.prizeTotal_ >= 1000000)
 					{
-						g.DrawString("賞金", (float)(box[WNDRET_BOX_LEFT] + 4), (float)y);
+						g.DrawString("賞金", box[WNDRET_BOX_LEFT] + 4, y);
 					}
 					else
 					{
-						g.DrawString("賞金", (float)(box[WNDRET_BOX_LEFT] + 10), (float)y);
+						g.DrawString("賞金", box[WNDRET_BOX_LEFT] + 10, y);
 					}
 					if (character != null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(YEN("万", character.prizeTotal_), 115f, (float)y, 4);
+						g.DrawString(YEN("万", character.prizeTotal_), 115f, y, 4);
 					}
 					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-					g.DrawString("更新料", 125f, (float)y);
+					g.DrawString("更新料", 125f, y);
 					if (character != null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-						g.DrawString(YEN("万", character.GetReContractCost()), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
+						g.DrawString(YEN("万", character.GetReContractCost()), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 					}
 					Lib.SetFontSize(g, font, size);
 				}
@@ -782,28 +782,28 @@ namespace form {
 					{
 						if (group.GetMemberNum() > 0)
 						{
-							g.DrawString("修理優先で待機しています", 120f, (float)y, 2);
+							g.DrawString("修理優先で待機しています", 120f, y, 2);
 						}
 					}
 					else if (group.mecWork_ == 6)
 					{
-						g.DrawString2(LT("<0>の改良 <co=1e1e1e><1>%</co> 完了", apdat_.partsData_[group.mecParts_].name_ + "\t" + progress), 120f, (float)y, 2);
+						g.DrawString2(LT("<0>の改良 <co=1e1e1e><1>%</co> 完了", apdat_.partsData_[group.mecParts_].name_ + "\t" + progress), 120f, y, 2);
 					}
 					else if (group.mecWork_ == 5)
 					{
-						g.DrawString2(LT("<0>の改良 <co=1e1e1e><1>%</co> 完了", apdat_.carData_[group.mecCar_].name_ + "\t" + progress), 120f, (float)y, 2);
+						g.DrawString2(LT("<0>の改良 <co=1e1e1e><1>%</co> 完了", apdat_.carData_[group.mecCar_].name_ + "\t" + progress), 120f, y, 2);
 					}
 					else if (group.mecWork_ == 1)
 					{
-						g.DrawString2(LT("<0>の開発 <co=1e1e1e><1>%</co> 完了", group.car_.GetData().name_ + "\t" + progress), 120f, (float)y, 2);
+						g.DrawString2(LT("<0>の開発 <co=1e1e1e><1>%</co> 完了", group.car_.GetData().name_ + "\t" + progress), 120f, y, 2);
 					}
 					else if (group.mecWork_ == 3)
 					{
-						g.DrawString2(LT("<0>の研究 <co=1e1e1e><1>%</co> 完了", apdat_.itemData_[group.mecResearch_].name_ + "\t" + progress), 120f, (float)y, 2);
+						g.DrawString2(LT("<0>の研究 <co=1e1e1e><1>%</co> 完了", apdat_.itemData_[group.mecResearch_].name_ + "\t" + progress), 120f, y, 2);
 					}
 					else if (group.mecWork_ == 4)
 					{
-						g.DrawString2(LT("<0>の修理 <co=1e1e1e><1>%</co> 達成", group.car_.name_ + "\t" + progress), 120f, (float)y, 2);
+						g.DrawString2(LT("<0>の修理 <co=1e1e1e><1>%</co> 達成", group.car_.name_ + "\t" + progress), 120f, y, 2);
 					}
 					Lib.SetFontSize(g, font, size);
 					y = box[WNDRET_BOX_BOTTOM] - 36 - 2;
@@ -820,7 +820,7 @@ namespace form {
 					if (group.GetMemberNum() == 0)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
-						g.DrawString("メンバーがいません", 120f, (float)y, 2);
+						g.DrawString("メンバーがいません", 120f, y, 2);
 					}
 					else if (!group.CheckWorkOccupy())
 					{
@@ -835,8 +835,8 @@ namespace form {
 						{
 							CarData carData = apdat_.carData_[arg1_];
 							g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-							g.DrawString(((group.GetMemberNum() == 1) ? "私" : "私達") + "の技術力で開発するなら、", 120f, (float)(y - 18), 2);
-							g.DrawString(group.GetDevelopComment(carData.rank_, false), 120f, (float)y, 2);
+							g.DrawString(((group.GetMemberNum() == 1) ? "私" : "私達") + "の技術力で開発するなら、", 120f, y - 18, 2);
+							g.DrawString(group.GetDevelopComment(carData.rank_, false), 120f, y, 2);
 						}
 						else if (this.type_ == TYPE_TUNEUP_GROUP)
 						{
@@ -853,7 +853,7 @@ namespace form {
 						if (doneLabel != null)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-							g.DrawString2(LT("<0>まで約 <co=3c64c8><1>週間</co>必要です", LT(doneLabel) + "\t" + weeks), 120f, (float)y, 2);
+							g.DrawString2(LT("<0>まで約 <co=3c64c8><1>週間</co>必要です", LT(doneLabel) + "\t" + weeks), 120f, y, 2);
 						}
 					}
 					else
@@ -880,7 +880,7 @@ namespace form {
 							workLabel = "パーツを組み込んでいます";
 						}
 						g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
-						g.DrawString(workLabel, 120f, (float)y, 2);
+						g.DrawString(workLabel, 120f, y, 2);
 					}
 					Lib.SetFontSize(g, font, size);
 				}
@@ -975,7 +975,7 @@ namespace form {
 							offsetX = -4;
 						}
 					}
-					g.DrawString(Character.STATUSNAME[statusId], (float)(area[0] + offsetX), (float)lineY);
+					g.DrawString(Character.STATUSNAME[statusId], area[0] + offsetX, lineY);
 					Lib.SetFontSize(g, font, size);
 					offsetX = 0;
 					if (MyFormBase.En())

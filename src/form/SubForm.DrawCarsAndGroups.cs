@@ -70,11 +70,11 @@ namespace form {
 						flags |= WNDFLAG_LEFT_ARW | WNDFLAG_RIGHT_ARW;
 					}
 				}
-				int[] box = DrawWindow(g, 218, 186, title, 8, 24, 21, TYPE_TAKEWINDOW, flags);
+				int[] box = DrawWindow(g, 218, 186, title, 8, 24, 21, 80, flags);
 				int left = box[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-				int columnWidth = TYPE_DEVPARTS_GROUP;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				int columnWidth = 50;
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (step == 0)
 				{
 					g.DrawString("車種", left - 5, y);
@@ -90,9 +90,9 @@ namespace form {
 				{
 					offsetX = -8;
 				}
-				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS + offsetX, y, TYPE_DEVPARTS_GROUP);
-				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_DEVPARTS_GROUP + offsetX, y, 35, carData.level_);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 70 + offsetX, y, 50);
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 50 + offsetX, y, 35, carData.level_);
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - 17, y, 4);
 				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 13, y, 34, carData.rank_);
 				y = box[WNDRET_BOX_TOP] + 4;
@@ -113,9 +113,9 @@ namespace form {
 				}
 				int x = left + columnWidth + 10 - 5;
 				int lineY = y;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-				TextLayout.Draw(g, explain, x, lineY, box[WNDRET_BOX_RIGHT] - 5 - x, 44f, Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200), 4, 0);
-				y += TYPE_TALENT_MENU;
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+				TextLayout.Draw(g, explain, x, lineY, box[WNDRET_BOX_RIGHT] - 5 - x, 44f, Graphics.GetColorOfRGB(60, 100, 200), 4, 0);
+				y += 45;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
 				g.DrawLine(box[WNDRET_BOX_LEFT] + 2, y, box[WNDRET_BOX_RIGHT] - 3, y, 1f);
 				g.DrawLine(left + columnWidth, box[WNDRET_BOX_TOP] + 2, left + columnWidth, box[WNDRET_BOX_BOTTOM] - 3, 1f);
@@ -139,7 +139,7 @@ namespace form {
 						labelOffset = -6;
 						Lib.SetFontSize(g, g.GetFont(null), 10);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(CarData.STATUSNAME2[statusId], box[WNDRET_BOX_LEFT] + 10 + labelOffset, lineY);
 					Lib.SetFontSize(g, g.GetFont(null), size);
 					int baseStatus = carData.GetStatus(-1, statusId);
@@ -185,7 +185,7 @@ namespace form {
 					}
 					lineY = y + j % 3 * 17;
 					int statusId = subStatus[j];
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(CarData.STATUSNAME2[statusId], area[0], lineY);
 					int baseStatus = carData.GetStatus(-1, statusId);
 					int newStatus = carData.GetStatus(driveId, statusId);
@@ -227,12 +227,12 @@ namespace form {
 						g.DrawString(AppData.RANKS[apdat_.GetCompatiRank(newStatus)], area[1], lineY, 4);
 					}
 				}
-				y += TYPE_RACE_GROUP;
+				y += 51;
 				y -= 2;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
 				g.DrawLine(x, y, box[WNDRET_BOX_RIGHT] - 3, y, 1f);
 				y += 4;
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("開発費", x + 10, y);
 				int cost = carData.GetStatus(driveId, 14);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -263,7 +263,7 @@ namespace form {
 				{
 					title = "引き継ぐパーツの設定";
 				}
-				int[] box = DrawWindow(g, 218, 186, title, 8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, qlist1_.Length);
+				int[] box = DrawWindow(g, 218, 186, title, 8, 24, 21, 80, WNDFLAG_BOX, page_, qlist1_.Length);
 				int left = box[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				int[] partsList = qlist1_[page_];
@@ -275,15 +275,15 @@ namespace form {
 				select_ = list3_[page_];
 				DrawScroll(g, box, partsList.Length, 5, 0, 1114112 | select_);
 				y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (list1_[page_] != -1)
 				{
 					PartsTypeData partsType = apdat_.partsTypeData_[list1_[page_]];
 					apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_LEFT], y - 2, 8, partsType.icon_);
 					g.DrawString(partsType.name_, box[WNDRET_BOX_LEFT] + 20, y);
 				}
-				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_MEMBER - 36, y, TYPE_DEVPARTS_GROUP);
-				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - TYPE_SCRAP + (MyFormBase.En() ? 8 : 0), y, 4);
+				apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 58 - 36, y, 50);
+				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - 55 + (MyFormBase.En() ? 8 : 0), y, 4);
 				g.DrawString("費用", box[WNDRET_BOX_RIGHT] - 10, y, 4);
 				y = box[WNDRET_BOX_TOP] + 7;
 				for (int row = scrollValue_; row < scrollValue_ + 5; row++)
@@ -334,7 +334,7 @@ namespace form {
 						{
 							apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 90, y, 35, parts.level_);
 						}
-						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_DEVELOPED_MACHINE, y, 34, parts.rank_);
+						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 68, y, 34, parts.rank_);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(parts.GetName(), left + 25, y);
 						Font font = g.GetFont(null);
@@ -415,7 +415,7 @@ namespace form {
 							Lib.SetFontSize(g, font, 10);
 							offsetY = 1;
 						}
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(label, area[0], lineY + offsetY);
 						int width = g.GetFont(null).StringWidth(label) + StringEx.Length(JString.ValueOf(value)) * 6;
 						if (value > 0)
@@ -443,12 +443,12 @@ namespace form {
 					}
 					if (StringEx.Length(selected.explain_) > 0 && entries.Size() <= 3)
 					{
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString2(selected.explain_, 120f, y + 16, 2);
 					}
 				}
 				y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (this.type_ == TYPE_TAKEPARTS)
 				{
 					g.DrawString("タッチで引き継ぎ設定します", 120f, y, 2);
@@ -483,7 +483,7 @@ namespace form {
 				{
 					title = "車種の改良";
 				}
-				int[] box = DrawWindow(g, 218, 186, title, 8, 24, 21, TYPE_TAKEWINDOW, flags);
+				int[] box = DrawWindow(g, 218, 186, title, 8, 24, 21, 80, flags);
 				int left = box[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				int[] items = list1_;
@@ -501,7 +501,7 @@ namespace form {
 					DrawScroll(g, box, items.Length, 6, 0, TOUCH_MASK_USER);
 				}
 				y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (this.type_ == TYPE_TUNE_MACHINE_LIST)
 				{
 					g.DrawString("車種の一覧", box[WNDRET_BOX_LEFT] + 5, y);
@@ -516,7 +516,7 @@ namespace form {
 					apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_LEFT], y - 2, 8, partsType.icon_);
 					g.DrawString(partsType.name_, box[WNDRET_BOX_LEFT] + 20, y);
 				}
-				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - TYPE_MEMBER, y, 4);
+				g.DrawString("ﾗﾝｸ", box[WNDRET_BOX_RIGHT] - 58, y, 4);
 				Font font = g.GetFont(null);
 				int size = font.GetSize();
 				if (MyFormBase.En())
@@ -560,7 +560,7 @@ namespace form {
 							g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 						}
 						g.DrawString(parts.GetName(), left + 25, y);
-						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS, y, 34, parts.rank_);
+						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 70, y, 34, parts.rank_);
 						if (apdat_.GetTunePartsGroup(parts.id_) == -1)
 						{
 							g.DrawString(parts.GetTuneRatio() + "%", box[WNDRET_BOX_RIGHT] - 10, y, 4);
@@ -580,7 +580,7 @@ namespace form {
 							g.SetColor(Graphics.GetColorOfRGB(128, 128, 128));
 						}
 						g.DrawString(carData.GetName(), left + 25, y);
-						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - TYPE_TUNEUPD_PARTS, y, 34, carData.rank_);
+						apdat_.resCom_.DrawSeb(g, box[WNDRET_BOX_RIGHT] - 70, y, 34, carData.rank_);
 						if (apdat_.GetTuneCarGroup(carData.id_) == -1)
 						{
 							g.DrawString(carData.GetTuneRatio() + "%", box[WNDRET_BOX_RIGHT] - 10, y, 4);
@@ -597,7 +597,7 @@ namespace form {
 					y += 19;
 				}
 				y = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				if (this.type_ == TYPE_TUNE_PARTS_LIST)
 				{
 					g.DrawString("改良すると性能が向上します", 120f, y, 2);
@@ -669,7 +669,7 @@ namespace form {
 				{
 					footer = 8;
 				}
-				int[] box = DrawWindow(g, 218, height, title, 8, 8, footer, TYPE_TAKEWINDOW, flags);
+				int[] box = DrawWindow(g, 218, height, title, 8, 8, footer, 80, flags);
 				if (type_ == TYPE_GROUPINFO)
 				{
 					DrawScroll(g, box, 2, 1, 0, TOUCH_MASK_USER);
@@ -721,14 +721,14 @@ namespace form {
 					{
 						character = apdat_.characters_[group.driver_];
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("成績", box[WNDRET_BOX_LEFT] + 10, y);
 					if (character != null)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(LT("<0>戦<1>勝", character.entryCount_ + ("\t" + character.entryWin_)), 115f, y, 4);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("ｽﾎﾟﾝｻｰ獲得", 125f, y);
 					if (character != null)
 					{
@@ -736,7 +736,7 @@ namespace form {
 						g.DrawString(JString.ValueOf(character.sponsorPoint_), box[WNDRET_BOX_RIGHT] - 10, y, 4);
 					}
 					y += 18;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					if (character != null && character.prizeTotal_ >= 1000000)
 					{
 						g.DrawString("賞金", box[WNDRET_BOX_LEFT] + 4, y);
@@ -750,7 +750,7 @@ namespace form {
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(YEN("万", character.prizeTotal_), 115f, y, 4);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("更新料", 125f, y);
 					if (character != null)
 					{
@@ -771,7 +771,7 @@ namespace form {
 					{
 						progress = group.mecTime_ * 100 / group.mecMaxTime_;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					Font font = g.GetFont(null);
 					int size = font.GetSize();
 					if (MyFormBase.En())
@@ -834,7 +834,7 @@ namespace form {
 						else if (this.type_ == TYPE_DEVCAR_GROUP)
 						{
 							CarData carData = apdat_.carData_[arg1_];
-							g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(((group.GetMemberNum() == 1) ? "私" : "私達") + "の技術力で開発するなら、", 120f, y - 18, 2);
 							g.DrawString(group.GetDevelopComment(carData.rank_, false), 120f, y, 2);
 						}
@@ -963,7 +963,7 @@ namespace form {
 					int[] area = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 10, box[WNDRET_BOX_RIGHT] - 10, 10, statusIndex % 3, 3);
 					int lineY = y + statusIndex / 3 * 18;
 					int statusId = Character.MAIN_STATUS[statusIndex];
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					Font font = g.GetFont(null);
 					int size = font.GetSize();
 					int offsetX = 0;
@@ -982,7 +982,7 @@ namespace form {
 					{
 						offsetX = 4;
 					}
-					apdat_.DrawNumImage(g, TYPE_OFFERLIST, group.GetStatus(statusId), area[1] + offsetX, lineY + 2, 0, 4);
+					apdat_.DrawNumImage(g, 60, group.GetStatus(statusId), area[1] + offsetX, lineY + 2, 0, 4);
 				}
 			}
 			else if (this.type_ == TYPE_GARAGE || this.type_ == TYPE_RACE_MACHINE || this.type_ == TYPE_REPAIR_CAR)
@@ -1000,18 +1000,18 @@ namespace form {
 				{
 					title = "修理するマシン";
 				}
-				int[] box = DrawWindow(g, 218, 178, title, 8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, list1_.Length);
+				int[] box = DrawWindow(g, 218, 178, title, 8, 24, 21, 80, WNDFLAG_BOX, page_, list1_.Length);
 				int left = box[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
 				Car car = apdat_.garage_[list1_[page_]];
 				y = GetBoxHeaderY(box[WNDRET_BOX_TOP]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString(LT("第 <0>車庫", list1_[page_] + 1), (float)(box[WNDRET_BOX_LEFT] + 5), (float)y);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				if (car != null)
 				{
 					g.DrawString(car.name_, 135f, (float)y, 2);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					string languageCode = Language.GetLanguageCode();
 					if ("zh-CN".Equals(languageCode))
 					{
@@ -1079,15 +1079,15 @@ namespace form {
 				{
 					int lineY = y + index * 17 - 3;
 					g.SetColor(Graphics.GetColorOfRGB(200, 200, 200));
-					g.DrawLine((float)(left + TYPE_MEMBER), (float)(lineY + 12), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)(lineY + 12), 1f);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
-					g.DrawString(labels[index], (float)(left + TYPE_OFFERLIST), (float)lineY);
+					g.DrawLine((float)(left + 58), (float)(lineY + 12), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)(lineY + 12), 1f);
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+					g.DrawString(labels[index], (float)(left + 60), (float)lineY);
 					if (car != null)
 					{
 						int value = car.GetStatus(statusIds[index]);
 						apdat_.DrawNumImage(g, 23, value, 147, lineY + 1, 0, 4);
 						int barX = 152;
-						apdat_.resCom_.DrawSeb(g, (float)barX, (float)(lineY + 1), TYPE_PARTS_EQUIP, 0);
+						apdat_.resCom_.DrawSeb(g, (float)barX, (float)(lineY + 1), 67, 0);
 						int barValue = 0;
 						if (value < 400)
 						{
@@ -1098,29 +1098,29 @@ namespace form {
 							barValue = 700 + (value - 400) * 300 / 500;
 						}
 						barValue = AppData.Clamp(barValue, 0, 1000);
-						apdat_.DrawSeb(g, barX, lineY + 1, apdat_.resCom_.seb[TYPE_PARTS_EQUIP], apdat_.resCom_.img, 1, barValue, 1000);
+						apdat_.DrawSeb(g, barX, lineY + 1, apdat_.resCom_.seb[67], apdat_.resCom_.img, 1, barValue, 1000);
 					}
 				}
 				Lib.SetFontSize(g, statusFont, statusSize);
-				y += TYPE_TUNEUP_GROUP;
+				y += 48;
 				g.SetColor(Graphics.GetColorOfRGB(153, 153, 153));
 				g.DrawLine((float)(box[WNDRET_BOX_LEFT] + 2), (float)y, (float)(box[WNDRET_BOX_RIGHT] - 3), (float)y, 1f);
-				g.DrawLine((float)(left + TYPE_DEVPARTS_GROUP), (float)(box[WNDRET_BOX_TOP] + 2), (float)(left + TYPE_DEVPARTS_GROUP), (float)y, 1f);
+				g.DrawLine((float)(left + 50), (float)(box[WNDRET_BOX_TOP] + 2), (float)(left + 50), (float)y, 1f);
 				y += 5;
 				int indent = 5;
 				if (scroll == 0)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("耐久度", (float)left, (float)y);
 					if (car != null)
 					{
-						apdat_.resCom_.DrawSeb(g, (float)(left + 40 + 5 + indent), (float)y, TYPE_RESEARCH_GROUP, 4);
-						apdat_.DrawSeb(g, left + 40 + 5 + indent, y, apdat_.resCom_.seb[TYPE_RESEARCH_GROUP], apdat_.resCom_.img, 5, car.durability_ * 1000 / car.GetStatus(3), 1000);
+						apdat_.resCom_.DrawSeb(g, (float)(left + 40 + 5 + indent), (float)y, 46, 4);
+						apdat_.DrawSeb(g, left + 40 + 5 + indent, y, apdat_.resCom_.seb[46], apdat_.resCom_.img, 5, car.durability_ * 1000 / car.GetStatus(3), 1000);
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(car.durability_ + " / " + car.GetStatus(3), (float)(box[WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 					}
 					y += 18;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("パーツ", (float)left, (float)y);
 					if (car != null)
 					{
@@ -1151,7 +1151,7 @@ namespace form {
 					int command = select_ - 1;
 					int labelX = box[WNDRET_BOX_LEFT] + 10;
 					int buttonX = 160 + (box[WNDRET_BOX_RIGHT] - 10 - 160) / 2;
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("売却価格", (float)labelX, (float)y);
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(YEN("万", car.GetSalePrice()), 126f, (float)y, 2);
@@ -1163,7 +1163,7 @@ namespace form {
 					{
 						Lib.SetFontSize(g, font, 10);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("分析価値", labelX, y + (MyFormBase.En() ? 2 : 0));
 					int analyzeResearchDataMax = car.GetData().GetAnalyzeResearchDataMax();
 					int researchFromAnalyze = car.GetResearchFromAnalyze();
@@ -1173,7 +1173,7 @@ namespace form {
 					{
 						valueLabel = "非常に高い";
 					}
-					else if (ratio >= TYPE_TUNEUPD_PARTS)
+					else if (ratio >= 70)
 					{
 						valueLabel = "高い";
 					}
@@ -1196,7 +1196,7 @@ namespace form {
 					y += 18;
 					if (BitUtil.Check(apdat_.save_.ints[6], 32))
 					{
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString("ペイント", (float)labelX, (float)y);
 						if (car.GetData().Check(8))
 						{
@@ -1218,7 +1218,7 @@ namespace form {
 				{
 					EntryData entryData = apdat_.entryData_[apdat_.save_.ints[25]];
 					CircuitData circuit = entryData.GetCircuit();
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("路面効果", 135f, (float)y, 4);
 					int effect = car.GetStatus(11 + circuit.road_) - 100;
 					if (effect == 0)
@@ -1241,7 +1241,7 @@ namespace form {
 					{
 						int[] area = apdat_.GetEvenlyDivisionArea(box[WNDRET_BOX_LEFT] + 10, box[WNDRET_BOX_RIGHT] - 10, 10, index, 3);
 						int statusId = 11 + index;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						Font font = g.GetFont(null);
 						int size = font.GetSize();
 						int offsetY = 0;
@@ -1256,7 +1256,7 @@ namespace form {
 						Lib.SetFontSize(g, font, size);
 						int value = car.GetStatus(11 + index);
 						int compatiRank = apdat_.GetCompatiRank(value);
-						apdat_.resCom_.DrawSeb(g, (float)(area[1] - 14 + offsetX), (float)(y - 1), TYPE_GROUPINFO, compatiRank);
+						apdat_.resCom_.DrawSeb(g, (float)(area[1] - 14 + offsetX), (float)(y - 1), 43, compatiRank);
 					}
 				}
 				y = box[WNDRET_BOX_BOTTOM] - 32;
@@ -1284,7 +1284,7 @@ namespace form {
 					else
 					{
 						int command = select_ - 1;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_OFFERLIST, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						if (command == 0)
 						{
 							g.DrawString("売却してお金を手に入れます", 120f, (float)y, 2);

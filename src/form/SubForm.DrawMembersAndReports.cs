@@ -43,7 +43,7 @@ namespace form
 					ysft = 21;
 				}
 				
-				int[] win = DrawWindow(g, w, h, title, 8, 24, ysft, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, list2_.Length);
+				int[] win = DrawWindow(g, w, h, title, 8, 24, ysft, 80, WNDFLAG_BOX, page_, list2_.Length);
 				
 				int x = win[WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(win[WNDRET_BOX_TOP]);
@@ -135,7 +135,7 @@ namespace form
 				{
 					g.DrawString("名前", win[WNDRET_BOX_LEFT] + 20, y);
 					g.DrawString("現在", win[WNDRET_BOX_RIGHT] - 40, y, Graphics.RIGHT);
-					apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 24, y - 2, TYPE_TALENT_MENU);
+					apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 24, y - 2, 45);
 				}
 				else if (decide == 5)
 				{
@@ -302,7 +302,7 @@ namespace form
 								int sval = cs.status_[stype];
 								if(cs.Check(4))
 								{
-									apdat_.DrawNumImage(g, TYPE_OFFERLIST, sval, x2 - 4, y + 2, 0, Graphics.RIGHT);
+									apdat_.DrawNumImage(g, 60, sval, x2 - 4, y + 2, 0, Graphics.RIGHT);
 								}
 								else
 								{
@@ -348,11 +348,11 @@ namespace form
 									int gives = cs.GetLevelupData();
 									if(gives > apdat_.save_.ints[22])
 									{
-										apdat_.DrawNumImage(g, TYPE_ENTRY_MENU, cs.GetLevelupData(), win[WNDRET_BOX_RIGHT] - 10, y, 0, Graphics.RIGHT);
+										apdat_.DrawNumImage(g, 63, cs.GetLevelupData(), win[WNDRET_BOX_RIGHT] - 10, y, 0, Graphics.RIGHT);
 									}
 									else
 									{
-										apdat_.DrawNumImage(g, TYPE_MACINE_MENU, cs.GetLevelupData(), win[WNDRET_BOX_RIGHT] - 10, y, 0, Graphics.RIGHT);
+										apdat_.DrawNumImage(g, 44, cs.GetLevelupData(), win[WNDRET_BOX_RIGHT] - 10, y, 0, Graphics.RIGHT);
 									}
 								}
 							}
@@ -436,11 +436,11 @@ namespace form
 				
 				if(type_ == TYPE_RECONTRACT)
 				{
-					win = DrawWindow(g, 218, 150+ysft, title, 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+					win = DrawWindow(g, 218, 150+ysft, title, 8, 8, 21, 80, WNDFLAG_BOX);
 				}
 				else
 				{
-					win = DrawWindow(g, 218, 150+ysft, title, 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX, page_, list1_.Length);
+					win = DrawWindow(g, 218, 150+ysft, title, 8, 8, 21, 80, WNDFLAG_BOX, page_, list1_.Length);
 				}
 				
 				int x = win[WNDRET_BOX_LEFT] + 10;
@@ -623,11 +623,11 @@ namespace form
 							int gives = cs.GetLevelupData();
 							if(gives > apdat_.save_.ints[22])
 							{
-								apdat_.DrawNumImage(g, TYPE_ENTRY_MENU, gives, 145 + xft, y, 0, Graphics.RIGHT);
+								apdat_.DrawNumImage(g, 63, gives, 145 + xft, y, 0, Graphics.RIGHT);
 							}
 							else
 							{
-								apdat_.DrawNumImage(g, TYPE_MACINE_MENU, gives, 145 + xft, y, 0, Graphics.RIGHT);
+								apdat_.DrawNumImage(g, 44, gives, 145 + xft, y, 0, Graphics.RIGHT);
 							}
 						}
 						g.SetColor(Graphics.GetColorOfRGB(0, 100, 200));
@@ -704,7 +704,7 @@ namespace form
 			{	//収支報告
 				string[] rts = {"月間", "年間"};
 				int[] win = DrawWindow(g, 218, 170, LT("収支報告(<0>) <1>/<2>", LT(rts[page_]) + "\t" + (page_ + 1) + "\t" + (2)),
-					8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX | WNDFLAG_LEFT_ARW | WNDFLAG_RIGHT_ARW);
+					8, 24, 21, 80, WNDFLAG_BOX | WNDFLAG_LEFT_ARW | WNDFLAG_RIGHT_ARW);
 				
 				int bx = win[WNDRET_BOX_LEFT];
 				int y = win[WNDRET_BOX_TOP];
@@ -769,7 +769,7 @@ namespace form
 					ysft = 16;
 				}
 				
-				int[] win = DrawWindow(g, 202, 155 + ysft, LT("<0> 走行中", driver.name_), 8, 8, 18 + ysft, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+				int[] win = DrawWindow(g, 202, 155 + ysft, LT("<0> 走行中", driver.name_), 8, 8, 18 + ysft, 80, WNDFLAG_BOX);
 				
 				int bx = win[WNDRET_BOX_LEFT];
 				int y = win[WNDRET_BOX_TOP];
@@ -995,7 +995,7 @@ namespace form
 				{
 					text += " " + LT("下半期");
 				}
-				int[] win = DrawWindow(g, 232, 162, text, 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+				int[] win = DrawWindow(g, 232, 162, text, 8, 8, 21, 80, WNDFLAG_BOX);
 				
 				int x = win[WNDRET_BOX_LEFT] + 5;
 				int y = win[WNDRET_BOX_TOP];
@@ -1169,7 +1169,7 @@ namespace form
 			{	//パーツの開発
 				Car car = apdat_.garage_[arg1_];
 				
-				int[] win = DrawWindow(g, 218, 186, LT("<0> パーツ", car.name_), 8, 8, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+				int[] win = DrawWindow(g, 218, 186, LT("<0> パーツ", car.name_), 8, 8, 21, 80, WNDFLAG_BOX);
 				
 				int bx = win[WNDRET_BOX_LEFT] + 10;
 				int y = win[WNDRET_BOX_TOP];

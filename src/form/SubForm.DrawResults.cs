@@ -31,7 +31,7 @@ namespace form
 					pwh += 20;
 				}
 
-				int[] wnd1 = DrawWindow(g, 203, pwh, name, 8, 8, 8, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+				int[] wnd1 = DrawWindow(g, 203, pwh, name, 8, 8, 8, 80, WNDFLAG_BOX);
 
 				int imageId = eventIds_[page_];
 
@@ -41,7 +41,7 @@ namespace form
 					resEvents_[imageId].img, 0, -1	// 仮のフレーム
 				);
 
-				int pcy = wnd1[WNDRET_BOX_TOP] + 4 + TYPE_TAKEPARTS;
+				int pcy = wnd1[WNDRET_BOX_TOP] + 4 + 79;
 
 				// トークの話者
 				int pbody_frame = 0;
@@ -128,7 +128,7 @@ namespace form
 							int bx = 68 + 37 + 35;
 							apdat_.DrawNumImage(g, 23, list1_[j], bx, liney + 1, 0, 4);
 							if (cardata.highRecord_[j] > 0 && cardata.highRecord_[j] < list1_[j]) {
-								apdat_.resCom_.DrawSeb(g, 68 + 37 + 103 - 7, liney + 2, TYPE_REPORT);
+								apdat_.resCom_.DrawSeb(g, 68 + 37 + 103 - 7, liney + 2, 64);
 							}
 							if (j < select_) {
 								int diff = list1_[j] - cardata.GetStatus(car.drive_, i);
@@ -144,12 +144,12 @@ namespace form
 								if (diff > 0) {
 									g.SetColor(Graphics.GetColorOfRGB(0, 0, 255));
 									g.DrawString("+" + diff, bx + 5, liney);
-									apdat_.resCom_.DrawSeb(g, bx + 35 + 5, liney - 1 + Graph.Easing(3, 0, 5, list2_[j], TYPE_TAKEWINDOW), TYPE_RACE_GROUP, 0);
+									apdat_.resCom_.DrawSeb(g, bx + 35 + 5, liney - 1 + Graph.Easing(3, 0, 5, list2_[j], 80), 51, 0);
 								}
 								else if (diff < 0) {
 									g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 									g.DrawString(java.lang.JString.ValueOf(diff), bx + 5, liney);
-									apdat_.resCom_.DrawSeb(g, bx + 35, liney - 1 - Graph.Easing(3, 0, 5, list2_[j], TYPE_TAKEWINDOW), TYPE_RACE_GROUP, 1);
+									apdat_.resCom_.DrawSeb(g, bx + 35, liney - 1 - Graph.Easing(3, 0, 5, list2_[j], 80), 51, 1);
 								}
 								list2_[j]++;
 							}
@@ -180,7 +180,7 @@ namespace form
 							g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 							g.DrawString(java.lang.JString.ValueOf(list1_[j]) + "%", bx, liney, 4);
 							if (partsdata.highRecord_ > 0 && partsdata.highRecord_ < list1_[j]) {
-								apdat_.resCom_.DrawSeb(g, 32 + 79 + 97 - 7, liney + 2, TYPE_REPORT);
+								apdat_.resCom_.DrawSeb(g, 32 + 79 + 97 - 7, liney + 2, 64);
 							}
 							if (j < select_) {
 								int diff = list1_[j] - 100;
@@ -196,12 +196,12 @@ namespace form
 								if (diff > 0) {
 									g.SetColor(Graphics.GetColorOfRGB(0, 0, 255));
 									g.DrawString("+" + diff, bx + 5, liney);
-									apdat_.resCom_.DrawSeb(g, bx + 28 + 5, liney - 1 + Graph.Easing(3, 0, 5, list2_[j], TYPE_TAKEWINDOW), TYPE_RACE_GROUP, 0);
+									apdat_.resCom_.DrawSeb(g, bx + 28 + 5, liney - 1 + Graph.Easing(3, 0, 5, list2_[j], 80), 51, 0);
 								}
 								else if (diff < 0) {
 									g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 									g.DrawString(java.lang.JString.ValueOf(diff), bx + 5, liney);
-									apdat_.resCom_.DrawSeb(g, bx + 28, liney - 1 - Graph.Easing(3, 0, 5, list2_[j], TYPE_TAKEWINDOW), TYPE_RACE_GROUP, 1);
+									apdat_.resCom_.DrawSeb(g, bx + 28, liney - 1 - Graph.Easing(3, 0, 5, list2_[j], 80), 51, 1);
 								}
 								list2_[j]++;
 							}
@@ -254,7 +254,7 @@ namespace form
 					data_list = qlist1_;
 				}
 
-				int[] wnd1 = DrawWindow(g, 203, 186, name, 8, 24, 21, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+				int[] wnd1 = DrawWindow(g, 203, 186, name, 8, 24, 21, 80, WNDFLAG_BOX);
 				int liney = GetBoxHeaderY(wnd1[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				if (base_partsdata != null) {
@@ -270,7 +270,7 @@ namespace form
 					g, wnd1[WNDRET_BOX_LEFT] + 4, wnd1[WNDRET_BOX_TOP] + 4,
 					resEvents_[imageId].img, 0, -1	// 仮のフレーム
 				);
-				int pcy = wnd1[WNDRET_BOX_TOP] + 4 + TYPE_TAKEPARTS;
+				int pcy = wnd1[WNDRET_BOX_TOP] + 4 + 79;
 
 				int pbody_frame = 0;
 
@@ -288,12 +288,12 @@ namespace form
 				int py = pcy - 10;
 				int seb = 14;
 
-				if (frame_ < TYPE_REPORT) {
+				if (frame_ < 64) {
 					pbody_frame = 6 + frame_ / AppData.BODY_PARAMS[14][1] % 2;
 				}
-				else if (frame_ > TYPE_REPORT) {
+				else if (frame_ > 64) {
 					seb = 10;
-					pbody_frame = apdat_.GetBodyFrame(10, frame_ - TYPE_REPORT);
+					pbody_frame = apdat_.GetBodyFrame(10, frame_ - 64);
 				} else {
 					seb = 10;
 					pbody_frame = 0;
@@ -303,7 +303,7 @@ namespace form
 				// パーツ改良用のエフェクト
 				if (type_ == TYPE_LEVELUP_MACHINE_PARTS && frame_ >= 40) {
 					pbody_frame = frame_ - 40;
-					apdat_.resCom_.DrawSeb(g, 120, pcy - MENU_RETIRE - Graph.Easing(0, 25, 10, pbody_frame, 90), TYPE_SALE_CAR);
+					apdat_.resCom_.DrawSeb(g, 120, pcy - 30 - Graph.Easing(0, 25, 10, pbody_frame, 90), 56);
 				}
 				if (frame_ >= 24) {
 					pbody_frame = (frame_ - 24) / 2;
@@ -330,7 +330,7 @@ namespace form
 						if (base_partsdata != null) {
 							pa = apdat_.GetEvenlyDivisionArea(wnd1[WNDRET_BOX_LEFT] + 7, wnd1[WNDRET_BOX_RIGHT] - 7, 5, j % yloop, yloop);
 						} else if (base_cardata != null) {
-							pa = apdat_.GetEvenlyDivisionArea(wnd1[WNDRET_BOX_LEFT] + MENU_RETIRE, wnd1[WNDRET_BOX_RIGHT] - MENU_RETIRE, 10, j % yloop, yloop);
+							pa = apdat_.GetEvenlyDivisionArea(wnd1[WNDRET_BOX_LEFT] + 30, wnd1[WNDRET_BOX_RIGHT] - 30, 10, j % yloop, yloop);
 						}
 						int y2 = liney + (j / yloop) * 17;
 						if (base_partsdata != null && j == (yloop - 1) && data_list.Length >= 5) {
@@ -437,7 +437,7 @@ namespace form
 				if (apdat_.IsTopForm(this) == false) return;
 
 				game.Car car = apdat_.garage_[arg1_];
-				int[] wnd1 = DrawWindow(g, 203, 186, "車の分解", 8, 24, 8, TYPE_TAKEWINDOW, WNDFLAG_BOX);
+				int[] wnd1 = DrawWindow(g, 203, 186, "車の分解", 8, 24, 8, 80, WNDFLAG_BOX);
 				int liney = GetBoxHeaderY(wnd1[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				g.DrawString(car.name_, 120, liney, 2);
@@ -449,34 +449,34 @@ namespace form
 					g, wnd1[WNDRET_BOX_LEFT] + 4, wnd1[WNDRET_BOX_TOP] + 4,
 					resEvents_[imageId].img, 0, -1
 				);
-				int pcy = wnd1[WNDRET_BOX_TOP] + 4 + TYPE_TAKEPARTS;
+				int pcy = wnd1[WNDRET_BOX_TOP] + 4 + 79;
 				int pbody_frame = 0;
 
 				resEvents_[imageId].DrawSeb(g, 120, pcy - 39, 1);	// 机の背景
 
-				if (frame_ < TYPE_DEVPARTS_GROUP) {
+				if (frame_ < 50) {
 					apdat_.DrawCar(g, 120, pcy - 39 + 24, car.GetData(), 4, car.color_, -1, pbody_frame);
 				} else {
-					pbody_frame = (frame_ - TYPE_DEVPARTS_GROUP) / 2;
-					if (pbody_frame < apdat_.resCom_.seb[TYPE_GARAGE].GetMaxFrame()) {
-						apdat_.resCom_.DrawSeb(g, 120, pcy - 39 + 24 - 12, TYPE_GARAGE, pbody_frame);
+					pbody_frame = (frame_ - 50) / 2;
+					if (pbody_frame < apdat_.resCom_.seb[54].GetMaxFrame()) {
+						apdat_.resCom_.DrawSeb(g, 120, pcy - 39 + 24 - 12, 54, pbody_frame);
 					}
 				}
 
 				// パーセント
-				if (frame_ >= TYPE_MEMBER) {
-					pbody_frame = frame_ - TYPE_MEMBER;
+				if (frame_ >= 58) {
+					pbody_frame = frame_ - 58;
 					int ay;
-					int py = pcy - MENU_RETIRE;
+					int py = pcy - 30;
 					if (pbody_frame < 7) {
-						py += Graph.Easing(0, -25, 10, 3 + pbody_frame, TYPE_TAKEWINDOW);
+						py += Graph.Easing(0, -25, 10, 3 + pbody_frame, 80);
 					} else {
 						py += Graph.Easing(-25, 0, 10, pbody_frame - 7, -80);
 					}
 					ay = Graph.Easing(0, value1_, 17, pbody_frame, 0);
 
-					apdat_.resCom_.DrawSeb(g, 120 - 17, py, TYPE_TALENT_MENU);
-					apdat_.DrawNumImage(g, TYPE_MACINE_MENU, ay, 120 + 3, py + 2, 2);
+					apdat_.resCom_.DrawSeb(g, 120 - 17, py, 45);
+					apdat_.DrawNumImage(g, 44, ay, 120 + 3, py + 2, 2);
 				}
 
 				// トークの話者
@@ -496,9 +496,9 @@ namespace form
 							pbody_frame = 0 + frame_ / 5 % 2;
 						}
 					}
-					else if (frame_ > TYPE_REPORT) {
+					else if (frame_ > 64) {
 						seb = 10;
-						pbody_frame = apdat_.GetBodyFrame(10, frame_ - TYPE_REPORT);
+						pbody_frame = apdat_.GetBodyFrame(10, frame_ - 64);
 						px -= 38;
 						py += 6;
 					} else {
@@ -512,13 +512,13 @@ namespace form
 
 				liney = pcy + 14;
 
-				int mx = AppData.ClampMax((frame_ - TYPE_SPONSOR_INTRODUCTION) * 3, 32);
+				int mx = AppData.ClampMax((frame_ - 75) * 3, 32);
 				if (mx > 0) {
 					g.SetClip(0, liney, 240, mx);
 					TextLayout.Draw(g, LT("研究ﾃﾞｰﾀを<0>手に入れました", value1_), wnd1[WNDRET_BOX_LEFT] + 5, liney, wnd1[WNDRET_BOX_RIGHT] - wnd1[WNDRET_BOX_LEFT] - 10, 28, Graphics.GetColorOfRGB(30, 30, 30), 4, 2);
 					g.ClearClip();
 				}
-				if (frame_ < TYPE_TALENT_MENU) {
+				if (frame_ < 45) {
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString("分析中…", 120, liney + 6, 2);
 				}
@@ -532,7 +532,7 @@ namespace form
 			// ペイント
 			else if (type_ == TYPE_PAINT) {
 				game.Car car = apdat_.garage_[arg1_];
-				int[] wnd1 = DrawWindow(g, 154, 138, "ペイント", 8, 8, 21, TYPE_OFFERLIST, WNDFLAG_BOX, page_, list1_.Length);
+				int[] wnd1 = DrawWindow(g, 154, 138, "ペイント", 8, 8, 21, 60, WNDFLAG_BOX, page_, list1_.Length);
 
 				int px = wnd1[WNDRET_BOX_LEFT] + 10;
 				int liney = GetBoxHeaderY(wnd1[WNDRET_BOX_TOP]);

@@ -195,7 +195,7 @@ namespace data
                     this.tuneBonus_[i][j] = StreamUtil.ReadShort(iss);
                 }
             }
-            if (apdat_.save_.ints[PERID_OFFROAD] >= 1)
+            if (apdat_.save_.ints[13] >= 1)
             {
                 this.exp_ = StreamUtil.ReadInt(iss);
             }

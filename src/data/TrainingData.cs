@@ -27,7 +27,7 @@ namespace data
         public const int ANIMATION_DANCE = 2;
         public const int ANIMATION_ARBEIT = 3;
         public const int ANIMATION_DRIVE = 4;
-        public static readonly int[] TRAINING_TO_STATUS = new int[] { EFFECT_ACCEL, 2, 4, 6, 8, 10 };
+        public static readonly int[] TRAINING_TO_STATUS = new int[] { 0, 2, 4, 6, 8, 10 };
 
         private static AppData apdat_;
 

@@ -134,7 +134,7 @@ namespace game {
 						0,
 						str.inside_[1].GetZ() - str.inside_[0].GetZ());
 				str.rotate_ = (int)((360 + (BririlinMath.VecToAngle(sVec.GetX(), -sVec.GetZ()) - 45)) % 360);
-				str.rotate_ = ((str.rotate_ + (BSP_HEIGHT / 2)) / BSP_HEIGHT) % 8;
+				str.rotate_ = ((str.rotate_ + (45 / 2)) / 45) % 8;
 				str.normal_.Set(nextInner[1] - inner[1], 0, -(nextInner[0] - inner[0]));
 				str.normal_.Normalize();
 

@@ -307,7 +307,7 @@ namespace form
 				int[] box = this.DrawWindow(g, 218, 186, "新しい技術を研究出来ます", 8, 24, 21, 80, MyFormBase.WNDFLAG_BOX);
 				int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
-				this.DrawScroll(g, box, this.list1_.Length, 4, 0, KEYBIT_UP);
+				this.DrawScroll(g, box, this.list1_.Length, 4, 0, TOUCH_MASK_USER);
 				y = this.GetBoxHeaderY(box[MyFormBase.WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("ﾗﾝｸ", (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 58 + ((!MyFormBase.En()) ? 0 : -10)), (float)y, 4);
@@ -332,7 +332,7 @@ namespace form
 						g.SetColor(AppData.COLOR_SELECT_BG);
 						g.FillRect((float)(left + 20 - 1), (float)(y - 1), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (left + 20) + 1), 14f);
 					}
-					surface.GameView.AddTouch(g, 11, left + 20 - 1, y - 1, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (left + 20) + 1, 14, KEYBIT_UP | i, TouchOption.Create(16));
+					surface.GameView.AddTouch(g, 11, left + 20 - 1, y - 1, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (left + 20) + 1, 14, TOUCH_MASK_USER | i, TouchOption.Create(16));
 					this.apdat_.resCom_.DrawSeb(g, (float)left, (float)(y - 2), 8, itemData.GetIcon());
 					int rank = itemData.GetRank();
 					if (rank != -1)
@@ -689,7 +689,7 @@ namespace form
 							g.SetColor(Graphics.GetColorOfRGB(255, 153, 0));
 							g.FillRect((float)(textX - 1), (float)(y - 2), (float)(box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX + 1), 16f);
 						}
-						surface.GameView.AddTouch(g, 11, textX - 1, y - 2, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX + 1, 16, KEYBIT_UP | i, (training != null) ? TouchOption.Create(16) : null);
+						surface.GameView.AddTouch(g, 11, textX - 1, y - 2, box[MyFormBase.WNDRET_BOX_RIGHT] - 10 - textX + 1, 16, TOUCH_MASK_USER | i, (training != null) ? TouchOption.Create(16) : null);
 						if (training != null)
 						{
 							bool disabled = (0 < training.cost_ && this.apdat_.save_.lngs[0] < training.cost_) || unit.stamina_ < training.stamina_;
@@ -1088,7 +1088,7 @@ namespace form
 						g.SetColor(AppData.COLOR_SELECT_BG);
 						g.FillRect((float)(box[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)(rowY - 3), 51f, 16f);
 					}
-					surface.GameView.AddTouch(g, 3, box[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY - 3, box[MyFormBase.WNDRET_BOX_RIGHT] - 20, 16, KEYBIT_UP | n);
+					surface.GameView.AddTouch(g, 3, box[MyFormBase.WNDRET_BOX_LEFT] + 10, rowY - 3, box[MyFormBase.WNDRET_BOX_RIGHT] - 20, 16, TOUCH_MASK_USER | n);
 					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(data.CarData.STATUSNAME2[status], (float)(lineLeft + (gaugeLeft - lineLeft) / 2 + 1), (float)rowY, 2);
 					this.DrawTuneGauge(g, gaugeLeft + 4, gaugeRight - 2, rowY, carData.tuneCount_[n], carData.tuneMax_, n == this.select_);

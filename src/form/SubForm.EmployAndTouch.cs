@@ -160,7 +160,7 @@ namespace form
             type = type & unchecked((int)0xffff0000u);
             switch (type)
             {
-                case 131072:
+                case TOUCH_MASK_USER:
                 {
                     this.select_ = value;
                     if (this.type_ == TYPE_MEMBERLIST || this.type_ == TYPE_OFFERLIST)
@@ -229,7 +229,7 @@ namespace form
             type = type & unchecked((int)0xffff0000u);
             switch (type)
             {
-                case 131072:
+                case TOUCH_MASK_USER:
                 {
                     return this.select_;
                 }
@@ -293,7 +293,7 @@ namespace form
                     }
                 }
                 int num8 = num3 + 30;
-                surface.GameView.AddTouch(g, 6, -120, num4 - 6, 120 + num8, 24, 131072 | i);
+                surface.GameView.AddTouch(g, 6, -120, num4 - 6, 120 + num8, 24, TOUCH_MASK_USER | i);
                 g.SetColor(30, 30, 30);
                 g.DrawString(form.SubForm.CONFIG_NAMES[i], (float)num3, (float)num4);
                 int num9 = this.GetTouchValue(form.SubForm.CONFIG_VALUES[i], 0);
@@ -305,8 +305,8 @@ namespace form
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString((long)num9, (float)(num5 - 12), (float)num4, 4);
-                    surface.GameView.AddTouch(g, 21, num8, num4 - 6, num5 + 20 - num8, 24, 131072 | i, TouchOption.Create().ExtendValues(65552));
-                    surface.GameView.AddTouch(g, 20, num6 - 20, num4 - 6, 240, 24, 131072 | i, TouchOption.Create().ExtendValues(65554));
+                    surface.GameView.AddTouch(g, 21, num8, num4 - 6, num5 + 20 - num8, 24, TOUCH_MASK_USER | i, TouchOption.Create().ExtendValues(65552));
+                    surface.GameView.AddTouch(g, 20, num6 - 20, num4 - 6, 240, 24, TOUCH_MASK_USER | i, TouchOption.Create().ExtendValues(65554));
                     surface.GameView.AddTouch(g, 19, num5 + 25, num4 - 6, num6 - num5 - 50, 24, form.SubForm.CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + num5 + 25, g.GetOriginY(), num6 - num5 - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
                 }
                 else

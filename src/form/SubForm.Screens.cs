@@ -517,7 +517,7 @@ namespace form
 						g.SetColor(AppData.COLOR_SELECT_BG);
 						g.FillRect(left - 1, y - 2, right - left + 1, 16);
 					}
-					GameView.AddTouch(g, 11, left - 1, y - 2, right - left + 1, 16, KEYBIT_UP | i);
+					GameView.AddTouch(g, 11, left - 1, y - 2, right - left + 1, 16, TOUCH_MASK_USER | i);
 					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(LT("<0>位", i + 1), left + 24, y, Graphics.RIGHT);
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -530,7 +530,7 @@ namespace form
 					g.DrawString(UNI("pt", teams[i][1]), right, y, Graphics.RIGHT);
 					y += 16;
 				}
-				DrawScroll(g, wnd, teams.Length, SHOW_RANK_H, 0, KEYBIT_UP);
+				DrawScroll(g, wnd, teams.Length, SHOW_RANK_H, 0, TOUCH_MASK_USER);
 			}
 			else if (select_ < teams.Length)
 			{

@@ -190,7 +190,7 @@ namespace form
                         apdat_.resCom_.seb[8], valueFrame, 18, 18);
                     tx = menuRight + menuWidth / 2 + 9;
 
-                    surface.GameView.AddTouch(g, 8, menuRight, menuBottom + y * i, menuWidth, y + 2, KEYBIT_UP | i);
+                    surface.GameView.AddTouch(g, 8, menuRight, menuBottom + y * i, menuWidth, y + 2, TOUCH_MASK_USER | i);
                 }
                 else
                 {
@@ -202,7 +202,7 @@ namespace form
                     {
                         tx = x;
                     }
-                    surface.GameView.AddTouch(g, 9, menuRight, menuBottom + y * i, menuWidth, y + 2, KEYBIT_UP | i);
+                    surface.GameView.AddTouch(g, 9, menuRight, menuBottom + y * i, menuWidth, y + 2, TOUCH_MASK_USER | i);
                 }
                 if (i == select_) stringy--;
                 if (row[1] == 0)

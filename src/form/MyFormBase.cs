@@ -42,7 +42,7 @@ namespace form
 		public const int TOUCH_CONFIG_ORIENTATION = 0xB0000;
 		public const int TOUCH_CONFIG_SPEED_UNIT = 0x130000;
 
-		// キー (SubForm は同じ値を SubForm.ScrollAndMenu.cs に持つ)
+		// キー
 		public const int KEYBIT_LEFT = 1 << 16;
 		public const int KEYBIT_UP = 1 << 17;
 		public const int KEYBIT_RIGHT = 1 << 18;

@@ -13,12 +13,6 @@ namespace form
 {
     public partial class SubForm : MyFormBase
     {
-        const int KEYBIT_LEFT = 1 << 16;
-        const int KEYBIT_UP = 1 << 17;
-        const int KEYBIT_RIGHT = 1 << 18;
-        const int KEYBIT_DOWN = 1 << 19;
-        const int KEYBIT_SELECT = 1 << 20;
-
         void ScrollControl(int num, int showMax)
         {
             select_ = ScrollControl(num, showMax, select_);

@@ -14,7 +14,7 @@ using surface;
 namespace form {
 
 	public partial class SubForm : MyFormBase {
-		private void _draw3(Graphics g)
+		private void DrawCarsAndGroups(Graphics g)
 		{
 			if (type_ == TYPE_CREATE_CAR || this.type_ == TYPE_TAKECARS)
 			{
@@ -1326,7 +1326,7 @@ namespace form {
 			}
 			else
 			{
-				_draw4(g);
+				DrawMembersAndReports(g);
 			}
 		}
 	}

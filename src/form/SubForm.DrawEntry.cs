@@ -9,7 +9,7 @@ namespace form {
 
 public partial class SubForm : MyFormBase
 {
-	void _draw2(Graphics g)
+	void DrawEntry(Graphics g)
 	{
 		Font fontSaved = g.GetFont();
 
@@ -227,7 +227,7 @@ public partial class SubForm : MyFormBase
 		}
 		else
 		{
-			_draw3(g);
+			DrawCarsAndGroups(g);
 		}
 	}
 }

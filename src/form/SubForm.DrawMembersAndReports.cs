@@ -13,7 +13,7 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		private void _draw4(Graphics g)
+		private void DrawMembersAndReports(Graphics g)
 		{
 			if (type_ == TYPE_MEMBERLIST || type_ == TYPE_OFFERLIST || (type_ == TYPE_GROUPINFO && scrollValue_ == 1))
 			{	//メンバー一覧, 人材一覧
@@ -1343,7 +1343,7 @@ namespace form
 			}
 			else
 			{
-				_draw5(g);
+				DrawResults(g);
 			}
 		}
 	}

@@ -12,7 +12,7 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		private void _draw6(Graphics g)
+		private void DrawOfficeAndTuning(Graphics g)
 		{
 			if (this.type_ == TYPE_TEAMINFO)
 			{

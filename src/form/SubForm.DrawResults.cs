@@ -7,7 +7,7 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		private void _draw5(Graphics g)
+		private void DrawResults(Graphics g)
 		{
 			// 開発完了
 			if (type_ == TYPE_DEVELOPED_MACHINE || type_ == TYPE_DEVELOPED_PARTS) {
@@ -563,7 +563,7 @@ namespace form
 
 				surface.GameView.AddTouch(4, TouchOption.Create(2));
 			} else {
-				_draw6(g);
+				DrawOfficeAndTuning(g);
 			}
 		}
 	}

@@ -140,7 +140,7 @@ namespace form
 			}
 			else
 			{
-				_draw2(g);
+				DrawEntry(g);
 			}
 		}
 
@@ -568,7 +568,7 @@ namespace form
 		/**
 		 * 描画だけあって操作のない画面の操作
 		 */
-		private bool _update2()
+		private bool UpdateScreens()
 		{
 			if (type_ == TYPE_ENTRY_RACE || type_ == TYPE_ENTRY_GRANDPRIX)
 			{
@@ -632,7 +632,7 @@ namespace form
 			}
 			else
 			{
-				return _update3();
+				return UpdateMembersAndGroups();
 			}
 			return true;
 		}

@@ -437,7 +437,7 @@ namespace form
             }
         }
 
-        bool _update4()
+        bool UpdateReportsAndResults()
         {
             if (type_ == TYPE_EMPROY_GROUP)
             {

@@ -10,7 +10,7 @@ namespace form
 {
 	public partial class SubForm : MyFormBase
 	{
-		private bool _update3()
+		private bool UpdateMembersAndGroups()
 		{
 			if (type_ == TYPE_RECONTRACT) {
 				data.Character chara = apdat_.characters_ [list1_ [0]];
@@ -992,7 +992,7 @@ namespace form
 					return Pop ();
 				}
 			} else {
-				return _update4 ();
+				return UpdateReportsAndResults ();
 			}
 			return true;
 

@@ -1129,7 +1129,7 @@ public partial class SubForm : MyFormBase {
 				}
 			}
 			else {
-				return _update2();
+				return UpdateScreens();
 			}
 			return true;
 		}

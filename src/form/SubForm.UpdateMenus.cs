@@ -44,23 +44,23 @@ public partial class SubForm : MyFormBase {
 				}
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 10) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_RACE) {
 					}
-					else if (i2 == 15) {
+					else if (menuId == MENU_PROGRAM) {
 						return base.Pop();
 					}
-					else if (i2 == 16) {
+					else if (menuId == MENU_RANK) {
 						SubForm sf = new SubForm(TYPE_RANK);
 						base.Push(sf);
 					}
-					else if (i2 == 12) {
+					else if (menuId == MENU_OFFICE) {
 						return base.Push(new SubForm(TYPE_OFFICE_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
-					else if (i2 == 18) {
+					else if (menuId == MENU_ENTRY) {
 					
-						if (v2 == 0) {
+						if (state == 0) {
 							return base.Push(MakeDialog("開催予定のレースが\nありません"));
 						}
 						
@@ -112,25 +112,25 @@ public partial class SubForm : MyFormBase {
 							apdat_.frmRoom_.ProgramMode();
 						}
 					}
-					else if (i2 == 11) {
+					else if (menuId == MENU_LAB) {
 						
-						if (v2 == 0) {
+						if (state == 0) {
 							return base.Push(MakeDialog("研究出来る物がありません"));
 						}
 						SubForm sf = new SubForm(TYPE_LABORATORY);
 						base.Push(sf);
 					}
-					else if (i2 == 41) {	
+					else if (menuId == MENU_TUNE) {	
 						return base.Push(new SubForm(TYPE_TUNE_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
-					else if (i2 == 19) {
+					else if (menuId == MENU_MACHINE) {
 						SubForm sf = new SubForm(TYPE_GARAGE);
 						base.Push(sf);	
 					}
-					else if (i2 == 20) {
+					else if (menuId == MENU_TALENT) {
 						return base.Push(new SubForm(TYPE_TALENT_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
-					else if (i2 == 0) {
+					else if (menuId == MENU_SYSTEM) {
 						return base.Push(new SubForm(TYPE_SYSTEM_MENU, x_ + TYPE_RECONTRACT, y_ + 23 * select_));
 					}
 					return apdat_.RemoveAllMenuForms();
@@ -153,15 +153,15 @@ public partial class SubForm : MyFormBase {
 				
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 2) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_CONFIG) {
 						base.Push(new SubForm(TYPE_CONFIG));
 					}
-					else if (i2 == 3) {
+					else if (menuId == MENU_TUTORIAL) {
 						base.Push(new SubForm(TYPE_MANUAL));
 					}
-					else if (i2 == MENU_RETIRE) {
+					else if (menuId == MENU_RETIRE) {
 						dialog_ = MakeDialog("レースを棄権します", BUTTONSTR_HAI_IIE, 1);
 						return base.Push(dialog_);
 					}
@@ -173,20 +173,20 @@ public partial class SubForm : MyFormBase {
 			else if(type_ == TYPE_OFFICE_MENU) {
 			   int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 17) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_SPONSOR) {
 						base.Push(new SubForm(TYPE_SPONSOR_SPACE));
 					}
-					else if (i2 == 38) {
+					else if (menuId == MENU_MEMBERLIST) {
 						SubForm sf = new SubForm(TYPE_MEMBERLIST);
 						sf.arg1_ = -1;
 						base.Push(sf);
 					}
-					else if (i2 == 31) {
+					else if (menuId == MENU_BALANCE_SHEET) {
 						base.Push(new SubForm(TYPE_REPORT));
 					}
-					else if (i2 == 32) {
+					else if (menuId == MENU_TEAM_INFO) {
 						base.Push(new SubForm(TYPE_TEAMINFO));
 					}
 					return apdat_.RemoveAllMenuForms();
@@ -196,13 +196,13 @@ public partial class SubForm : MyFormBase {
 			else if(type_ == TYPE_TUNE_MENU) {
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 33) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_CARTUNE) {
 						SubForm sf = new SubForm(TYPE_TUNE_MACHINE_LIST);
 						base.Push(sf);
 					}
-					else if (i2 == 23) {
+					else if (menuId == MENU_TUNEUP) {
 						SubForm sf = new SubForm(TYPE_TUNE_PARTS_LIST);
 						base.Push(sf);
 					}
@@ -226,25 +226,25 @@ public partial class SubForm : MyFormBase {
 				}
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 1) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_SAVE) {
 						base.Push(new SubForm(TYPE_SAVE));
 					}
-					else if (i2 == 2) {
+					else if (menuId == MENU_CONFIG) {
 						base.Push(new SubForm(TYPE_CONFIG));
 					}
-					else if (i2 == 3) {
+					else if (menuId == MENU_TUTORIAL) {
 						base.Push(new SubForm(TYPE_MANUAL));
 					}
-					else if (i2 == 4) {
+					else if (menuId == MENU_RANKING) {
 						if (Config.TRIAL_VERSION) {
 							return base.Push(MakeTalkForm(0, "ハイスコアは正式版でご利用頂けます!!", null));
 						}
 						RankForm.CALL_FORM = 1;
 						base.Push(new RankForm());	
 					}
-					else if (i2 == 5) {
+					else if (menuId == MENU_EXIT) {
 						if (GameDefines.B_NeedCallSDKQuit) {
 							TalkingDataGA.DoSDKCallQuit();
 							return true;
@@ -252,7 +252,7 @@ public partial class SubForm : MyFormBase {
 						dialog_ = MakeDialog("ゲームを終了します", BUTTONSTR_HAI_IIE, 1);
 						return base.Push(dialog_);
 					}
-					else if (i2 == 9) {
+					else if (menuId == MENU_TITLE) {
 						return formMan_.ChangeCurrentForm(apdat_.frmTitle_, false);
 					}
 					return apdat_.RemoveAllMenuForms();
@@ -280,13 +280,13 @@ public partial class SubForm : MyFormBase {
 				}
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 28) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_DISMISSAL) {
 						dialog_ = MakeDialog(LT("<0>さんを\n解雇します", apdat_.characters_[value1_].name_), BUTTONSTR_HAI_IIE);
 						return base.Push(dialog_);
 					}
-					else if (i2 == 29 && v2 == 0) {
+					else if (menuId == MENU_REPLACE && state == 0) {
 						return base.Push(MakeDialog("配属先が他にありません"));
 					}
 					return apdat_.RemoveAllMenuForms();
@@ -296,17 +296,17 @@ public partial class SubForm : MyFormBase {
 			else if (type_ == TYPE_MACINE_MENU) {
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 22) {
-						if (v2 == 0) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_DEVCAR) {
+						if (state == 0) {
 							return base.Push(MakeDialog("ガレージに空きがありません"));
 						}
 						SubForm sf = new SubForm(TYPE_CREATE_CAR);
 						sf.garage_ = garage_;					
 						return base.Push(sf);
 					}
-					else if (i2 == 26) {	
+					else if (menuId == MENU_GARAGE) {	
 						SubForm sf = new SubForm(TYPE_GARAGE);
 						base.Push(sf);
 					}
@@ -316,10 +316,10 @@ public partial class SubForm : MyFormBase {
 			else if (type_ == TYPE_TALENT_MENU) {
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 37) {
-						if (v2 == 0) {
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_TRAINING) {
+						if (state == 0) {
 							return base.Push(MakeDialog("訓練可能なﾄﾞﾗｲﾊﾞｰがいません"));
 						}
 						SubForm sf = new SubForm(TYPE_MEMBER);
@@ -332,8 +332,8 @@ public partial class SubForm : MyFormBase {
 						sf.list1_ = apdat_.IntegerVectorToIntAry(li);
 						base.Push(sf);
 					}
-					else if (i2 == 36) {
-						if (v2 == 0) {
+					else if (menuId == MENU_LEVELUP) {
+						if (state == 0) {
 							return base.Push(MakeDialog("ﾚﾍﾞﾙｱｯﾌﾟ可能なﾒｶﾆｯｸがいません"));
 						}
 						SubForm sf = new SubForm(TYPE_MEMBERLIST);
@@ -341,13 +341,13 @@ public partial class SubForm : MyFormBase {
 						sf.arg2_ = 1;
 						base.Push(sf);
 					}
-					else if (i2 == 25) {
+					else if (menuId == MENU_RECRUIT) {
 						SubForm sf = new SubForm(TYPE_OFFERLIST);
 						sf.value1_ = -1;
 						base.Push(sf);
 					}
-					else if (i2 == 28) {
-						if (v2 == 0) {
+					else if (menuId == MENU_DISMISSAL) {
+						if (state == 0) {
 							return base.Push(MakeDialog("１人も雇っていません"));
 						}
 						SubForm sf = new SubForm(TYPE_MEMBERLIST);
@@ -363,24 +363,24 @@ public partial class SubForm : MyFormBase {
 				
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
+					int menuId = result2[0];
+					int state = result2[1];
 					int entryType = -1;
-					if (i2 == 15) {
+					if (menuId == MENU_PROGRAM) {
 						apdat_.frmRoom_.ProgramMode();
 					}
-					else if (i2 == 16) {
+					else if (menuId == MENU_RANK) {
 						SubForm sf = new SubForm(TYPE_RANK);
 						base.Push(sf);
 					}
-					else if (i2 == 39) {
-						if (v2 == 0) {
+					else if (menuId == MENU_GRANDPRIX) {
+						if (state == 0) {
 							return base.Push(MakeDialog("開催予定のグランプリが\nありません"));
 						}
 						entryType = data.EntryData.TYPE_GRANDPRIX;
 					}
-					else if (i2 == 40) {
-						if (v2 == 0) {
+					else if (menuId == MENU_GRASSRACE) {
+						if (state == 0) {
 							return base.Push(MakeDialog("開催予定の草レースが\nありません"));
 						}
 						entryType = data.EntryData.TYPE_FREE;
@@ -431,18 +431,18 @@ public partial class SubForm : MyFormBase {
 				
 				int[] result2 = FrameMenu();
 				if (result2 != null) {
-					int i2 = result2[0];
-					int v2 = result2[1];
-					if (i2 == 6) {//「戻る」
+					int menuId = result2[0];
+					int state = result2[1];
+					if (menuId == MENU_CONTINUE) {//「戻る」
 						result_ = 0;
 						return base.Pop();
 					}
-					else if (i2 == 7) {
+					else if (menuId == MENU_NEWGAME) {
 						result_ = 1;
 						dialog_ = MakeDialog("今のセーブデータに\n上書きされます", BUTTONSTR_HAI_IIE, 1);
 						return base.Push(dialog_);
 					}
-					else if (i2 == 8) {//消去
+					else if (menuId == MENU_DELETE) {//消去
 						result_ = 2;
 						dialog_ = MakeDialog("今のセーブデータは\n消えてしまいます", BUTTONSTR_HAI_IIE, 1);
 						return base.Push(dialog_);

@@ -258,82 +258,82 @@ namespace form
         }
         private void DrawConfig(Graphics g)
         {
-            int num = ((kairo.unity.util.Language.GetLanguageCode() != "ja-JP" && kairo.unity.util.Language.GetLanguageCode() != "en-US") ? 24 : 0);
-            int num2 = ((!kairo.unity.util.Language.English()) ? (-35) : 10);
-            int[] array = this.DrawWindow(g, 210, 210 + num2 + 11 - num, MyFormBase.LT("設定"), 4, 4, 39, 80, MyFormBase.WNDFLAG_BOX);
-            int num3 = array[MyFormBase.WNDRET_BOX_LEFT] + 10;
-            int num4 = array[MyFormBase.WNDRET_BOX_TOP] + 10;
-            int num5 = num3 + 65;
-            int num6 = array[MyFormBase.WNDRET_BOX_RIGHT] - 15;
+            int langOffset = ((kairo.unity.util.Language.GetLanguageCode() != "ja-JP" && kairo.unity.util.Language.GetLanguageCode() != "en-US") ? 24 : 0);
+            int heightOffset = ((!kairo.unity.util.Language.English()) ? (-35) : 10);
+            int[] box = this.DrawWindow(g, 210, 210 + heightOffset + 11 - langOffset, MyFormBase.LT("設定"), 4, 4, 39, 80, MyFormBase.WNDFLAG_BOX);
+            int left = box[MyFormBase.WNDRET_BOX_LEFT] + 10;
+            int y = box[MyFormBase.WNDRET_BOX_TOP] + 10;
+            int valueLeft = left + 65;
+            int right = box[MyFormBase.WNDRET_BOX_RIGHT] - 15;
             for (int i = 0; i < form.SubForm.CONFIG_NAMES.Length; i++)
             {
                 if (kairo.unity.util.Language.GetLanguageCode() != "ja-JP" && kairo.unity.util.Language.GetLanguageCode() != "en-US" && i == form.SubForm.CONFIG_CURRENCY)
                 {
                     continue;
                 }
-                int num7 = 36;
+                int labelWidth = 36;
                 if (i == form.SubForm.CONFIG_BGM || i == form.SubForm.CONFIG_SE)
                 {
-                    num7 = 54;
+                    labelWidth = 54;
                 }
                 else if (i == form.SubForm.CONFIG_CURRENCY || i == form.SubForm.CONFIG_ORIENTATION)
                 {
-                    num7 = 48;
+                    labelWidth = 48;
                 }
                 if (this.select_ == i)
                 {
                     g.SetColor(159, 189, 255);
                     if (MyFormBase.Jp())
                     {
-                        g.FillRect((float)(num3 - 1), (float)(num4 - 1), (float)(num7 + 2), 14f);
+                        g.FillRect((float)(left - 1), (float)(y - 1), (float)(labelWidth + 2), 14f);
                     }
                     else
                     {
-                        g.FillRect((float)(num3 - 1), (float)(num4 - 1), 56f, 14f);
+                        g.FillRect((float)(left - 1), (float)(y - 1), 56f, 14f);
                     }
                 }
-                int num8 = num3 + 30;
-                surface.GameView.AddTouch(g, 6, -120, num4 - 6, 120 + num8, 24, TOUCH_MASK_USER | i);
+                int touchLeft = left + 30;
+                surface.GameView.AddTouch(g, 6, -120, y - 6, 120 + touchLeft, 24, TOUCH_MASK_USER | i);
                 g.SetColor(30, 30, 30);
-                g.DrawString(form.SubForm.CONFIG_NAMES[i], (float)num3, (float)num4);
-                int num9 = this.GetTouchValue(form.SubForm.CONFIG_VALUES[i], 0);
+                g.DrawString(form.SubForm.CONFIG_NAMES[i], (float)left, (float)y);
+                int value = this.GetTouchValue(form.SubForm.CONFIG_VALUES[i], 0);
                 if (form.SubForm.CONFIG_VALUE_REVERSE[i])
                 {
-                    num9 = (num9 + 1) % 2;
+                    value = (value + 1) % 2;
                 }
                 if (i == form.SubForm.CONFIG_BGM || i == form.SubForm.CONFIG_SE)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString((long)num9, (float)(num5 - 12), (float)num4, 4);
-                    surface.GameView.AddTouch(g, 21, num8, num4 - 6, num5 + 20 - num8, 24, TOUCH_MASK_USER | i, TouchOption.Create().ExtendValues(65552));
-                    surface.GameView.AddTouch(g, 20, num6 - 20, num4 - 6, 240, 24, TOUCH_MASK_USER | i, TouchOption.Create().ExtendValues(65554));
-                    surface.GameView.AddTouch(g, 19, num5 + 25, num4 - 6, num6 - num5 - 50, 24, form.SubForm.CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + num5 + 25, g.GetOriginY(), num6 - num5 - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
+                    g.DrawString((long)value, (float)(valueLeft - 12), (float)y, 4);
+                    surface.GameView.AddTouch(g, 21, touchLeft, y - 6, valueLeft + 20 - touchLeft, 24, TOUCH_MASK_USER | i, TouchOption.Create().ExtendValues(65552));
+                    surface.GameView.AddTouch(g, 20, right - 20, y - 6, 240, 24, TOUCH_MASK_USER | i, TouchOption.Create().ExtendValues(65554));
+                    surface.GameView.AddTouch(g, 19, valueLeft + 25, y - 6, right - valueLeft - 50, 24, form.SubForm.CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + valueLeft + 25, g.GetOriginY(), right - valueLeft - 50, 0, 6, 0).Flag(4).ExtendValues(TOUCH_MASK_USER | i));
                 }
                 else
                 {
                     for (int j = 0; j < form.SubForm.CONFIG_VALUE_NAMES[i].Length; j++)
                     {
-                        int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(num5, num6, 2, j, 2);
-                        bool flag = false;
+                        int[] evenlyDivisionArea = this.apdat_.GetEvenlyDivisionArea(valueLeft, right, 2, j, 2);
+                        bool selected = false;
                         if (i == form.SubForm.CONFIG_ORIENTATION)
                         {
-                            if (j == 0 && num9 == -1)
+                            if (j == 0 && value == -1)
                             {
-                                flag = true;
+                                selected = true;
                             }
-                            if (j == 1 && num9 != -1)
+                            if (j == 1 && value != -1)
                             {
-                                flag = true;
+                                selected = true;
                             }
                         }
-                        else if (num9 == j)
+                        else if (value == j)
                         {
-                            flag = true;
+                            selected = true;
                         }
-                        if (flag)
+                        if (selected)
                         {
                             g.SetColor(159, 189, 255);
-                            g.FillRect((float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 26 - 1), (float)(num4 - 1), 54f, 14f);
+                            g.FillRect((float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2 - 26 - 1), (float)(y - 1), 54f, 14f);
                         }
                         g.SetColor(30, 30, 30);
                         if (i == form.SubForm.CONFIG_SPEED && j == 0 && this.apdat_.sysSave_.ints[11] == 0)
@@ -344,91 +344,91 @@ namespace form
                         {
                             g.SetColor(128, 128, 128);
                         }
-                        g.DrawString(form.SubForm.CONFIG_VALUE_NAMES[i][j], (float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2), (float)num4, 2);
+                        g.DrawString(form.SubForm.CONFIG_VALUE_NAMES[i][j], (float)(evenlyDivisionArea[0] + (evenlyDivisionArea[1] - evenlyDivisionArea[0]) / 2), (float)y, 2);
                         if (i == form.SubForm.CONFIG_SPEED && j == 0 && this.apdat_.sysSave_.ints[11] == 0)
                         {
                             continue;
                         }
-                        int num10;
+                        int touchValue;
                         if (i == form.SubForm.CONFIG_ORIENTATION)
                         {
                             if (j == 0)
                             {
-                                num10 = -1;
+                                touchValue = -1;
                             }
                             else
                             {
-                                num10 = app_.GetOrientation();
+                                touchValue = app_.GetOrientation();
                             }
                         }
                         else
                         {
-                            num10 = j;
+                            touchValue = j;
                             if (form.SubForm.CONFIG_VALUE_REVERSE[i])
                             {
-                                num10 = (num10 + 1) % 2;
+                                touchValue = (touchValue + 1) % 2;
                             }
                         }
                         if (j == 0)
                         {
-                            surface.GameView.AddTouch(g, 6, num8, num4 - 6, evenlyDivisionArea[1] + 2 - num8, 24, base.Tv(form.SubForm.CONFIG_VALUES[i], num10), TouchOption.Create().ExtendValues(131072 | i));
+                            surface.GameView.AddTouch(g, 6, touchLeft, y - 6, evenlyDivisionArea[1] + 2 - touchLeft, 24, base.Tv(form.SubForm.CONFIG_VALUES[i], touchValue), TouchOption.Create().ExtendValues(TOUCH_MASK_USER | i));
                         }
                         else
                         {
-                            surface.GameView.AddTouch(g, 6, evenlyDivisionArea[0] - 2, num4 - 6, 240, 24, base.Tv(form.SubForm.CONFIG_VALUES[i], num10), TouchOption.Create().ExtendValues(131072 | i));
+                            surface.GameView.AddTouch(g, 6, evenlyDivisionArea[0] - 2, y - 6, 240, 24, base.Tv(form.SubForm.CONFIG_VALUES[i], touchValue), TouchOption.Create().ExtendValues(TOUCH_MASK_USER | i));
                         }
                     }
-                    this.apdat_.resCom_.DrawSeb(g, (float)(num5 - 7 - this.loopCounter_ % 20 / 5), (float)(num4 + 4), 5, 3);
-                    this.apdat_.resCom_.DrawSeb(g, (float)(num6 + this.loopCounter_ % 20 / 5), (float)(num4 + 4), 5, 1);
+                    this.apdat_.resCom_.DrawSeb(g, (float)(valueLeft - 7 - this.loopCounter_ % 20 / 5), (float)(y + 4), 5, 3);
+                    this.apdat_.resCom_.DrawSeb(g, (float)(right + this.loopCounter_ % 20 / 5), (float)(y + 4), 5, 1);
                 }
-                num4 += 24;
+                y += 24;
             }
-            num4 = this.GetBoxFooterY(array[MyFormBase.WNDRET_BOX_BOTTOM]);
+            y = this.GetBoxFooterY(box[MyFormBase.WNDRET_BOX_BOTTOM]);
             if (this.select_ == form.SubForm.CONFIG_QUALITY)
             {
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString("速度優先にすると一部の演出や", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
-                g.DrawString("表示が削除されます", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                g.DrawString("速度優先にすると一部の演出や", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
+                g.DrawString("表示が削除されます", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18), 17);
             }
             else if (this.select_ == form.SubForm.CONFIG_SPEED)
             {
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString("ゲームの動作速度を変更します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
+                g.DrawString("ゲームの動作速度を変更します", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
                 g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12));
+                g.DrawString("ｹﾞｰﾑをｸﾘｱすると変更できます", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18));
             }
             else if (this.select_ == form.SubForm.CONFIG_BGM || this.select_ == form.SubForm.CONFIG_SE)
             {
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString("ゲーム中のボリュームを", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
-                g.DrawString("設定します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                g.DrawString("ゲーム中のボリュームを", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
+                g.DrawString("設定します", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18), 17);
             }
             else if (this.select_ == form.SubForm.CONFIG_CURRENCY)
             {
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString("お金の表記を変更できます", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
-                g.DrawString("\\100 = $1というレートです", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                g.DrawString("お金の表記を変更できます", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
+                g.DrawString("\\100 = $1というレートです", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18), 17);
             }
             else if (this.select_ == form.SubForm.CONFIG_ORIENTATION)
             {
                 if (GameDefines.ADMOB_ENABLE && kairo.common.cfg.Config.TRIAL_VERSION)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                    g.DrawString(MyFormBase.En() ? "Landscape mode available" : "横画面モードは", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
-                    g.DrawString(MyFormBase.En() ? "in the Full Version!" : "正式版でご利用頂けます!!", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                    g.DrawString(MyFormBase.En() ? "Landscape mode available" : "横画面モードは", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
+                    g.DrawString(MyFormBase.En() ? "in the Full Version!" : "正式版でご利用頂けます!!", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18), 17);
                 }
                 else
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString("本体の向きに合わせて", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
-                    g.DrawString("画面を回転するか設定します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                    g.DrawString("本体の向きに合わせて", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
+                    g.DrawString("画面を回転するか設定します", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18), 17);
                 }
             }
             else if (this.select_ == form.SubForm.CONFIG_CHANGE_SPEED)
             {
                 g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                g.DrawString("レース中の速度表記を", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)num4, 17);
-                g.DrawString("mph、km/hに変更します", (float)(array[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(num4 + 0x12), 17);
+                g.DrawString("レース中の速度表記を", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)y, 17);
+                g.DrawString("mph、km/hに変更します", (float)(box[MyFormBase.WNDRET_BOX_LEFT] + 15), (float)(y + 18), 17);
             }
         }
         public override int GetHashCode()
